@@ -1,0 +1,11 @@
+using System.Globalization;
+using System.Windows;
+using System.Windows.Controls;
+
+namespace TALREVIK.Views.Controls.Calendar
+{
+    /// <summary>
+    /// Raised with the old and new display mode of the calendar.
+    /// </summary>
+    public delegate void DisplayModeChangedEventHandler(object sender, DisplayModeChangedEventArgs e);
+}
