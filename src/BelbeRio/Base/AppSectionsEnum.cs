@@ -1,4 +1,5 @@
 using TALREVIK.Properties;
+using System.ComponentModel;
 
 namespace BelbeRio.Base
 {

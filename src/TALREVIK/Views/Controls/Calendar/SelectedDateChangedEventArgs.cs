@@ -9,4 +9,17 @@ namespace TALREVIK.Views.Controls.Calendar
     /// Handler for a single selected date change.
     /// </summary>
     public delegate void SelectedDateChangedEventHandler(object sender, SelectedDateChangedEventArgs e);
+
+    public class SelectedDateChangedEventArgs : RoutedEventArgs
+    {
+        public SelectedDateChangedEventArgs(System.DateTime? oldDate, System.DateTime? newDate)
+        {
+            OldDate = oldDate;
+            NewDate = newDate;
+        }
+
+        public System.DateTime? OldDate { get; private set; }
+
+        public System.DateTime? NewDate { get; private set; }
+    }
 }

@@ -1,0 +1,32 @@
+using System;
+using System.Configuration;
+using System.IO;
+
+namespace BelbeRio.Base
+{
+	/// <summary>
+	/// The program's shared objects and paths. Every path lies under one data folder: the App.config
+	/// setting DataFolder when set, else a folder under LocalApplicationData.
+	/// </summary>
+	public static class GlobalObjects
+	{
+		public static string DataFolder = GetDefaultDataFolder();
+
+		public static cAppLogger AppLogger = new cAppLogger();
+
+		private static string GetDefaultDataFolder()
+		{
+			string sFolder = ConfigurationManager.AppSettings["DataFolder"];
+			if (string.IsNullOrEmpty(sFolder))
+			{
+				sFolder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "TALREVIK");
+			}
+			return Environment.ExpandEnvironmentVariables(sFolder);
+		}
+
+		public static string GetLogFilePath()
+		{
+			return Path.Combine(DataFolder, "Logs", "TALREVIK.log");
+		}
+	}
+}
