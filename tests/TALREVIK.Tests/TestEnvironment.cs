@@ -9,12 +9,13 @@ namespace TALREVIK.Tests
     /// </summary>
     internal static class TestEnvironment
     {
-        public static readonly string Root = Path.Combine(Path.GetTempPath(), "TALREVIK.Tests." + Guid.NewGuid().ToString("N"));
+        public static readonly string Root = Path.Combine(Path.GetTempPath(), "talrevik.tests." + Guid.NewGuid().ToString("N"));
 
         static TestEnvironment()
         {
             Directory.CreateDirectory(Root);
             GlobalObjects.DataFolder = Path.Combine(Root, "Data");
+            AppDomain.CurrentDomain.DomainUnload += (s, e) => Directory.Delete(Root, true);
         }
 
         public static void Init()

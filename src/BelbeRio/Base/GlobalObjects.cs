@@ -14,6 +14,10 @@ namespace BelbeRio.Base
 
 		public static cAppLogger AppLogger = new cAppLogger();
 
+		public static cAppHelper oHelper = new cAppHelper();
+
+		public static cTaskSchedulerHelper oTaskScheduler = new cTaskSchedulerHelper();
+
 		private static string GetDefaultDataFolder()
 		{
 			string sFolder = ConfigurationManager.AppSettings["DataFolder"];
@@ -27,6 +31,30 @@ namespace BelbeRio.Base
 		public static string GetLogFilePath()
 		{
 			return Path.Combine(DataFolder, "Logs", "TALREVIK.log");
+		}
+
+		/// <summary>
+		/// The folder of the startup items' icon files, emptied by every startup scan.
+		/// </summary>
+		public static string GetIconSavePath()
+		{
+			return Directory.CreateDirectory(Path.Combine(DataFolder, "Icons")).FullName;
+		}
+
+		/// <summary>
+		/// The program's own scheduled scan task.
+		/// </summary>
+		public static string GetScheduleName()
+		{
+			return "TALREVIK Scan";
+		}
+
+		/// <summary>
+		/// The program's own task that starts it at logon.
+		/// </summary>
+		public static string GetLogonScheduleName()
+		{
+			return "TALREVIK Logon";
 		}
 	}
 }

@@ -407,7 +407,7 @@ namespace BelbeRio.JunkBase
                     ScanRecursive = true,
                     PathType = ePathType.File
                 });
-                if (NativeWin32Calls.GetPlatform() == cEnumsAll.OSArhById.OS64BITSXXX)
+                if (NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64)
                 {
                     LsPrivacyPathList.Add(new cPrivacyScanItem()
                     {

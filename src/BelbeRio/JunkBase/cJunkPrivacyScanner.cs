@@ -397,7 +397,7 @@ namespace BelbeRio.JunkBase
                 // The platform check selects which declaration of SHQUERYRBINFO and
                 // SHQueryRecycleBin is used, since the structure's layout must match the process's
                 // bitness.
-                if (BelbeRio.Utility.NativeWin32Calls.GetPlatform() == Platform.imWindows)
+                if (BelbeRio.Utility.NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64)
                 {
                     cRecycleBin.SHQUERYRBINFO pSHQueryRBInfo = new cRecycleBin.SHQUERYRBINFO();
                     // SHQueryRecycleBin needs cbSize set to the structure size before the call. A

@@ -1044,7 +1044,7 @@ namespace BelbeRio.SecBase
                         ScanSubKeyAction(cScanLocations.Ls_HKLM_GUID_Keys, eSecScanType.RegCLSID, eSubTypes.Sec_Registry, cRegMainLight.ROOT_KEY.HKEY_LOCAL_MACHINE, oregVal, false);
 
                         //System 32bit view
-                        if (NativeWin32Calls.GetPlatform() == PlatFormType.x64)
+                        if (NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64)
                         {
                             ScanSubKeyAction(cScanLocations.Ls_HKLM64_GUID_Keys, eSecScanType.RegCLSID, eSubTypes.Sec_Registry, cRegMainLight.ROOT_KEY.HKEY_LOCAL_MACHINE, oregVal, true);
                         }
@@ -1090,7 +1090,7 @@ namespace BelbeRio.SecBase
                         ScanSubKeyAction(cScanLocations.Ls_HKLM_ProductKeys, eSecScanType.Products, eSubTypes.Sec_Softwares, cRegMainLight.ROOT_KEY.HKEY_LOCAL_MACHINE, pid, false);
 
                         //System 32bit view
-                        if (NativeWin32Calls.GetPlatform() == PlatFormType.x64)
+                        if (NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64)
                         {
                             ScanSubKeyAction(cScanLocations.Ls_HKLM64_ProductKeys, eSecScanType.Products, eSubTypes.Sec_Softwares, cRegMainLight.ROOT_KEY.HKEY_LOCAL_MACHINE, pid, true);
                         }
@@ -1139,7 +1139,7 @@ namespace BelbeRio.SecBase
                         ScanSubKeyAction(cScanLocations.Ls_HKLM_SoftwareKeys, eSecScanType.Softwares, eSubTypes.Sec_Softwares, cRegMainLight.ROOT_KEY.HKEY_LOCAL_MACHINE, sid, false);
 
                         //System 32bit view
-                        if (NativeWin32Calls.GetPlatform() == PlatFormType.x64)
+                        if (NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64)
                         {
                             ScanSubKeyAction(cScanLocations.Ls_HKLM64_SoftwareKeys, eSecScanType.Softwares, eSubTypes.Sec_Softwares, cRegMainLight.ROOT_KEY.HKEY_LOCAL_MACHINE, sid, true);
                         }
@@ -1797,7 +1797,7 @@ namespace BelbeRio.SecBase
                 });
 
                 //Check 32bit View of HKLM Softwares
-                if(NativeWin32Calls.GetPlatform() == PlatFormType.x64)
+                if(NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64)
                 {
                     cScanLocations.LS_HKLM64_IEUrlLoc.ForEach(subKey =>
                     {
@@ -2111,7 +2111,7 @@ namespace BelbeRio.SecBase
             {
                 // The 32-bit view is opened explicitly only on 64-bit Windows for findings flagged
                 // Registry32BitView; otherwise the key is opened through the default root key.
-                if (NativeWin32Calls.GetPlatform() == PlatFormType.x64 && oData.Registry32BitView)
+                if (NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64 && oData.Registry32BitView)
                 {
                     oRegKey = RegistryExtensions.OpenBaseKey(GlobalObjects.oHelper.GetRootRegHiveFromEnumROOT(oData.Root), oData.Registry32BitView == true ? RegistryExtensions.RegistryHiveType.X86 : RegistryExtensions.RegistryHiveType.X64).OpenSubKey(oData.Key, true);
                 }

@@ -62,7 +62,7 @@ namespace BelbeRio.Shields
                 foreach (string sHKLM in cStartupLocation.sHKLM)
                 {
                     //32-bit view
-                    if (NativeWin32Calls.GetPlatform() == NativeWin32Calls.ePlatform.x64)
+                    if (NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64)
                     {
                         cRegistryMonitorDetails oRegistryMonitorDetails = new cRegistryMonitorDetails();
                         oRegistryMonitorDetails.oRegistryMonitor = null;
@@ -292,7 +292,7 @@ namespace BelbeRio.Shields
                     {
                         // Entries without the 32-bit flag, including all current-user keys, are
                         // opened in the 64-bit view.
-                        RegistryExtensions.RegistryHiveType oRegViewType = (oRegistryWatcherDetails.bIs32BitView ? RegistryExtensions.RegistryHiveType.Hive32Bit : RegistryExtensions.RegistryHiveType.Hive64Bit);
+                        RegistryExtensions.RegistryHiveType oRegViewType = (oRegistryWatcherDetails.bIs32BitView ? RegistryExtensions.RegistryHiveType.X86 : RegistryExtensions.RegistryHiveType.X64);
                         if (oRegistryWatcherDetails.oRegHive == cRegMainLight.ROOT_KEY.HKEY_LOCAL_MACHINE)
                         {
                             oRegHive = Microsoft.Win32.RegistryHive.LocalMachine;

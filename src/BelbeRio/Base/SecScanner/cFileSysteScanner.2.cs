@@ -41,7 +41,7 @@ namespace BelbeRio.Base.SecScanner
 
                 // On 64-bit Windows, 32-bit installs live under Program Files (x86), so the same
                 // product folders are excluded there as well.
-                if (BelbeRio.Utility.NativeWin32Calls.GetPlatform() == cEnumsAll.WindowsPlatform.X64)
+                if (BelbeRio.Utility.NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64)
                 {
                     lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILESX86), @"\BitDefender Antivirus Free\\")).ToLower());
                     lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILESX86), @"\BitDefender Dr\\")).ToLower());

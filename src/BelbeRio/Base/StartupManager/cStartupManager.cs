@@ -184,7 +184,7 @@ namespace BelbeRio.Base.StartupManager
                     // On 64-bit Windows, HKLM run keys are read through the 32-bit view as well as
                     // the default view, because the 32-bit view has its own copies of these keys.
                     // An entry found in both views is added twice and flagged as a duplicate.
-                    if (NativeWin32Calls.GetPlatform() == eOSPlatform.x64Windows)
+                    if (NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64)
                     {
                         GetStatupItemFromSpecifiedView(cRegMainLight.ROOT_KEY.HKEY_LOCAL_MACHINE, strSubKey, RegOperations.eRegWow64Options.KEY_WOW64_32KEY);
                     }
@@ -407,7 +407,7 @@ namespace BelbeRio.Base.StartupManager
 
                 try
                 {
-                    AddStartupFolder(Utils.GetSpecialFolderPath((int)cShellConstants.CSIDL.StartUp));
+                    AddStartupFolder(Utils.GetSpecialFolderPath((int)cEnumsAll.CSIDL.CSIDL_STARTUP));
                 }
                 catch (Exception ex)
                 {
@@ -416,7 +416,7 @@ namespace BelbeRio.Base.StartupManager
 
                 try
                 {
-                    AddStartupFolder(Utils.GetSpecialFolderPath((int)cShellConstants.CSIDL.CommonStartUp));
+                    AddStartupFolder(Utils.GetSpecialFolderPath((int)cEnumsAll.CSIDL.CSIDL_COMMON_STARTUP));
                 }
                 catch (Exception ex)
                 {

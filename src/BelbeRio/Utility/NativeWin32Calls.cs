@@ -1,0 +1,49 @@
+using System;
+using System.Runtime.InteropServices;
+using BelbeRio.Base;
+
+namespace BelbeRio.Utility
+{
+	/// <summary>
+	/// Facts about the system and the Windows calls that have no managed counterpart.
+	/// </summary>
+	public static class NativeWin32Calls
+	{
+		public const int MOVEFILE_DELAY_UNTIL_REBOOT = 0x4;
+
+		[DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+		public static extern bool MoveFileEx(string lpExistingFileName, string lpNewFileName, int dwFlags);
+
+		/// <summary>
+		/// X64 on a 64-bit operating system, whatever the bitness of this process.
+		/// </summary>
+		public static cEnumsAll.PROC_ARCHITECTURE GetPlatform()
+		{
+			try
+			{
+				return Environment.Is64BitOperatingSystem ? cEnumsAll.PROC_ARCHITECTURE.X64 : cEnumsAll.PROC_ARCHITECTURE.X86;
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("NativeWin32Calls.GetPlatform", ex);
+				return cEnumsAll.PROC_ARCHITECTURE.Unknown;
+			}
+		}
+
+		/// <summary>
+		/// True for a UNC path (\\server\share\...).
+		/// </summary>
+		public static bool PathIsNetworkPath(string sPath)
+		{
+			try
+			{
+				return sPath.StartsWith(@"\\");
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("NativeWin32Calls.PathIsNetworkPath", ex);
+				return false;
+			}
+		}
+	}
+}

@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BelbeRio.Base.StartupManager;
+using Microsoft.Win32;
+using Xunit;
+
+namespace TALREVIK.Tests
+{
+    public class cStartupManagerTests : IDisposable
+    {
+        private const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
+        private readonly string sValueName = "TalrevikTest" + Guid.NewGuid().ToString("N");
+        private readonly string sCreatedKey;
+        private readonly string sFolder;
+
+        public cStartupManagerTests()
+        {
+            TestEnvironment.Init();
+            sFolder = TestEnvironment.NewFolder();
+            sCreatedKey = FirstMissingKey(RunKey);
+        }
+
+        public void Dispose()
+        {
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(RunKey, true))
+            {
+                oKey?.DeleteValue(sValueName, false);
+            }
+            if (sCreatedKey != null)
+                Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
+        }
+
+        // The first missing key from Software\Microsoft down, which the test then creates and
+        // deletes again; Software itself is shared with the other tests.
+        private static string FirstMissingKey(string sPath)
+        {
+            string[] lsParts = sPath.Split('\\');
+            for (int n = 2; n <= lsParts.Length; n++)
+            {
+                string sKey = string.Join("\\", lsParts.Take(n));
+                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(sKey))
+                {
+                    if (oKey == null)
+                        return sKey;
+                }
+            }
+            return null;
+        }
+
+        private void WriteRunValue(string sData)
+        {
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(RunKey))
+            {
+                oKey.SetValue(sValueName, sData);
+            }
+        }
+
+        private List<cStartupItem> Scan(out List<cStartupItem> lsRaised)
+        {
+            List<cStartupItem> lsFound = new List<cStartupItem>();
+            cStartupManager oManager = new cStartupManager(false);
+            oManager.ItemFound += x => lsFound.Add(x);
+            oManager.Get_StartManagerDetails();
+            lsRaised = lsFound;
+            return oManager.listStartupItemsWithoutDups.Where(x => x.Name == sValueName).ToList();
+        }
+
+        [Fact]
+        public void List_FindsARunValue_WithPathArgumentsAndStatus()
+        {
+            string sTarget = Path.Combine(sFolder, "app.exe");
+            File.WriteAllText(sTarget, "");
+            WriteRunValue("\"" + sTarget + "\" --minimized");
+
+            List<cStartupItem> lsRaised;
+            cStartupItem oItem = Assert.Single(Scan(out lsRaised));
+
+            Assert.Contains(oItem, lsRaised);
+            Assert.Equal(sValueName.Substring(0, 35) + "...", oItem.DisplayName);
+            Assert.Equal(sTarget, oItem.Path);
+            Assert.Equal("--minimized", oItem.Args);
+            Assert.Equal("app.exe", oItem.FileName);
+            Assert.Equal(eStartupType.RegistryDefault_64_32_view, oItem.StartupType);
+            Assert.Equal(sValueName, oItem.ValueName);
+            Assert.Equal(eScanStatus.Clean, oItem.ScanStatus);
+        }
+
+        [Fact]
+        public void List_MarksAMissingTargetNotScanned()
+        {
+            string sTarget = Path.Combine(sFolder, "gone.exe");
+            WriteRunValue(sTarget + " /quiet");
+
+            List<cStartupItem> lsRaised;
+            cStartupItem oItem = Assert.Single(Scan(out lsRaised));
+
+            Assert.Equal(sTarget, oItem.Path);
+            Assert.Equal("/quiet", oItem.Args);
+            Assert.Equal(eScanStatus.NotScanned, oItem.ScanStatus);
+        }
+
+        [Fact]
+        public void List_SkipsAValueWithEmptyData()
+        {
+            WriteRunValue("");
+
+            List<cStartupItem> lsRaised;
+            Assert.Empty(Scan(out lsRaised));
+            Assert.DoesNotContain(lsRaised, x => x.Name == sValueName);
+        }
+
+        [Fact]
+        public void Remove_DeletesTheRunValueAndTheTarget()
+        {
+            string sTarget = Path.Combine(sFolder, "app.exe");
+            File.WriteAllText(sTarget, "");
+            WriteRunValue(sTarget);
+            cStartupManager oManager = new cStartupManager(false);
+            oManager.Get_StartManagerDetails();
+            cStartupItem oItem = oManager.listStartupItemsWithoutDups.Single(x => x.Name == sValueName);
+
+            oManager.RemoveStartupItem(oItem);
+
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(RunKey))
+            {
+                Assert.Null(oKey.GetValue(sValueName));
+            }
+            Assert.False(File.Exists(sTarget));
+        }
+    }
+}
