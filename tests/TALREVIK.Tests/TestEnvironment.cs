@@ -1,5 +1,7 @@
 using System;
+using System.Data.SQLite;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 using BelbeRio.Base;
 
 namespace TALREVIK.Tests
@@ -27,6 +29,43 @@ namespace TALREVIK.Tests
             string sFolder = Path.Combine(Root, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sFolder);
             return sFolder;
+        }
+
+        /// <summary>
+        /// A new security database made from the shipped schema, with no cache files beside it.
+        /// The tests that use it share the collection "Security database".
+        /// </summary>
+        public static SQLiteConnection NewSecurityDatabase()
+        {
+            foreach (string sFile in Directory.GetFiles(GlobalObjects.GetDatabasePath()))
+                File.Delete(sFile);
+            SQLiteConnection oConnection = new SQLiteConnection("Data Source=" + GlobalObjects.GetSecurityDBPath());
+            oConnection.Open();
+            Execute(oConnection, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SecurityDB.sql")));
+            return oConnection;
+        }
+
+        /// <summary>
+        /// Runs the SQL with the values as the parameters @p0, @p1, ...; an object that is not a
+        /// string or number is stored in binary form, as the database's Data columns are.
+        /// </summary>
+        public static void Execute(SQLiteConnection oConnection, string sSql, params object[] arrValues)
+        {
+            using (SQLiteCommand oCommand = new SQLiteCommand(sSql, oConnection))
+            {
+                for (int n = 0; n < arrValues.Length; n++)
+                    oCommand.Parameters.AddWithValue("@p" + n, arrValues[n] is string || arrValues[n] is int ? arrValues[n] : ToBytes(arrValues[n]));
+                oCommand.ExecuteNonQuery();
+            }
+        }
+
+        private static byte[] ToBytes(object oValue)
+        {
+            using (MemoryStream oStream = new MemoryStream())
+            {
+                new BinaryFormatter().Serialize(oStream, oValue);
+                return oStream.ToArray();
+            }
         }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Runtime.Serialization.Formatters.Binary;
 
 namespace BelbeRio.Base
 {
@@ -18,6 +19,8 @@ namespace BelbeRio.Base
 
 		public static cTaskSchedulerHelper oTaskScheduler = new cTaskSchedulerHelper();
 
+		public static cSerializeData SERIALIZE_DATA = new cSerializeData();
+
 		private static string GetDefaultDataFolder()
 		{
 			string sFolder = ConfigurationManager.AppSettings["DataFolder"];
@@ -31,6 +34,65 @@ namespace BelbeRio.Base
 		public static string GetLogFilePath()
 		{
 			return Path.Combine(DataFolder, "Logs", "TALREVIK.log");
+		}
+
+		/// <summary>
+		/// The folder of the signature database and of its definition cache files.
+		/// </summary>
+		public static string GetDatabasePath()
+		{
+			return Directory.CreateDirectory(Path.Combine(DataFolder, "Database")).FullName;
+		}
+
+		/// <summary>
+		/// The SQLite signature database, made from SecurityDB.sql.
+		/// </summary>
+		public static string GetSecurityDBPath()
+		{
+			return Path.Combine(GetDatabasePath(), "Security.db");
+		}
+
+		/// <summary>
+		/// The object that a database BLOB holds in binary form; throws when it holds none.
+		/// </summary>
+		public static T ByteArrayToObject<T>(byte[] arrData)
+		{
+			try
+			{
+				using (MemoryStream oStream = new MemoryStream(arrData))
+				{
+					return (T)new BinaryFormatter().Deserialize(oStream);
+				}
+			}
+			catch (Exception ex)
+			{
+				AppLogger.LogException("GlobalObjects.ByteArrayToObject", ex);
+				throw;
+			}
+		}
+
+		/// <summary>
+		/// Encodes or decodes a text column of the signature database: each printable ASCII
+		/// character is turned half way round the 94 of them (ROT47), so applying it twice gives
+		/// the text back.
+		/// </summary>
+		public static string EncryptDecryptString(string sText)
+		{
+			try
+			{
+				char[] arrChars = sText.ToCharArray();
+				for (int n = 0; n < arrChars.Length; n++)
+				{
+					if (arrChars[n] >= '!' && arrChars[n] <= '~')
+						arrChars[n] = (char)('!' + (arrChars[n] - '!' + 47) % 94);
+				}
+				return new string(arrChars);
+			}
+			catch (Exception ex)
+			{
+				AppLogger.LogException("GlobalObjects.EncryptDecryptString", ex);
+				return sText;
+			}
 		}
 
 		/// <summary>

@@ -35,6 +35,8 @@ namespace BelbeRio.SecScanner
         {
             try
             {
+                if (oSQliteCore.DatabaseConnection == null)
+                    oSQliteCore.CreateConnection(GlobalObjects.GetSecurityDBPath(), false, true, true, "", "");
                 // Every enum value is visited. RegistrySetting and Browsers fall through the
                 // switch without a case, so a full pass never writes their files. Those two are
                 // written only on demand, by DeSerializeDataFromFile.

@@ -23,6 +23,14 @@ namespace BelbeRio.Utility
 		}
 
 		/// <summary>
+		/// The check through the managed file API, which FileExists uses too.
+		/// </summary>
+		public static bool FileExistsManaged(string sPath)
+		{
+			return FileExists(sPath);
+		}
+
+		/// <summary>
 		/// Deletes the file now, or, when it is in use, has Windows delete it at the next start.
 		/// True when the file is gone or queued.
 		/// </summary>

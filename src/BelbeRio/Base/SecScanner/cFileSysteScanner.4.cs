@@ -74,7 +74,7 @@ namespace BelbeRio.Base.SecScanner
                     });
                     // Flush runs only after a file that exists has been searched, not when the
                     // file is missing or reading it failed.
-                    MemoryManagement.Flush();
+                    MemoryManagement.FlushMemory();
                 }
             }
             catch (Exception ex)

@@ -509,11 +509,11 @@ namespace BelbeRio.Base.SecScanner
                         }
                     }
                     DisplayScanedItem(oFileWithPeExt.sFilePath);
-                    // Calls MemoryManagement.Flush every 500 files, for example after files 500,
+                    // Calls MemoryManagement.FlushMemory every 500 files, for example after files 500,
                     // 1000 and so on, counting skipped and failed files as well.
                     if (nMemoryFlushCount % 500 == 0)
                     {
-                        MemoryManagement.Flush();
+                        MemoryManagement.FlushMemory();
                     }
                 }
                 catch (Exception e)
