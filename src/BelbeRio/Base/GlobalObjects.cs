@@ -21,6 +21,11 @@ namespace BelbeRio.Base
 
 		public static cSerializeData SERIALIZE_DATA = new cSerializeData();
 
+		/// <summary>
+		/// Set when a clean left a file to be deleted at the next start of Windows.
+		/// </summary>
+		public static bool ISREBOOTCLEANINGREQUIRED = false;
+
 		private static string GetDefaultDataFolder()
 		{
 			string sFolder = ConfigurationManager.AppSettings["DataFolder"];
@@ -101,6 +106,14 @@ namespace BelbeRio.Base
 		public static string GetIconSavePath()
 		{
 			return Directory.CreateDirectory(Path.Combine(DataFolder, "Icons")).FullName;
+		}
+
+		/// <summary>
+		/// The folder of the junk and privacy scan's logs, one list of found paths per scan item.
+		/// </summary>
+		public static string GetJunkLogPath()
+		{
+			return Directory.CreateDirectory(Path.Combine(DataFolder, "JunkLogs")).FullName;
 		}
 
 		/// <summary>

@@ -442,7 +442,7 @@ namespace BelbeRio.JunkBase
                         SubTraceType = eSubPrivacyTraceType.Cookies,
                         PathToScan = Path.Combine(x, @"Cookies"),
                         ScanRecursive = true,
-                        PathType = ePathType.Folder
+                        PathType = ePathType.File
                     });
                     LsPrivacyPathList.Add(new cPrivacyScanItem()
                     {
@@ -451,9 +451,9 @@ namespace BelbeRio.JunkBase
                         SubTraceType = eSubPrivacyTraceType.Cookies,
                         PathToScan = Path.Combine(x, @"Cookies-Journal"),
                         ScanRecursive = true,
-                        PathType = ePathType.Folder
+                        PathType = ePathType.File
                     });
-                    // The Chrome Cookies path appears twice: once as a Folder item and once as a
+                    // The Chrome Cookies path appears twice: once as a File item and once as a
                     // Sqlite item that reads its cookies table. Both entries share one
                     // SubTraceType.
                     LsPrivacyPathList.Add(new cPrivacyScanItem()
@@ -501,7 +501,7 @@ namespace BelbeRio.JunkBase
                         SubTraceType = eSubPrivacyTraceType.Visited_links,
                         PathToScan = Path.Combine(x, @"Visited Links"),
                         ScanRecursive = true,
-                        PathType = ePathType.Folder
+                        PathType = ePathType.File
                     });
                     LsPrivacyPathList.Add(new cPrivacyScanItem()
                     {
@@ -510,7 +510,7 @@ namespace BelbeRio.JunkBase
                         SubTraceType = eSubPrivacyTraceType.History,
                         PathToScan = Path.Combine(x, @"History"),
                         ScanRecursive = true,
-                        PathType = ePathType.Folder
+                        PathType = ePathType.File
                     });
                     LsPrivacyPathList.Add(new cPrivacyScanItem()
                     {
@@ -519,7 +519,7 @@ namespace BelbeRio.JunkBase
                         SubTraceType = eSubPrivacyTraceType.History,
                         PathToScan = Path.Combine(x, @"History-Journal"),
                         ScanRecursive = true,
-                        PathType = ePathType.Folder
+                        PathType = ePathType.File
                     });
                     LsPrivacyPathList.Add(new cPrivacyScanItem()
                     {
@@ -583,7 +583,7 @@ namespace BelbeRio.JunkBase
         /// Windows temp folders, font caches and thumbnail caches.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
-        public static List<cPrivacyScanItem> GetJunkPathsToScan()
+        public static List<cJunkScanItem> GetJunkPathsToScan()
         {
             LsJunkPathList = null;
             try
@@ -673,9 +673,9 @@ namespace BelbeRio.JunkBase
             }
             catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("JunkPrivacyLocs.GetPrivacyPathsToScan", ex);
+                GlobalObjects.AppLogger.LogException("JunkPrivacyLocs.GetJunkPathsToScan", ex);
             }
-            return LsPrivacyPathList;
+            return LsJunkPathList;
         }
         /// <summary>
         /// A folder counts as usable only if the current user can both read and write it. A failed

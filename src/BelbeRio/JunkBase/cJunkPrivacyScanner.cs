@@ -75,7 +75,7 @@ namespace BelbeRio.JunkBase
         private bool _PauseClean = false;
         private bool _StopClean = false;
 
-        public BelbeRio.Settings.cLastScanSettings oLastScanResults;
+        public BelbeRio.Settings.cLstScanSett oLastScanResults;
 
         private BackgroundWorker _oProcessAsyncBackgroundWorker;
 
@@ -303,7 +303,7 @@ namespace BelbeRio.JunkBase
 
                 ScanJunkItems();
 
-                JunkPrivSectionScanCompleted?.Invoke(eBaseSections.Disk_Privacy_Cleaner);
+                JunkPrivSectionScanCompleted?.Invoke(eBaseSections.Disk_Junk_Cleaner);
 
                 Thread.Sleep(207);
             }
@@ -665,7 +665,8 @@ namespace BelbeRio.JunkBase
                     }
                     // The count is incremented before the item is processed, so progress runs from
                     // 1 up to the number of items.
-                    JunkPrivCleanProgress?.Invoke(++nExistingCount, mItem);
+                    nExistingCount++;
+                    JunkPrivCleanProgress?.Invoke(nExistingCount, mItem);
                     if (mItem.PrivacyFoundItem != null)
                     {
                         ePathType oPathType = mItem.PrivacyFoundItem.PathType;
@@ -680,7 +681,7 @@ namespace BelbeRio.JunkBase
                                 mItem.Cleaned = 1;
                                 break;
                             case ePathType.File:
-                                mItem.Cleaned = 1;
+                                mItem.Cleaned = TryDeleteFile(mItem.PrivacyFoundItem.FileDetails) ? 1 : 0;
                                 break;
                             case ePathType.Folder:
                                 // FileDetails names the log file written during the scan. Its path
@@ -692,8 +693,7 @@ namespace BelbeRio.JunkBase
                                     {
                                         if (str.ToLower().Equals(x.ToLower()))
                                         {
-                                            TryDeleteFile(x);
-                                            return true;
+                                            return TryDeleteFile(x);
                                         }
                                     }
                                     return false;
@@ -719,7 +719,7 @@ namespace BelbeRio.JunkBase
                                 mItem.Cleaned = 1;
                                 break;
                             case ePathType.File:
-                                mItem.Cleaned = 1;
+                                mItem.Cleaned = TryDeleteFile(mItem.JunkFoundItem.FileDetails) ? 1 : 0;
                                 break;
                             case ePathType.Folder:
                                 List<string> oSerializedData = GlobalObjects.SERIALIZE_DATA.DeserializeObjectFromXMLColl<string>(mItem.JunkFoundItem.FileDetails).OrderByDescending(X => X).ToList();
@@ -729,8 +729,7 @@ namespace BelbeRio.JunkBase
                                      {
                                          if (str.ToLower().Equals(x.ToLower()))
                                          {
-                                             TryDeleteFile(x);
-                                             return true;
+                                             return TryDeleteFile(x);
                                          }
                                      }
                                      return false;
@@ -747,6 +746,7 @@ namespace BelbeRio.JunkBase
                     }
                     return true;
                 });
+                nCurrrentCount = nExistingCount;
             }
             catch (Exception ex)
             {
@@ -761,9 +761,9 @@ namespace BelbeRio.JunkBase
 
         /// <summary>
         /// Deletes every path recorded for each Folder item. Paths for which TryDeleteFile returns
-        /// true are removed from the log; the rest are written back. The item is marked cleaned
-        /// whether or not any deletion succeeded. Pause, stop and progress behave as in the
-        /// overload above.
+        /// true are removed from the log; the rest are written back and counted in TotalItem, and
+        /// the item is marked cleaned only when none is left. Pause, stop and progress behave as in
+        /// the overload above.
         /// </summary>
         public bool RemoveJunkPrivTraces(IEnumerable<ScanResult> LsDetectedItems, ref int nCurrrentCount)
         {
@@ -789,7 +789,8 @@ namespace BelbeRio.JunkBase
                     {
                         return false;
                     }
-                    JunkPrivCleanProgress?.Invoke(++nExistingCount, mItem);
+                    nExistingCount++;
+                    JunkPrivCleanProgress?.Invoke(nExistingCount, mItem);
                     if (mItem.PrivacyFoundItem != null)
                     {
                         ePathType oPathType = mItem.PrivacyFoundItem.PathType;
@@ -800,7 +801,7 @@ namespace BelbeRio.JunkBase
                                 mItem.Cleaned = 1;
                                 break;
                             case ePathType.File:
-                                mItem.Cleaned = 1;
+                                mItem.Cleaned = TryDeleteFile(mItem.PrivacyFoundItem.FileDetails) ? 1 : 0;
                                 break;
                             case ePathType.Folder:
                                 List<string> oSerializedData = GlobalObjects.SERIALIZE_DATA.DeserializeObjectFromXMLColl<string>(mItem.PrivacyFoundItem.FileDetails).OrderByDescending(X => X).ToList();
@@ -810,8 +811,9 @@ namespace BelbeRio.JunkBase
                                 {
                                     return TryDeleteFile(x);
                                 });
+                                mItem.PrivacyFoundItem.TotalItem = oSerializedData.Count;
                                 GlobalObjects.SERIALIZE_DATA.SerializeObjToXML<List<string>>(oSerializedData, mItem.PrivacyFoundItem.FileDetails, true);
-                                mItem.Cleaned = 1;
+                                mItem.Cleaned = oSerializedData.Count > 0 ? 0 : 1;
                                 break;
                             case ePathType.Registry:
                                 break;
@@ -830,7 +832,7 @@ namespace BelbeRio.JunkBase
                                 mItem.Cleaned = 1;
                                 break;
                             case ePathType.File:
-                                mItem.Cleaned = 1;
+                                mItem.Cleaned = TryDeleteFile(mItem.JunkFoundItem.FileDetails) ? 1 : 0;
                                 break;
                             case ePathType.Folder:
                                 List<string> oSerializedData = GlobalObjects.SERIALIZE_DATA.DeserializeObjectFromXMLColl<string>(mItem.JunkFoundItem.FileDetails).OrderByDescending(X => X).ToList();
@@ -838,8 +840,9 @@ namespace BelbeRio.JunkBase
                                 {
                                     return TryDeleteFile(x);
                                 });
+                                mItem.JunkFoundItem.TotalItem = oSerializedData.Count;
                                 GlobalObjects.SERIALIZE_DATA.SerializeObjToXML<List<string>>(oSerializedData, mItem.JunkFoundItem.FileDetails, true);
-                                mItem.Cleaned = 1;
+                                mItem.Cleaned = oSerializedData.Count > 0 ? 0 : 1;
                                 break;
                             case ePathType.Registry:
                                 break;
@@ -849,6 +852,7 @@ namespace BelbeRio.JunkBase
                     }
                     return true;
                 });
+                nCurrrentCount = nExistingCount;
             }
             catch (Exception ex)
             {

@@ -294,7 +294,7 @@ namespace BelbeRio.SecBase
         /// </summary>
         public string DEFAULT_VALUEDATE_TOREPLACE = "(VALUE NOT SET),0,0,0";
 
-        public cLastScanSettings oLastScanResults;
+        public cLstScanSett oLastScanResults;
 
         //Initialize Scanner
         public SecurityScanner()
@@ -311,7 +311,7 @@ namespace BelbeRio.SecBase
             oStartManager = new cStartupManager(false);
             LsFoundData = new List<ScanResult>();
             _cLightning = new cRegMainLight();            
-            oLastScanResults = new cLastScanSettings();
+            oLastScanResults = new cLstScanSett();
         }
 
         //Initialize Scan type

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 using BelbeRio.Base;
 
@@ -28,6 +29,38 @@ namespace BelbeRio.Utility
 				GlobalObjects.AppLogger.LogException("NativeWin32Calls.GetPlatform", ex);
 				return cEnumsAll.PROC_ARCHITECTURE.Unknown;
 			}
+		}
+
+		/// <summary>
+		/// The folder of a shell folder id (CSIDL).
+		/// </summary>
+		public static string GetShFolderPath(cEnumsAll.CSIDL csidl)
+		{
+			return Utils.GetSpecialFolderPath((int)csidl);
+		}
+
+		/// <summary>
+		/// The attributes of the file or folder; -1 (INVALID_FILE_ATTRIBUTES) when there is none.
+		/// </summary>
+		public static int GetFileAttributes(string sPath)
+		{
+			try
+			{
+				return PathFileExists(sPath) == 1 ? (int)File.GetAttributes(sPath) : -1;
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("NativeWin32Calls.GetFileAttributes", ex);
+				return -1;
+			}
+		}
+
+		/// <summary>
+		/// 1 when a file or folder is at the path, else 0.
+		/// </summary>
+		public static int PathFileExists(string sPath)
+		{
+			return File.Exists(sPath) || Directory.Exists(sPath) ? 1 : 0;
 		}
 
 		/// <summary>

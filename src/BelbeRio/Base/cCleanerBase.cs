@@ -1,0 +1,89 @@
+using System;
+using System.IO;
+using BelbeRio.Utility;
+
+namespace BelbeRio.Base
+{
+	/// <summary>
+	/// What the scanners share: the recent-scan hooks, file sizes and file deletes.
+	/// </summary>
+	public class cCleanerBase
+	{
+		/// <summary>
+		/// The scanners keep no results of an earlier scan to show again, so there is no
+		/// recent-scan state to prepare.
+		/// </summary>
+		public void InitBaseForRecentScan()
+		{
+		}
+
+		/// <summary>
+		/// True when a finding must not be recorded because the results of a recent scan are
+		/// shown instead; none are kept, so every finding is recorded.
+		/// </summary>
+		public bool IgnoreAddingIfRecentScan(bool bIgnore)
+		{
+			return false;
+		}
+
+		/// <summary>
+		/// The length of the file in bytes; 0 when it can't be read.
+		/// </summary>
+		public long GetFileSize(string sPath)
+		{
+			try
+			{
+				return new FileInfo(sPath).Length;
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cCleanerBase.GetFileSize", ex);
+				return 0;
+			}
+		}
+
+		/// <summary>
+		/// The size in the largest unit that keeps it at 1 or more: 512 bytes, 1.5 KB, 2.25 MB.
+		/// </summary>
+		public string GetFormattedSize(long nSize)
+		{
+			try
+			{
+				string[] arrUnits = { "bytes", "KB", "MB", "GB", "TB" };
+				double dSize = nSize;
+				int nUnit = 0;
+				while (dSize >= 1024 && nUnit < arrUnits.Length - 1)
+				{
+					dSize /= 1024;
+					nUnit++;
+				}
+				return string.Format("{0:0.##} {1}", dSize, arrUnits[nUnit]);
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cCleanerBase.GetFormattedSize", ex);
+				return nSize.ToString();
+			}
+		}
+
+		/// <summary>
+		/// Deletes the file, or, when it is in use, leaves it to Windows to delete at the next start
+		/// and sets GlobalObjects.ISREBOOTCLEANINGREQUIRED. True when the file is gone or queued.
+		/// </summary>
+		public bool TryDeleteFile(string sPath)
+		{
+			try
+			{
+				bool bDone = cFileSystemHelper.DeleteFileWithReboot(sPath);
+				if (bDone && File.Exists(sPath))
+					GlobalObjects.ISREBOOTCLEANINGREQUIRED = true;
+				return bDone;
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cCleanerBase.TryDeleteFile", ex);
+				return false;
+			}
+		}
+	}
+}
