@@ -1,8 +1,10 @@
 using System;
 using System.Data.SQLite;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using BelbeRio.Base;
+using Microsoft.Win32;
 
 namespace TALREVIK.Tests
 {
@@ -29,6 +31,25 @@ namespace TALREVIK.Tests
             string sFolder = Path.Combine(Root, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sFolder);
             return sFolder;
+        }
+
+        /// <summary>
+        /// The first key of the HKCU path that is missing, from Software\Microsoft down, which the
+        /// test then creates and deletes again (null when all exist); Software itself is shared.
+        /// </summary>
+        public static string FirstMissingKey(string sPath)
+        {
+            string[] lsParts = sPath.Split('\\');
+            for (int n = 2; n <= lsParts.Length; n++)
+            {
+                string sKey = string.Join("\\", lsParts.Take(n));
+                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(sKey))
+                {
+                    if (oKey == null)
+                        return sKey;
+                }
+            }
+            return null;
         }
 
         /// <summary>

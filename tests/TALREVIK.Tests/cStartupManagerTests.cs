@@ -19,7 +19,7 @@ namespace TALREVIK.Tests
         {
             TestEnvironment.Init();
             sFolder = TestEnvironment.NewFolder();
-            sCreatedKey = FirstMissingKey(RunKey);
+            sCreatedKey = TestEnvironment.FirstMissingKey(RunKey);
         }
 
         public void Dispose()
@@ -30,23 +30,6 @@ namespace TALREVIK.Tests
             }
             if (sCreatedKey != null)
                 Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
-        }
-
-        // The first missing key from Software\Microsoft down, which the test then creates and
-        // deletes again; Software itself is shared with the other tests.
-        private static string FirstMissingKey(string sPath)
-        {
-            string[] lsParts = sPath.Split('\\');
-            for (int n = 2; n <= lsParts.Length; n++)
-            {
-                string sKey = string.Join("\\", lsParts.Take(n));
-                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(sKey))
-                {
-                    if (oKey == null)
-                        return sKey;
-                }
-            }
-            return null;
         }
 
         private void WriteRunValue(string sData)

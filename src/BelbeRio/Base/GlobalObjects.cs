@@ -2,6 +2,7 @@ using System;
 using System.Configuration;
 using System.IO;
 using System.Runtime.Serialization.Formatters.Binary;
+using BelbeRio.SecBase;
 
 namespace BelbeRio.Base
 {
@@ -20,6 +21,8 @@ namespace BelbeRio.Base
 		public static cTaskSchedulerHelper oTaskScheduler = new cTaskSchedulerHelper();
 
 		public static cSerializeData SERIALIZE_DATA = new cSerializeData();
+
+		public static cSecExclusion oSecExclusion = new cSecExclusion();
 
 		/// <summary>
 		/// Set when a clean left a file to be deleted at the next start of Windows.
@@ -98,6 +101,14 @@ namespace BelbeRio.Base
 				AppLogger.LogException("GlobalObjects.EncryptDecryptString", ex);
 				return sText;
 			}
+		}
+
+		/// <summary>
+		/// The security scan's exclusion list: the findings the user chose to ignore.
+		/// </summary>
+		public static string GetSecExlcusionListPath()
+		{
+			return Path.Combine(Directory.CreateDirectory(Path.Combine(DataFolder, "Exclusions")).FullName, "SecExclusion.bin");
 		}
 
 		/// <summary>

@@ -66,5 +66,15 @@ namespace BelbeRio.Base
 				return null;
 			}
 		}
+
+		public RegistryHive GetRootRegHiveFromEnumROOT(cRegMainLight.ROOT_KEY oRoot)
+		{
+			return GetRootHiveFromString(oRoot.ToString());
+		}
+
+		public RegistryKey GetRootRegKeyFromEnumROOT(cRegMainLight.ROOT_KEY oRoot)
+		{
+			return GetRootKeyFromString(oRoot.ToString());
+		}
 	}
 }

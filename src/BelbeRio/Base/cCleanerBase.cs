@@ -1,11 +1,14 @@
 using System;
 using System.IO;
+using System.ServiceProcess;
+using Microsoft.Win32;
 using BelbeRio.Utility;
 
 namespace BelbeRio.Base
 {
 	/// <summary>
-	/// What the scanners share: the recent-scan hooks, file sizes and file deletes.
+	/// What the scanners share: the recent-scan hooks, file sizes, and the removal of files,
+	/// folders and services.
 	/// </summary>
 	public class cCleanerBase
 	{
@@ -82,6 +85,69 @@ namespace BelbeRio.Base
 			catch (Exception ex)
 			{
 				GlobalObjects.AppLogger.LogException("cCleanerBase.TryDeleteFile", ex);
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Deletes the finding's file as TryDeleteFile does. A Firefox extension (bIsFirefoxExtension)
+		/// is one file in the profile, removed the same way.
+		/// </summary>
+		public bool DeleteMainFile(ScanResult oItem, bool bIsFirefoxExtension = false)
+		{
+			return TryDeleteFile(oItem.FullPath);
+		}
+
+		/// <summary>
+		/// Deletes the finding's folder with all it holds; false when it is not all gone.
+		/// </summary>
+		public bool DeleteMainFolder(ScanResult oItem)
+		{
+			try
+			{
+				Directory.Delete(oItem.FullPath, true);
+				return true;
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cCleanerBase.DeleteMainFolder", ex);
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Stops the finding's service (its Name) where the service control manager answers, then
+		/// removes its registration under cServiceController.SERVICES_KEY; false when the service
+		/// is not registered.
+		/// </summary>
+		public bool DeleteService(ScanResult oItem)
+		{
+			try
+			{
+				// An empty name would name the whole Services key.
+				if (oItem.Name == string.Empty)
+					return false;
+				try
+				{
+					using (ServiceController oService = new ServiceController(oItem.Name))
+					{
+						oService.Stop();
+					}
+				}
+				catch (Exception ex)
+				{
+					// Not running, or no service control manager (Mono).
+					GlobalObjects.AppLogger.LogException("cCleanerBase.DeleteService", ex);
+				}
+				using (RegistryKey oServices = Registry.LocalMachine.OpenSubKey(cServiceController.SERVICES_KEY, true))
+				{
+					oServices.DeleteSubKeyTree(oItem.Name);
+				}
+				return true;
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cCleanerBase.DeleteService", ex);
 				return false;
 			}
 		}

@@ -6,6 +6,7 @@ using BelbeRio.Base;
 using BelbeRio.Utility;
 using BelbeRio.Base.StartupManager;
 using BelbeRio.DBObjects;
+using BelbeRio.JunkBase;
 using BelbeRio.Settings;
 using OpenLoader = BelbeRio.Base.cDataLoader;
 using Microsoft.Win32;
@@ -1470,7 +1471,7 @@ namespace BelbeRio.SecBase
 
                 //Create All Profile Paths
                 lsAllProfilePathsCombined = new List<string>();
-                cFileSystemHelper.MozillaProfiles.ForEach(
+                JunkPrivacyLocs.MozillaProfiles.ForEach(
                     basePath =>
                     {
                         lsAllProfilePathsCombined.AddRange(LsFFExtensionsToScan.Select(ffExt => string.Format(Constants.C_CHARACTER_2146, basePath, ffExt)));
@@ -1533,7 +1534,7 @@ namespace BelbeRio.SecBase
 
                 //Create All Profile Paths
                 lsAllProfilePathsCombined = new List<string>();
-                cFileSystemHelper.MozillaProfiles.ForEach(
+                JunkPrivacyLocs.MozillaProfiles.ForEach(
                     basePath =>
                     {
                         lsAllProfilePathsCombined.AddRange(LsFFFilesToScan.Select(ffFiles => Path.Combine(basePath, ffFiles)));
@@ -1596,7 +1597,7 @@ namespace BelbeRio.SecBase
 
                 //Create All Profile Paths
                 lsAllChromePathsCombined = new List<string>();
-                cFileSystemHelper.ChromeProfiles.ForEach(
+                JunkPrivacyLocs.ChromeProfiles.ForEach(
                     basePath =>
                     {
                         lsAllChromePathsCombined.AddRange(LsGCExtensionsToScan.Select(gcExt => string.Format(Constants.C_CHARACTER_2156, basePath, gcExt)));
@@ -1658,7 +1659,7 @@ namespace BelbeRio.SecBase
 
                 //Create All Profile Paths
                 lsAllChromePathsCombined = new List<string>();
-                cFileSystemHelper.ChromeProfiles.ForEach(
+                JunkPrivacyLocs.ChromeProfiles.ForEach(
                     basePath =>
                     {
                         // Entries containing the tested marker yield one candidate path; all
@@ -1739,10 +1740,7 @@ namespace BelbeRio.SecBase
 
                     if (oRegKey != null)
                     {
-                        // Names are lowercased before matching against a pattern with capitalised
-                        // words, so only names that are entirely lowercase in the registry can
-                        // match. The lowered name is then also used to read the value.
-                        oRegKey.GetValueNames().Select(x => x.ToLower()).Where(y => RegexValueName.IsMatch(y)).ToList().ForEach(valName =>
+                        oRegKey.GetValueNames().Where(y => RegexValueName.IsMatch(y)).ToList().ForEach(valName =>
                             {
                                 string valData = Convert.ToString(oRegKey.GetValue(valName));
                                 
@@ -2040,9 +2038,6 @@ namespace BelbeRio.SecBase
                                 mItem.Cleaned = this.DeleteMainFile(mItem, true) == true ? 1 : 0;
                                 break;
                         }
-                        // Cleaned is set to 1 for every item reached, whatever the removal call
-                        // above returned, so it overwrites the 0 stored for a failed removal.
-                        mItem.Cleaned = 1;
                         return true;
                     });
             }
@@ -2087,7 +2082,7 @@ namespace BelbeRio.SecBase
                         x = new cStartupItem() { StartupType = mItem.StartupType, Name = mItem.StartupName, Location = eStartupType.TaskSchedule.ToString(), Path = mItem.FullPath};
                         break;
                 }
-                bResult = this.oStartManager.RemoveStartupItem(x, suppressEvent: true);
+                bResult = this.oStartManager.RemoveStartupItem(x);
             }
             catch (Exception ex)
             {

@@ -4,6 +4,7 @@ using System.Linq;
 using BelbeRio.Base;
 using BelbeRio.Settings;
 using BelbeRio.JunkBase;
+using StartupManager = BelbeRio.Base.StartupManager;
 
 namespace BelbeRio.SecBase
 {
@@ -75,6 +76,7 @@ namespace BelbeRio.SecBase
                 // The result of the save is not checked, so true is returned even when the write
                 // fails.
                 GlobalObjects.SERIALIZE_DATA.SerializeBinData<ScanResult>(ls, GlobalObjects.GetSecExlcusionListPath());
+                lsExclusionItems = ls;
                 bResult = true;
                 return bResult;
             }

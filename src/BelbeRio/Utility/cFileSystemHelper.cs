@@ -1,11 +1,13 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using BelbeRio.Base;
 
 namespace BelbeRio.Utility
 {
 	/// <summary>
-	/// File checks and deletes.
+	/// File checks, deletes and the folders the security scan searches.
 	/// </summary>
 	public static class cFileSystemHelper
 	{
@@ -19,6 +21,47 @@ namespace BelbeRio.Utility
 			{
 				GlobalObjects.AppLogger.LogException("cFileSystemHelper.FileExists", ex);
 				return false;
+			}
+		}
+
+		public static bool DirectoryExists(string sPath)
+		{
+			try
+			{
+				return Directory.Exists(sPath);
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cFileSystemHelper.DirectoryExists", ex);
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// The folders in which the security scan looks for its listed files and folders: the
+		/// program, data, system and startup folders and the temporary folder, each that exists,
+		/// once.
+		/// </summary>
+		public static List<string> GetSearchDirectoryList()
+		{
+			try
+			{
+				Environment.SpecialFolder[] arrFolders =
+				{
+					Environment.SpecialFolder.ProgramFiles, Environment.SpecialFolder.ProgramFilesX86,
+					Environment.SpecialFolder.CommonProgramFiles, Environment.SpecialFolder.CommonProgramFilesX86,
+					Environment.SpecialFolder.CommonApplicationData, Environment.SpecialFolder.ApplicationData,
+					Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolder.Windows,
+					Environment.SpecialFolder.System, Environment.SpecialFolder.SystemX86,
+					Environment.SpecialFolder.Startup, Environment.SpecialFolder.CommonStartup
+				};
+				return arrFolders.Select(Environment.GetFolderPath).Concat(new[] { Path.GetTempPath() })
+					.Where(Directory.Exists).Distinct(StringComparer.OrdinalIgnoreCase).ToList();
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cFileSystemHelper.GetSearchDirectoryList", ex);
+				return new List<string>();
 			}
 		}
 

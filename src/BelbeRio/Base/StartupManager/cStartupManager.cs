@@ -577,7 +577,7 @@ namespace BelbeRio.Base.StartupManager
         /// <summary>
         /// With checkDuplicates set, every scanned item whose name matches, ignoring case, is
         /// removed. The removal method follows oItem's startup type, not each match's own type. In
-        /// that branch the return value stays false even on success.
+        /// that branch the return value is true once a match was found.
         /// </summary>
         public bool RemoveStartupItem(cStartupItem oItem, bool checkDuplicates = true, bool IsDeletFileAlso = true)
         {
@@ -607,6 +607,7 @@ namespace BelbeRio.Base.StartupManager
                         }
                         if (IsDeletFileAlso)
                             cFileSystemHelper.DeleteFileWithReboot(x.Path);
+                        RemovedStatus = true;
                         return true;
                     });
                 }
