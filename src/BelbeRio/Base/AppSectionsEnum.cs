@@ -182,6 +182,13 @@ namespace BelbeRio.Base
         [Title("IDS_DISK_SUBTITLE2")]
         [Description("IDS_DISK_DESC2")]
         Disk_Junk_Cleaner,
+
+        [Title("IDS_SECURITY_SUBTITLE1")]
+        [Description("IDS_SECURITY_DESC1")]
+        Security_Md5Hash,
+        [Title("IDS_SECURITY_SUBTITLE2")]
+        [Description("IDS_SECURITY_DESC2")]
+        ScanForSafety,
     }
 
     /// <summary>
@@ -222,8 +229,8 @@ namespace BelbeRio.Base
     }
 
     /// <summary>
-    /// Values are fixed 0 to 37; Description holds a single glyph, not a resource key, except for
-    /// None and Sec_Browser.
+    /// Values are fixed 0 to 39; Description holds a single glyph, not a resource key, except for
+    /// None, Sec_Browser and BrowserSetting.
     /// </summary>
     public enum eSubTypes
     {
@@ -347,7 +354,13 @@ namespace BelbeRio.Base
         Web_Firewall = 36,
         [Title("IDS_UPDATE_DRIVERS")]
         [Description("$")]
-        Driver_Updater = 37
+        Driver_Updater = 37,
+        [Title("IDS_SECSCAT_FILEDIR")]
+        [Description("N")]
+        Sec_Md5CRC = 38,
+        [Title("IDS_SECURITY_SUBTITLE2")]
+        [Description("IDS_SECURITY_DESC2")]
+        BrowserSetting = 39
     }
 
     /// <summary>

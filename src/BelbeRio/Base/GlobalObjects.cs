@@ -1,7 +1,9 @@
 using System;
 using System.Configuration;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
+using BelbeRio.Base.Data;
 using BelbeRio.SecBase;
 
 namespace BelbeRio.Base
@@ -28,6 +30,30 @@ namespace BelbeRio.Base
 		/// Set when a clean left a file to be deleted at the next start of Windows.
 		/// </summary>
 		public static bool ISREBOOTCLEANINGREQUIRED = false;
+
+		public static cGeneralSettings GENERAL_SETTINGS = new cGeneralSettings();
+
+		/// <summary>
+		/// Files larger than this many bytes are not hashed by the security scan (50 MB).
+		/// </summary>
+		public static long MAX_FILE_SIZE_TO_SCAN = 50L * 1024 * 1024;
+
+		/// <summary>
+		/// Paths this long or longer (MAX_PATH) are left out of the checksum scan.
+		/// </summary>
+		public static int MAX_FILE_LENGTH_TO_SCAN = 260;
+
+		/// <summary>
+		/// The user profile folders of the machine.
+		/// </summary>
+		public static cRegistryStore RegistryStore = new cRegistryStore();
+
+		/// <summary>
+		/// "x64" on a 64-bit operating system, else "x86".
+		/// </summary>
+		public static string SystemType = Environment.Is64BitOperatingSystem ? "x64" : "x86";
+
+		public static cSApplication SApplication = new cSApplication();
 
 		private static string GetDefaultDataFolder()
 		{
@@ -125,6 +151,60 @@ namespace BelbeRio.Base
 		public static string GetJunkLogPath()
 		{
 			return Directory.CreateDirectory(Path.Combine(DataFolder, "JunkLogs")).FullName;
+		}
+
+		/// <summary>
+		/// The paths of compressed files, as a regular expression.
+		/// </summary>
+		public static string GetCompressFilePattern()
+		{
+			return AppConstants.sCompressFilePath_Regex;
+		}
+
+		/// <summary>
+		/// The paths of executable (PE) files by their extension, as a regular expression.
+		/// </summary>
+		public static string GetPEFilePattern()
+		{
+			return @"\.(exe|dll|sys|scr|com|ocx|cpl|drv)$";
+		}
+
+		/// <summary>
+		/// True when the scan settings ask for a deep scan, which covers the whole disk; the other
+		/// scans cover the user profile.
+		/// </summary>
+		public static bool IsFullSystemScan()
+		{
+			return GENERAL_SETTINGS.ScanType == cEnumsAll.eScanType.DeepScan;
+		}
+
+		public static string GetUserProfilePath()
+		{
+			return Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+		}
+
+		/// <summary>
+		/// The folder that compressed files are extracted to for the security scan.
+		/// </summary>
+		public static string TempPathForExtractCompressFile()
+		{
+			return Path.Combine(DataFolder, "Extract");
+		}
+
+		/// <summary>
+		/// True when the folder holds at least one file, in it or below it.
+		/// </summary>
+		public static bool IsFolderHashFile(string sFolder)
+		{
+			try
+			{
+				return Directory.EnumerateFiles(sFolder, "*", SearchOption.AllDirectories).Any();
+			}
+			catch (Exception ex)
+			{
+				AppLogger.LogException("GlobalObjects.IsFolderHashFile", ex);
+				return false;
+			}
 		}
 
 		/// <summary>

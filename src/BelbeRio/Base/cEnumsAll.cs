@@ -7,6 +7,32 @@ namespace BelbeRio.Base
 	public class cEnumsAll
 	{
 		/// <summary>
+		/// Names and texts of Firefox's files and settings that the browser hijack check reads.
+		/// </summary>
+		public static class cConstants
+		{
+			public static readonly cRegExHelper sRegEx = new cRegExHelper();
+
+			public const string FirefoxDatabasePath = "places.sqlite";
+			public const string sFBShortUrl = "fb.me";
+			public const string sWhiteListSearchURL = "//";
+			public const string FirefoxyBrowserHomePage = "browser.startup.homepage";
+			public const string FirefoxxBrowserHomePage = "browser.newtab.url";
+			public const string jsonsearchURL = "\"template\"";
+
+			public class cRegExHelper
+			{
+				/// <summary>
+				/// The file name as a search pattern of Directory.GetFiles: the name itself.
+				/// </summary>
+				public string GetEscapedPath(string sFileName)
+				{
+					return sFileName;
+				}
+			}
+		}
+
+		/// <summary>
 		/// Values match the Win32 AnimateWindow flags and are combined bitwise, for example
 		/// AW_SLIDE | AW_HOR_POSITIVE = 262145.
 		/// </summary>
@@ -660,7 +686,9 @@ namespace BelbeRio.Base
 			Startup,
 			Services,
 			BrowserSettings,
-			BrowserSearch
+			BrowserSearch,
+			BrowserFix,
+			BrowserAccelerators
 		}
 
 		public enum eScanSection
@@ -678,7 +706,13 @@ namespace BelbeRio.Base
 			[Title("IDS_WINDOW_SETTING")]
 			InvalidWindowSetting,
 			[Title("IDS_BROWSER_SECURITY")]
-			BrowserSecurity
+			BrowserSecurity,
+			[Title("IDS_FILES_FOLDER_COOKIES_THREATS")]
+			Md5Crc,
+			[Title("IDS_BROWSER_SECURITY")]
+			Chrome,
+			[Title("IDS_BROWSER_SECURITY")]
+			Firefox
 		}
 
 		[Obfuscation(Feature = "properties renaming", ApplyToMembers = true)]
@@ -692,6 +726,17 @@ namespace BelbeRio.Base
 			DeepScan,
 			[Title("IDS_CUSTOM_SCAN")]
 			CustomScan
+		}
+
+		/// <summary>
+		/// The browser a hijack entry belongs to, as its signature id.
+		/// </summary>
+		public enum eSearchBrowser
+		{
+			googlechrome,
+			mozilla,
+			firefox,
+			internetexplorer
 		}
 
 		/// <summary>
@@ -745,6 +790,28 @@ namespace BelbeRio.Base
 			LogOff,
 			Restart,
 			RestartInternetExplorer
+		}
+
+		/// <summary>
+		/// What the user knows of a threat: Aware when it has been found and shown.
+		/// </summary>
+		public enum eThreatStatus
+		{
+			Aware
+		}
+
+		/// <summary>
+		/// A service's state, with the numbers the service control manager gives it.
+		/// </summary>
+		public enum ServiceControllerStatus
+		{
+			Stopped = 1,
+			StartPending = 2,
+			StopPending = 3,
+			Running = 4,
+			ContinuePending = 5,
+			PausePending = 6,
+			Paused = 7
 		}
 
 		/// <summary>

@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using Microsoft.VisualBasic;
 using BelbeRio.Base;
 using BelbeRio.Utility;
-using Delimon.Win32.IO;
 
 namespace BelbeRio.MFT
 {

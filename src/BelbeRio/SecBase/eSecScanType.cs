@@ -36,6 +36,11 @@ namespace BelbeRio.SecBase
         /// Unlike the other keys, this one starts with a capital letter.
         /// </summary>
         [Title("Productids")]
-        Products
+        Products,
+        // The scans below read no signature table of their own.
+        Md5CRC,
+        BrowserSetting,
+        Fixonhomes,
+        FF_AcceleratorEngine
     }
 }

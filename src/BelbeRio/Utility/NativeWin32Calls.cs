@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Runtime.InteropServices;
+using System.Text;
 using BelbeRio.Base;
 
 namespace BelbeRio.Utility
@@ -14,6 +15,27 @@ namespace BelbeRio.Utility
 
 		[DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
 		public static extern bool MoveFileEx(string lpExistingFileName, string lpNewFileName, int dwFlags);
+
+		[DllImport("kernel32.dll", SetLastError = true)]
+		public static extern IntPtr OpenProcess(uint dwDesiredAccess, int bInheritHandle, uint dwProcessId);
+
+		[DllImport("kernel32.dll", SetLastError = true)]
+		public static extern bool CloseHandle(IntPtr hObject);
+
+		[DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+		public static extern bool QueryFullProcessImageName(IntPtr hProcess, int dwFlags, StringBuilder lpExeName, ref int lpdwSize);
+
+		[DllImport("psapi.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+		public static extern int GetModuleFileNameEx(IntPtr hProcess, IntPtr hModule, StringBuilder lpFilename, int nSize);
+
+		[DllImport("psapi.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+		public static extern int GetProcessImageFileName(IntPtr hProcess, StringBuilder lpImageFileName, int nSize);
+
+		/// <summary>
+		/// The device name of a drive such as "C:" (\Device\HarddiskVolume2).
+		/// </summary>
+		[DllImport("kernel32.dll", SetLastError = true, CharSet = CharSet.Unicode)]
+		public static extern int QueryDosDevice(string lpDeviceName, StringBuilder lpTargetPath, int ucchMax);
 
 		/// <summary>
 		/// X64 on a 64-bit operating system, whatever the bitness of this process.

@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BelbeRio.Base;
+using BelbeRio.Base.SecScanner;
+using BelbeRio.SecScanner;
 
 namespace BelbeRio.Utility
 {
@@ -71,6 +73,51 @@ namespace BelbeRio.Utility
 		public static bool FileExistsManaged(string sPath)
 		{
 			return FileExists(sPath);
+		}
+
+		public static void DeleteDirectoryRecursive(string sPath)
+		{
+			try
+			{
+				if (Directory.Exists(sPath))
+					Directory.Delete(sPath, true);
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cFileSystemHelper.DeleteDirectoryRecursive", ex);
+			}
+		}
+
+		/// <summary>
+		/// The browser settings signatures (Browsers.bin) of Firefox's settings files, keyed by the
+		/// MOZILLA_FIREFOX prefix and the file's path in a profile.
+		/// </summary>
+		public static Dictionary<string, List<cBrowserSettingsDetails>> GetMozillaDetails()
+		{
+			return GetBrowserDetails(cStaticMessagesAndStrings.MOZILLA_FIREFOX);
+		}
+
+		/// <summary>
+		/// As GetMozillaDetails, for Chrome (GOOGLE_CHROME prefix).
+		/// </summary>
+		public static Dictionary<string, List<cBrowserSettingsDetails>> GetChromeDetails()
+		{
+			return GetBrowserDetails(cStaticMessagesAndStrings.GOOGLE_CHROME);
+		}
+
+		private static Dictionary<string, List<cBrowserSettingsDetails>> GetBrowserDetails(string sPrefix)
+		{
+			Dictionary<string, List<cBrowserSettingsDetails>> dicDetails = new Dictionary<string, List<cBrowserSettingsDetails>>();
+			try
+			{
+				new cInstallUpdate().DeSerializeDataFromFile(ref dicDetails, cEnumsAll.eDatabaseUpdateTables.Browsers);
+				return dicDetails.Where(x => x.Key.StartsWith(sPrefix, StringComparison.OrdinalIgnoreCase)).ToDictionary(x => x.Key, x => x.Value);
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cFileSystemHelper.GetBrowserDetails", ex);
+				return new Dictionary<string, List<cBrowserSettingsDetails>>();
+			}
 		}
 
 		/// <summary>

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ServiceProcess;
 using Microsoft.Win32;
 using BelbeRio.Base;
 
@@ -23,6 +24,28 @@ namespace BelbeRio.Utility
 		public string DisplayName { get; set; }
 
 		public string ImagePath { get; set; }
+
+		/// <summary>
+		/// The service's state from the service control manager; Stopped where it can't be asked.
+		/// </summary>
+		public cEnumsAll.ServiceControllerStatus Status
+		{
+			get
+			{
+				try
+				{
+					using (ServiceController oService = new ServiceController(ServiceName))
+					{
+						return (cEnumsAll.ServiceControllerStatus)oService.Status;
+					}
+				}
+				catch (Exception ex)
+				{
+					GlobalObjects.AppLogger.LogException("cServiceController.Status", ex);
+					return cEnumsAll.ServiceControllerStatus.Stopped;
+				}
+			}
+		}
 
 		/// <summary>
 		/// The registered services, drivers left out. DisplayName is the key name where the

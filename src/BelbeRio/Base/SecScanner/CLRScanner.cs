@@ -230,9 +230,30 @@ namespace BelbeRio.Base.SecScanner
                 _nGoodData = value;
             }
         }
+
+        /// <summary>
+        /// A hijacked address found by the browser hijack check, the file it was found in, its
+        /// status (eThreatStatus) and its browser (eSearchBrowser).
+        /// </summary>
+        public string sFilePath { get; set; }
+        public string sHijackedURL { get; set; }
+        public int Is_Fixed { get; set; }
+        public int nSignatureID { get; set; }
+
+        /// <summary>
+        /// The texts a settings file is searched for, for 64-bit and for 32-bit Windows.
+        /// </summary>
+        public cSearchText sSearch { get; set; }
+        public cSearchText sSearch32 { get; set; }
         #endregion
 
         #endregion
+    }
+
+    [Serializable]
+    public class cSearchText
+    {
+        public string Text { get; set; }
     }
 
     /// <summary>
@@ -824,6 +845,21 @@ namespace BelbeRio.Base.SecScanner
             }
         }
 
+        /// <summary>
+        /// What was found: an extension id, a file name or a setting's value.
+        /// </summary>
+        public string sFoundItem { get; set; } = "";
+
+        /// <summary>
+        /// Takes the bad and good data of a signature entry that the file holds, and the item found.
+        /// </summary>
+        public void Add(cBrowserSettingsDetails oDetails, int nCount, string sFoundItem)
+        {
+            this._sBadData = oDetails.sBadData;
+            this._sGoodData = oDetails.sGoodData;
+            this.sFoundItem = sFoundItem;
+        }
+
         #endregion
 
         #region Constructor
@@ -833,6 +869,16 @@ namespace BelbeRio.Base.SecScanner
             this._sFilePath = "";
             this._sBadData = "";
             this._sGoodData = "";
+        }
+
+        /// <summary>
+        /// The setting at the path, with the bad and good data of the signature entry it matched.
+        /// </summary>
+        public cBrowserSettings(string sFilePath, cBrowserSettingsDetails oDetails)
+        {
+            this._sFilePath = sFilePath;
+            this._sBadData = oDetails.sBadData;
+            this._sGoodData = oDetails.sGoodData;
         }
         #endregion
 

@@ -6,7 +6,6 @@ using System.IO;
 using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
-using BelbeRio.Algorithm;
 using BelbeRio.SecBase;
 using BelbeRio.Utility;
 using System.Runtime.CompilerServices;
@@ -79,7 +78,7 @@ namespace BelbeRio.Base.SecScanner
             bool bIsValidScanDirectory = true;
             try
             {
-                if (cFileSystemHelper.DirectoryExistsManaged(sDirectory))
+                if (cFileSystemHelper.DirectoryExists(sDirectory))
                 {
                     // Both sides are lowercase here: the entries were lowered when added, and the
                     // directory is lowered before StartsWith. The match is therefore
@@ -228,7 +227,7 @@ namespace BelbeRio.Base.SecScanner
                                 {
                                     if (IsDirectoryForScan(dir.Key))
                                     {
-                                        if (GlobalObjects.GENERAL_SETTINGS.ScanType == cEnumsAll.eScanType.Deep)
+                                        if (GlobalObjects.GENERAL_SETTINGS.ScanType == cEnumsAll.eScanType.DeepScan)
                                         {
                                             sPath = dir.Key;
                                             // Both branches add the same full paths (directory
@@ -282,17 +281,17 @@ namespace BelbeRio.Base.SecScanner
                             {
                                 if (!lstExcludedDirectoryContains.Contains(Path.GetDirectoryName(file).ToLower()))
                                 {
-                                    if (file.Length >= GlobalObjects.MAX_FILE_LENGTH_TO_SCAN)
+                                    if (file.Length < GlobalObjects.MAX_FILE_LENGTH_TO_SCAN)
                                     {
                                         // The cheap CRC lookup gates the MD5 step. The full MD5 is
                                         // computed only for files whose CRC is already in the
                                         // database.
-                                        if (lstDetectedList.Contains(cFileSystemHelper.GetCrcInt64OfFileAsync(file)))
+                                        if (lstDetectedList.Contains(ControlExtensions.GetCrcInt64OfFile(file)))
                                         {
                                             // FirstOrDefault finds the malware id that owns this
                                             // CRC. The CRC was just confirmed present, so a real
                                             // key is returned rather than the default 0.
-                                            int nMalwareId = dicMd5CRC.FirstOrDefault(x => x.Value.Contains(cFileSystemHelper.GetCrcInt64OfFileAsync(file))).Key;
+                                            int nMalwareId = dicMd5CRC.FirstOrDefault(x => x.Value.Contains(ControlExtensions.GetCrcInt64OfFile(file))).Key;
                                             sMd5 = GetMd5OfFileToScan(file, ref bIsScan);
                                             // A hit is reported only when the file is also an MZ
                                             // executable within the size limit, which is when the
@@ -333,9 +332,9 @@ namespace BelbeRio.Base.SecScanner
                                                 sMd5 = GetMd5OfFileToScan(file.sFilePath, ref bIsScan);
                                                 if (!String.IsNullOrEmpty(sMd5) && bIsScan)
                                                 {
-                                                    if (lstDetectedList.Contains(cFileSystemHelper.GetCrcInt64OfFileAsync(sMd5)))
+                                                    if (lstDetectedList.Contains(sMd5.GetCrcInt64OfString()))
                                                     {
-                                                        int nMalwareId = dicMd5CRC.FirstOrDefault(x => x.Value.Contains(cFileSystemHelper.GetCrcInt64OfFileAsync(sMd5))).Key;
+                                                        int nMalwareId = dicMd5CRC.FirstOrDefault(x => x.Value.Contains(sMd5.GetCrcInt64OfString())).Key;
                                                         DisplayScanedItem(file.sFilePath);
                                                         Store_FileFolder_ScanResult(eSubTypes.Sec_Md5CRC, SecBase.eSecScanType.Md5CRC,
                                                                                         eBaseSections.Security_Md5Hash, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Md5Crc, cEnumsAll.eDatabaseUpdateTables.Md5Hash,
@@ -381,7 +380,7 @@ namespace BelbeRio.Base.SecScanner
                     if (bIsNeedTempDirCleanup)
                     {
                         cFileSystemHelper.DeleteDirectoryRecursive(GlobalObjects.TempPathForExtractCompressFile());
-                        if (dqc !=null) { dqc(); }
+                        if (LowDiskSpaceFound != null) { LowDiskSpaceFound(); }
                     }
                     dicMd5CRC.Clear();
                     MemoryManagement.FlushMemory();
@@ -403,7 +402,8 @@ namespace BelbeRio.Base.SecScanner
         }
         
         /// <summary>
-        /// Builds a new list from lstFirst; the input list is not modified.
+        /// Builds a new list of each name of lstSecond under each folder of lstFirst, lowercase;
+        /// the input lists are not modified.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         private List<string> CombineTwoLists(List<string> lstFirst, List<string> lstSecond)
@@ -414,7 +414,7 @@ namespace BelbeRio.Base.SecScanner
                 lstResult = new List<string>();
                 lstFirst.All(dir =>
                     {
-                        lstResult.Add(dir);
+                        lstResult.AddRange(lstSecond.Select(name => Path.Combine(dir, name).ToLower()));
                         return true;
                     });
 
@@ -634,9 +634,9 @@ namespace BelbeRio.Base.SecScanner
                                 sServiceName = service.ServiceName;
                                 // Services hosted by svchost.exe all share that one binary, so the
                                 // service key name is used to tell them apart.
-                                if (Environment.ExpandEnvironmentVariables(service.BinaryPath).Contains("svchost.exe"))
+                                if (Environment.ExpandEnvironmentVariables(service.ImagePath).Contains("svchost.exe"))
                                 {
-                                    sServiceName = Environment.ExpandEnvironmentVariables(service.ServiceKeyName);
+                                    sServiceName = Environment.ExpandEnvironmentVariables(service.ServiceName);
                                 }
 
                                 if (lstDetectedList.Contains(sServiceName))
@@ -645,7 +645,7 @@ namespace BelbeRio.Base.SecScanner
                                     // service name. If two entries list the same name, only the
                                     // first is reported.
                                     int nMalwareId = dicServices.FirstOrDefault(x => x.Value.Contains(sServiceName)).Key;
-                                    string sFilePath = Environment.ExpandEnvironmentVariables(service.BinaryPath);
+                                    string sFilePath = Environment.ExpandEnvironmentVariables(service.ImagePath);
                                     string sMd5 = "";
                                     // A service whose binary path does not exist is still
                                     // reported, with an empty MD5.
@@ -771,7 +771,7 @@ namespace BelbeRio.Base.SecScanner
                 lstAll = new List<string>();
                 string sPath = "";
                
-                foreach (var p in Process.GetProcesses("*"))
+                foreach (var p in Process.GetProcesses())
                 {
                     try
                     {

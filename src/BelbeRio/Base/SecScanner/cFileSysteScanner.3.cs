@@ -32,7 +32,7 @@ namespace BelbeRio.Base.SecScanner
 				if (Environment.OSVersion.Version.Major >= 6)
 				{
 					// Windows Vista & Above
-					ptr = NativeWin32Calls.OpenProcess((uint)(NativeWin32Calls.ProcessAccessFlags.QueryInformation | NativeWin32Calls.ProcessAccessFlags.VirtualMemoryRead), 0, (uint)oProcess.Id);
+					ptr = NativeWin32Calls.OpenProcess((uint)(cEnumsAll.ProcessAccessType.PROCESS_QUERY_INFORMATION | cEnumsAll.ProcessAccessType.PROCESS_VM_READ), 0, (uint)oProcess.Id);
 					if (ptr != IntPtr.Zero)
 					{
 						try
@@ -58,7 +58,7 @@ namespace BelbeRio.Base.SecScanner
 				}
 
 				// Other OS - XP, Win 2000, Win 2003...
-				ptr = NativeWin32Calls.OpenProcess((uint)(NativeWin32Calls.ProcessAccessFlags.QueryInformation | NativeWin32Calls.ProcessAccessFlags.VirtualMemoryRead), 0, (uint)oProcess.Id);
+				ptr = NativeWin32Calls.OpenProcess((uint)(cEnumsAll.ProcessAccessType.PROCESS_QUERY_INFORMATION | cEnumsAll.ProcessAccessType.PROCESS_VM_READ), 0, (uint)oProcess.Id);
 				// This second strategy also runs on Vista and above when the first one fails, not
 				// only on older systems.
 				if (ptr != IntPtr.Zero)
@@ -82,7 +82,7 @@ namespace BelbeRio.Base.SecScanner
 				}
 
 				// Other OS - Win 2000...
-				ptr = NativeWin32Calls.OpenProcess((uint)NativeWin32Calls.ProcessAccessFlags.QueryInformation, 0, (uint)oProcess.Id);
+				ptr = NativeWin32Calls.OpenProcess((uint)cEnumsAll.ProcessAccessType.PROCESS_QUERY_INFORMATION, 0, (uint)oProcess.Id);
 				if (ptr != IntPtr.Zero)
 				{
 					try
@@ -228,7 +228,7 @@ namespace BelbeRio.Base.SecScanner
 
                 lstDetectedList = new List<string>();
 
-                // The folder list is loaded here but is not used further in this method.
+                // An entry that lies in one of these folders is reported too.
                 dicStartupFolders = GetInfectedStartupFolders();
 
                 // The startup work only runs when the StartupTask table deserialises and holds at
@@ -238,16 +238,19 @@ namespace BelbeRio.Base.SecScanner
                     if (bIsScanStop) return;
                     var oStartupManager = new StartupManager.cStartupManager(false);
                     // The items handled below come from the de-duplicated list, so each startup
-                    // entry is reported once. The path is built as directory plus file name
-                    // without a separator.
+                    // entry is reported once.
                     oStartupManager.Get_StartManagerDetails(true, false);
 
                     oStartupManager.listStartupItemsWithoutDups.ForEach(oItem =>
                     {
                         // The callback is read on each item, so clearing it during the enumeration
                         // stops further notifications without ending the loop.
-                        if (dqa != null)
-                            dqa(oItem.DirPath + oItem.FileName);
+                        if (DisplayScanItem != null)
+                            DisplayScanItem(string.Format(@"{0}\{1}", oItem.DirPath, oItem.FileName));
+
+                        int? nMalwareId = GetStartupMalwareId(oItem, dicStartupItems, dicStartupFolders);
+                        if (nMalwareId != null)
+                            Store_StartupItem_ScanResult(oItem.StartupType, eSubTypes.Sec_Startup, eSecScanType.Startuptasks, eBaseSections.Security_Startup, cEnumsAll.eScanItemType.Startup, cEnumsAll.eScanSection.StartupThreat, cEnumsAll.eDatabaseUpdateTables.StartupTask, nMalwareId.Value, oItem);
                     });
                 }
 
@@ -279,14 +282,20 @@ namespace BelbeRio.Base.SecScanner
                     List<long> lstMd5 = new List<long>();
                     Dictionary<int, List<string>> dicMalware = new Dictionary<int, List<string>>();
 
+                    // Each entry is marked Infected when the StartupTask signatures name it or it
+                    // lies in an infected folder, else Clean.
+                    oInstallUpdate.DeSerializeDataFromFile(ref dicMalware, cEnumsAll.eDatabaseUpdateTables.StartupTask);
+                    Dictionary<int, List<string>> dicStartupFolders = GetInfectedStartupFolders();
+                    lstStartupItems.ForEach(oItem => oItem.ScanStatus = GetStartupMalwareId(oItem, dicMalware, dicStartupFolders) == null ? StartupManager.eScanStatus.Clean : StartupManager.eScanStatus.Infected);
+
                     if (bRaiseEvents)
                     {
                         // All with a lambda that always returns true is used as a plain ForEach,
                         // so every item is visited.
                         lstStartupItems.All(oItem =>
                         {
-                            if (dqd != null)
-                                dqd(oItem);
+                            if (StartupItemScanned != null)
+                                StartupItemScanned(oItem);
 
                             return true;
                         });
@@ -317,7 +326,7 @@ namespace BelbeRio.Base.SecScanner
                 lstStartupFolderToScan = new List<string>();
                 // The base search directories are what restricts the database folder list to
                 // locations that apply on this machine.
-                lstBaseScanPath = BelbeRio.Utility.cFileSystemHelper.GetSearchDirectoryList(false);
+                lstBaseScanPath = BelbeRio.Utility.cFileSystemHelper.GetSearchDirectoryList();
 
                 if (oInstallUpdate.DeSerializeDataFromFile(ref dicStartupFolderToScan, cEnumsAll.eDatabaseUpdateTables.FolderNames) && dicStartupFolderToScan.Count > 0)
                 {
@@ -368,7 +377,7 @@ namespace BelbeRio.Base.SecScanner
             {
                 dicFullStartupFolderToScan = new Dictionary<int, List<string>>();
                 dicStartupFolderToScan = new Dictionary<int, List<string>>();
-				lstBaseScanPath = BelbeRio.Utility.cFileSystemHelper.GetSearchDirectoryList(false);
+				lstBaseScanPath = BelbeRio.Utility.cFileSystemHelper.GetSearchDirectoryList();
 
                 if (oInstallUpdate.DeSerializeDataFromFile(ref dicFullStartupFolderToScan, cEnumsAll.eDatabaseUpdateTables.FolderNames) && dicFullStartupFolderToScan.Count > 0)
                 {
@@ -522,13 +531,15 @@ namespace BelbeRio.Base.SecScanner
                 if (oInstallUpdate.DeSerializeDataFromFile(ref dicBrowserSetting, cEnumsAll.eDatabaseUpdateTables.Browsers) && dicBrowserSetting.Count > 0)
                 {
                     // This callback receives a registry or search value and the database entries
-                    // for that browser. It only acts when the value is exactly "true".
+                    // for that browser. Each entry whose bad data the value holds, ignoring case,
+                    // is reported with the value as its location.
                     ScanSettings = (sDefaultSeacrh, lstBrowserSettingsDetails) =>
                     {
-                        // Check for each boolean value
-                        if (sDefaultSeacrh == "true")
-                        {
-                        }
+                        if (string.IsNullOrEmpty(sDefaultSeacrh))
+                            return;
+                        DisplayScanedItem(sDefaultSeacrh);
+                        lstBrowserSettingsDetails.Where(x => !string.IsNullOrEmpty(x.sBadData) && sDefaultSeacrh.ToLower().Contains(x.sBadData.ToLower())).ToList()
+                            .ForEach(x => Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.BrowserSettings, cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.Browsers, x.nMalwareId, new cBrowserSettings(sDefaultSeacrh, x)));
                     };
 
                     dicBrowserSetting.All(oItem =>
@@ -546,11 +557,9 @@ namespace BelbeRio.Base.SecScanner
                         {
                             var sDefaultSeacrh = cChrome.GetChromeSearch();
 
-                            // When a Chrome search value is found, the callback is given an empty
-                            // string rather than that value.
                             if (sDefaultSeacrh != null)
                             {
-                                ScanSettings("", oItem.Value);
+                                ScanSettings(sDefaultSeacrh, oItem.Value);
                             }
                         }
                         else if (oItem.Key == "FFSetting")
@@ -560,8 +569,6 @@ namespace BelbeRio.Base.SecScanner
                             // Firefox checks only run when Initialize(true) succeeds.
                             if (oFireFox.Initialize(true))
                             {
-                                Boolean bFFDefaultProfile = false;
-
                                 oFireFox.GetFirefoxSearch().ForEach(item =>
                                 {
                                     // Any Firefox search value containing "hp=" is reported
@@ -569,16 +576,13 @@ namespace BelbeRio.Base.SecScanner
                                     // id.
                                     if (item.data.Value.Contains("hp="))
                                     {
-                                        Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Chrome, cEnumsAll.eDatabaseUpdateTables.Browsers, 1527, new cBrowserSettings() { sFilePath = item.file.FullName });
+                                        Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Firefox, cEnumsAll.eDatabaseUpdateTables.Browsers, 1527, new cBrowserSettings() { sFilePath = item.file.FullName });
                                     }
 
-                                    // The flag records whether any search item came from the
-                                    // default profile. Only then are the settings entries checked.
-                                    if (item.bIsDefaultProfile) bFFDefaultProfile = true;
+                                    // The search values of the default profile are checked against
+                                    // the settings entries too.
+                                    if (item.bIsDefaultProfile) ScanSettings(item.data.Value, oItem.Value);
                                 });
-
-                                if (bFFDefaultProfile)
-                                    ScanSettings("", oItem.Value);
                             }
                         }
                         return true;
@@ -614,12 +618,13 @@ namespace BelbeRio.Base.SecScanner
                 {
                     if (bIsScanStop) return;
 
-                    BelbeRio.Utility.cFileSystemHelper.GetChromeProfiles().ForEach(sProfilePath =>
+                    BelbeRio.JunkBase.JunkPrivacyLocs.ChromeProfiles.ForEach(sProfilePath =>
                     {
                         var oMozillaExtension = new CrmScan.cMozillaExtensions(sProfilePath);
 
                         oMozillaExtension.ExtensionList.ForEach(oMozillaExtensionItem =>
                         {
+                            DisplayScanedItem(oMozillaExtensionItem.sFilePath);
                             dicChromeExtension.All(oItem =>
                             {
                                 // List.Contains is an exact, case-sensitive match on the extension
@@ -668,13 +673,14 @@ namespace BelbeRio.Base.SecScanner
                 {
                     if (bIsScanStop) return;
 
-                    BelbeRio.Utility.cFileSystemHelper.GetChromeProfiles().ForEach(sProfilePath =>
+                    BelbeRio.JunkBase.JunkPrivacyLocs.ChromeProfiles.ForEach(sProfilePath =>
                     {
                         dicChromeFile.All(oItem =>
                     {
                         // Only the first value of each entry is used, as a path relative to the
                         // profile folder.
                         var sChromeFilePath = sProfilePath + @"\" + oItem.Value[0];
+                        DisplayScanedItem(sChromeFilePath);
 
                         if (File.Exists(sChromeFilePath))
                         {
@@ -725,13 +731,14 @@ namespace BelbeRio.Base.SecScanner
                 if (oInstallUpdate.DeSerializeDataFromFile(ref dicFirefoxExtension, cEnumsAll.eDatabaseUpdateTables.FirefoxExtentions) && dicFirefoxExtension.Count > 0)
                 {
                     if (bIsScanStop) return;
-                    BelbeRio.Utility.cFileSystemHelper.GetMozillaProfiles().ForEach(sProfilePath =>
+                    BelbeRio.JunkBase.JunkPrivacyLocs.MozillaProfiles.ForEach(sProfilePath =>
                     {
 
                         var oMozillaExtension = new CrmScan.cMozillaExtensions(sProfilePath);
 
                         oMozillaExtension.ExtensionList.ForEach(oMozillaExtensionItem =>
                         {
+                            DisplayScanedItem(oMozillaExtensionItem.sFilePath);
                             dicFirefoxExtension.All(oItem =>
                             {
                                 // Matching is exact and case-sensitive, and the first matching
@@ -741,7 +748,7 @@ namespace BelbeRio.Base.SecScanner
                                     // Unlike the Chrome case, the path is kept in its original
                                     // case and the reported item is the file name taken from the
                                     // path.
-                                    Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Firefox, cEnumsAll.eDatabaseUpdateTables.FirefoxExtentions, oItem.Key, new cBrowserSettings { sFilePath = oMozillaExtensionItem.sFilePath, sFoundItem = BelbeRio.Utility.cFileSystemHelper.GetPathExtractFile(oMozillaExtensionItem.sFilePath) });
+                                    Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Firefox, cEnumsAll.eDatabaseUpdateTables.FirefoxExtentions, oItem.Key, new cBrowserSettings { sFilePath = oMozillaExtensionItem.sFilePath, sFoundItem = Path.GetFileName(oMozillaExtensionItem.sFilePath) });
 
                                     return false;
                                 }
@@ -783,13 +790,14 @@ namespace BelbeRio.Base.SecScanner
                 {
                     if (bIsScanStop) return;
 
-                    BelbeRio.Utility.cFileSystemHelper.GetMozillaProfiles().ForEach(sProfilePath =>
+                    BelbeRio.JunkBase.JunkPrivacyLocs.MozillaProfiles.ForEach(sProfilePath =>
                     {
                         dicFirefoxFile.All(oItem =>
                     {
                         // Only the first value of each entry is used, as a path relative to the
                         // profile folder.
                         var sFirefoxFilePath = sProfilePath + @"\" + oItem.Value[0];
+                        DisplayScanedItem(sFirefoxFilePath);
 
                         if (File.Exists(sFirefoxFilePath))
                         {
@@ -837,10 +845,11 @@ namespace BelbeRio.Base.SecScanner
                     lstChromeExtension = new List<string>();
                     if (bIsScanStop) return;
 
-                    BelbeRio.Utility.cFileSystemHelper.GetChromeProfiles().ForEach(sProfilePath =>
+                    BelbeRio.JunkBase.JunkPrivacyLocs.ChromeProfiles.ForEach(sProfilePath =>
                     {
                         // Each Chrome profile is expected to keep a "Web Data" file directly
                         // inside its folder.
+                        DisplayScanedItem(sProfilePath + @"\Web Data");
                         var oChromeWebData = new cChromeWebData(sProfilePath + @"\Web Data");
 
                         // The data is read once for the count check and again for the search
@@ -862,10 +871,10 @@ namespace BelbeRio.Base.SecScanner
 
                     if (lstChromeExtension.Count() > 0)
                     {
-                        var sSearchItem = ""; var bIsFound = false; int nMalwareId = 0;
-
                         lstChromeExtension.ForEach(item =>
                         {
+                            var sSearchItem = ""; var bIsFound = false; int nMalwareId = 0;
+
                             // Keys 1, 3 and 5 must all exist in the ChromeSearch table. A missing
                             // key throws KeyNotFoundException, which the outer catch logs, ending
                             // this scan.
@@ -886,9 +895,6 @@ namespace BelbeRio.Base.SecScanner
                                 sSearchItem = item; nMalwareId = 5; bIsFound = true;
                             }
 
-                            // The found flag and the saved values are not cleared between items.
-                            // Once one item matches, every later item reports again with the last
-                            // matched values.
                             if (bIsFound)
                             {
                                 Store_ChromeSearch_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Chrome, cEnumsAll.eDatabaseUpdateTables.ChromeSearch, nMalwareId, "Google Chrome", sSearchItem);
@@ -925,13 +931,14 @@ namespace BelbeRio.Base.SecScanner
 
                     oFirefox = new cFirefox();
 
-                    BelbeRio.Utility.cFileSystemHelper.GetMozillaProfiles().ForEach(sProfilePath =>
+                    BelbeRio.JunkBase.JunkPrivacyLocs.MozillaProfiles.ForEach(sProfilePath =>
                     {
+                        DisplayScanedItem(sProfilePath);
                         oFirefox.GetFirefoxSearch(sProfilePath).ForEach(item =>
                         {
                             // Only key 1 is read, and it must exist. Every matching search item is
                             // reported with malware id 1 against its own file.
-                            if (oFirefox.bIsExistItem(dicFirefoxSearch[1], item.data.Value))
+                            if (bIsExistItem(dicFirefoxSearch[1], item.data.Value))
                             {
                                 Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Firefox, cEnumsAll.eDatabaseUpdateTables.FirefoxSearch, 1, new cBrowserSettings() { sFilePath = item.file.FullName });
                             }
@@ -1000,7 +1007,7 @@ namespace BelbeRio.Base.SecScanner
                 oSecurityScanResult.oSubScanSection = oSubScanSection;
 
                 oSecurityScanResult.sItemLocation = sLocation.ToLower();
-                oSecurityScanResult.sDisplayLocation = string.Format("ThreatLocationFormat_ChromeRegistrySearch", sLocation, sSearchItem);
+                oSecurityScanResult.sDisplayLocation = string.Format(StringLoader.GetString("ThreatLocationFormat_ChromeRegistrySearch"), sLocation, sSearchItem);
 
                 MalwareFound(nMalwareId, oSecurityScanResult);
             }
@@ -1055,8 +1062,8 @@ namespace BelbeRio.Base.SecScanner
         {
             try
             {
-                if (dqa != null)
-                    dqa(sScanItem);
+                if (DisplayScanItem != null)
+                    DisplayScanItem(sScanItem);
             }
             catch (Exception ex)
             {
@@ -1071,8 +1078,8 @@ namespace BelbeRio.Base.SecScanner
             {
                 // The callback is checked for null before it is invoked. Exceptions thrown by the
                 // handler are logged here, so they never reach the scan loops.
-                if (dqb != null)
-                    dqb(nMalwareId, oSecurityScanResult);
+                if (ThreatFound != null)
+                    ThreatFound(nMalwareId, oSecurityScanResult);
             }
             catch (Exception ex)
             {

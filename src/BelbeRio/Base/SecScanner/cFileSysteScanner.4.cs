@@ -1,4 +1,3 @@
-using BelbeRio.DataAccess;
 using BelbeRio.Repository;
 using BelbeRio.SecBase;
 using BelbeRio.Utility;
@@ -104,7 +103,7 @@ namespace BelbeRio.Base.SecScanner
             {
                 // Every search directory is combined with the folder names of this malware entry,
                 // so the list grows by directories times names.
-                lstDetectedList.AddRange(oScanner.CombineTwoLists(BelbeRio.Utility.cFileSystemHelper.GetSearchDirectoryList(false), X.Value));
+                lstDetectedList.AddRange(oScanner.CombineTwoLists(BelbeRio.Utility.cFileSystemHelper.GetSearchDirectoryList(), X.Value));
                 // Always returns true, so it can be used as a predicate that never cuts the
                 // enumeration short.
                 return true;
@@ -288,7 +287,7 @@ namespace BelbeRio.Base.SecScanner
             {
                 // Builds the same cross product as the folder-name scan: search directories times
                 // file names.
-                lstDetectedList.AddRange(oScanner.CombineTwoLists(BelbeRio.Utility.cFileSystemHelper.GetSearchDirectoryList(false), X.Value));
+                lstDetectedList.AddRange(oScanner.CombineTwoLists(BelbeRio.Utility.cFileSystemHelper.GetSearchDirectoryList(), X.Value));
                 return true;
             }
 

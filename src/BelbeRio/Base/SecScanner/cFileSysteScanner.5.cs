@@ -10,8 +10,6 @@ using System.Threading;
 using System.Management;
 
 using BelbeRio.SecBase;
-using GlobalObjects.SecBase;
-using GlobalObjects.DBase;
 using BelbeRio.Utility;
 using BelbeRio.Base.StartupManager;
 using BelbeRio.Base.SecScanner;
@@ -20,7 +18,7 @@ using BelbeRio.Base;
 
 namespace BelbeRio.Base.SecScanner
 {
-    using static BelbeRio.SecBase.cEnumsAll;
+    using static BelbeRio.Base.cEnumsAll;
 
     public partial class cFileSysteScanner
     {
@@ -93,7 +91,7 @@ namespace BelbeRio.Base.SecScanner
 
             string sPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Mozilla";
 
-            if (IsDirectory(sPath))
+            if (cFileSystemHelper.DirectoryExists(sPath))
             {
                 ScanSettings = delegate(string sUserName, List<cBrowserSettingsDetails> FohUrls)
                 {
@@ -169,7 +167,7 @@ namespace BelbeRio.Base.SecScanner
                         });
                     });
 
-                    HijackedURLs_DB_Add(FohUrls, eSecScanType.Fixonhomes, eBaseSections.Security_Browser, cEnumsAll.eScanItemType.BrowserFix);
+                    HijackedURLs_DB_Add(FohUrls, eSecScanType.Fixonhomes, eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.BrowserFix);
 
                     string sAcceleratorFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Mozilla\Firefox\");
 
@@ -195,17 +193,17 @@ namespace BelbeRio.Base.SecScanner
 
                     // FohUrls still holds every earlier entry, so the accelerator store also
                     // receives the history and home-page items.
-                    HijackedURLs_DB_Add(FohUrls, eSecScanType.FF_AcceleratorEngine, eBaseSections.Security_Browser, cEnumsAll.eScanItemType.BrowserAccelerators);
+                    HijackedURLs_DB_Add(FohUrls, eSecScanType.FF_AcceleratorEngine, eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.BrowserAccelerators);
                 };
             }
 
             sPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Google";
             // Falls back to Local AppData when the roaming folder is missing. The second
             // IsDirectory check decides whether Chrome is scanned at all.
-            sPath = IsDirectory(sPath)
+            sPath = cFileSystemHelper.DirectoryExists(sPath)
                 ? sPath
                 : Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Google";
-            if (IsDirectory(sPath))
+            if (cFileSystemHelper.DirectoryExists(sPath))
             {
                 ScanSettings = ScanGoogleSettings;
                 // The history user comes from SystemDetails, but the Chrome URL lookup uses
@@ -218,11 +216,11 @@ namespace BelbeRio.Base.SecScanner
             }
 
             sPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Opera Software";
-            sPath = IsDirectory(sPath)
+            sPath = cFileSystemHelper.DirectoryExists(sPath)
                 ? sPath
                 : Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Opera Software";
 
-            if (IsDirectory(sPath))
+            if (cFileSystemHelper.DirectoryExists(sPath))
             {
                 ScanSettings = ScanOperaSettings;
                 ScanSettings(ApplicationSettings.ReadXml.SystemDetails.sUserName, GetFohOperaURLs(sPath));
@@ -253,10 +251,12 @@ namespace BelbeRio.Base.SecScanner
         {
             GlobalObjects.AppLogger.LogScannerMessage("Malicious entries in startup search initialized...");
 
-            List<cStartupItem> lstThreatStartups = StartupManager.GetStartupItemList(eStartupItemType.StartupsThreats);
+            cStartupManager oStartupManager = new cStartupManager(false);
+            oStartupManager.Get_StartManagerDetails(false, false);
+            List<cStartupItem> lstThreatStartups = oStartupManager.listStartupItemsWithoutDups;
 
             var dicStartupItems = GetStartupItems();
-            var dicStartupFolders = GetStartupFolder();
+            var dicStartupFolders = GetInfectedStartupFolders();
 
             ForEach(lstThreatStartups, delegate(cStartupItem X)
             {

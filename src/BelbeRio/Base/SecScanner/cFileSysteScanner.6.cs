@@ -1,5 +1,6 @@
 using BelbeRio.SecBase;
 using BelbeRio.Utility;
+using BelbeRio.JunkBase;
 
 using System;
 using System.Collections.Generic;
@@ -43,7 +44,7 @@ namespace BelbeRio.Base.SecScanner
             List<string> lstDetectedList = new List<string>();
 
             // Start scanning for files
-            cFileSystemHelper.GetChromeProfiles().ForEach((sProfile) =>
+            JunkPrivacyLocs.ChromeProfiles.ForEach((sProfile) =>
             {
                 try
                 {
@@ -68,7 +69,7 @@ namespace BelbeRio.Base.SecScanner
 
                                     DisplayScanedItem(sFullPath);
 
-                                    if (cFileSystemHelper.DirectoryExistsManaged(sFullPath))
+                                    if (cFileSystemHelper.DirectoryExists(sFullPath))
                                     {
                                         // This one hash is reused for every file listed under the
                                         // folder, so all of those files are stored with the
@@ -85,7 +86,7 @@ namespace BelbeRio.Base.SecScanner
                                             try
                                             {
                                                 lstFileList = new List<string>();
-                                                cFileSystemHelper.GetFilesList(sFullPath, ref lstFileList);
+                                                JunkPrivacyLocs.GetFilesList(sFullPath, ref lstFileList);
 
                                                 lstFileList.ForEach((sFile) =>
                                                 {
@@ -136,7 +137,7 @@ namespace BelbeRio.Base.SecScanner
             List<string> lstDetectedList = new List<string>();
 
             // Start scanning for files
-            cFileSystemHelper.GetChromeProfiles().ForEach((sProfile) =>
+            JunkPrivacyLocs.ChromeProfiles.ForEach((sProfile) =>
             {
                 try
                 {
@@ -212,7 +213,7 @@ namespace BelbeRio.Base.SecScanner
             List<string> lstDetectedList = new List<string>();
 
             // Start scanning for files
-            cFileSystemHelper.GetMozillaProfiles().ForEach((sProfile) =>
+            JunkPrivacyLocs.MozillaProfiles.ForEach((sProfile) =>
             {
                 try
                 {
@@ -249,7 +250,7 @@ namespace BelbeRio.Base.SecScanner
                                         Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.FireFoxExtensions,
                                                              eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.FirefoxExtentions, Ext.Key, sDirFile, GetFileMd5Hash(sDirFile));
                                     }
-                                    else if (cFileSystemHelper.DirectoryExistsManaged(sDirFile))
+                                    else if (cFileSystemHelper.DirectoryExists(sDirFile))
                                     {
                                         if (GlobalObjects.IsFolderHashFile(sDirFile))
                                         {
@@ -263,7 +264,7 @@ namespace BelbeRio.Base.SecScanner
                                             try
                                             {
                                                 lstFileList = new List<string>();
-                                                cFileSystemHelper.GetFilesList(sDirFile, ref lstFileList);
+                                                JunkPrivacyLocs.GetFilesList(sDirFile, ref lstFileList);
 
                                                 lstFileList.ForEach((sFile) =>
                                                 {
@@ -313,7 +314,7 @@ namespace BelbeRio.Base.SecScanner
             List<string> lstDetectedList = new List<string>();
 
             // Start scanning for files
-            cFileSystemHelper.GetMozillaProfiles().ForEach((sProfile) =>
+            JunkPrivacyLocs.MozillaProfiles.ForEach((sProfile) =>
             {
                 try
                 {
@@ -386,7 +387,7 @@ namespace BelbeRio.Base.SecScanner
                 try
                 {
 
-                    using (StreamReader sr =cFileSystemHelper.OpenTextManaged(sFilePath))
+                    using (StreamReader sr =File.OpenText(sFilePath))
                         {
                         // The file text is read, turned into bytes with the system default
                         // encoding, and converted before searching.
@@ -464,7 +465,7 @@ namespace BelbeRio.Base.SecScanner
                                     // which is combined with each profile folder.
                                     string sFileName = kvp.Key.ToUpper().Replace(cStaticMessagesAndStrings.MOZILLA_FIREFOX.ToUpper(), "");
                                     string sFilePath = string.Empty;
-                                   cFileSystemHelper.GetMozillaProfiles().ForEach((sProfile) =>
+                                   JunkPrivacyLocs.MozillaProfiles.ForEach((sProfile) =>
                                      {
                                         try
                                         {
@@ -485,7 +486,7 @@ namespace BelbeRio.Base.SecScanner
                                   // becomes a relative path under each Chrome profile.
                                   string sFileName = kvp.Key.ToUpper().Replace(cStaticMessagesAndStrings.GOOGLE_CHROME.ToUpper(), "");
                                   string sFilePath = string.Empty;
-                                  cFileSystemHelper.GetChromeProfiles().ForEach((sProfile) =>
+                                  JunkPrivacyLocs.ChromeProfiles.ForEach((sProfile) =>
                                     {
                                         sFilePath = Path.Combine(sProfile, sFileName);
                                         ScanSettings.Invoke(sFilePath, kvp.Value);

@@ -1,4 +1,3 @@
-using BelbeRio.Bases;
 using BelbeRio.SecBase;
 using BelbeRio.Utility;
 using Microsoft.Win32;
@@ -97,7 +96,7 @@ namespace BelbeRio.Base.SecScanner
                     try
                     {
                         string sChromExtensionFolder = fnGetChromSearchFolderPath(sProfile);
-                        if (cFileSystemHelper.DirectoryExistsManaged(sChromExtensionFolder))
+                        if (cFileSystemHelper.DirectoryExists(sChromExtensionFolder))
                         {
                             // Folders from every user profile are gathered first, so that the
                             // parallel pass below covers all users at once.
@@ -294,54 +293,5 @@ namespace BelbeRio.Base.SecScanner
                 GlobalObjects.AppLogger.LogException("cFileSysteScanner", ex);
             }
         }
-
-        public bool bIsExistItem(List<string> lstItems, string sSearchItem)
-        {
-            bool bResult = false;
-            lstItems.All(X =>
-            {
-                if (sSearchItem.ToLower().Contains(X.ToLower()))
-                {
-                    bResult = true;
-                    // Returning false stops All() at the first hit.
-                    return false;
-                }
-                return true;
-            });
-            return bResult;
-        }
     }
-
-    /// <summary>
-    /// Holds a scanned file's path and whether that file matched an executable-header pattern.
-    /// </summary>
-    public class cFileWithPeExt
-    {
-        private string _sFilePath;
-        public string sFilePath
-        {
-            get
-            {
-                return _sFilePath;
-            }
-            set
-            {
-                _sFilePath = value;
-            }
-        }
-
-        private bool _bIsPEPattern;
-        public bool bIsPEPattern
-        {
-            get
-            {
-                return _bIsPEPattern;
-            }
-            set
-            {
-                _bIsPEPattern = value;
-            }
-        }
-    }
-
 }

@@ -10,7 +10,6 @@ using BelbeRio.Base.Data;
 using BelbeRio.Utility;
 using BelbeRio.MFT;
 using System.Runtime.CompilerServices;
-using BelbeRio.SignatureScanner;
 using System.Collections.Concurrent;
 
 #endregion
@@ -221,6 +220,7 @@ namespace BelbeRio.Base.SecScanner
                     {
                         if (dicFolderName.Count > 0)
                         {
+                            oSignatureStage = new FolderNameScan { oScanner = this, lstDetectedList = lstDetectedList, dicFolderName = dicFolderName };
                             dicFolderName.All((dict) => SignatureScanner_FolderName(dict));
 
                             // A stop requested while the signatures were being matched returns
@@ -290,6 +290,7 @@ namespace BelbeRio.Base.SecScanner
                     {
                         if (dicFolderPath.Count > 0)
                         {
+                            oSignatureStage = new FolderPathScan { oScanner = this, lstDetectedList = lstDetectedList, dicFolderPath = dicFolderPath };
                             dicFolderPath.All((dict) => SignatureScanner_FolderPath(dict));
 
                             if (bIsScanStop) { return; }
@@ -345,6 +346,7 @@ namespace BelbeRio.Base.SecScanner
                     {
                         if (dicFileName.Count > 0)
                         {
+                            oSignatureStage = new FileNameScan { oScanner = this, lstDetectedList = lstDetectedList, dicFileName = dicFileName };
                             dicFileName.All((dict) => SignatureScanner_FileName(dict));
 
                             if (bIsScanStop) { return; }
@@ -409,6 +411,7 @@ namespace BelbeRio.Base.SecScanner
                     {
                         if (dicFilePath.Count > 0)
                         {
+                            oSignatureStage = new FilePathScan { oScanner = this, lstDetectedList = lstDetectedList, dicFilePath = dicFilePath };
                             dicFilePath.All((dict) => SignatureScanner_FilePath(dict));
 
                             if (bIsScanStop) { return; }

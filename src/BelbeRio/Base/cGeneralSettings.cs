@@ -1,0 +1,15 @@
+namespace BelbeRio.Base
+{
+	/// <summary>
+	/// The user's scan settings.
+	/// </summary>
+	public class cGeneralSettings
+	{
+		public cEnumsAll.eScanType ScanType { get; set; } = cEnumsAll.eScanType.QuickScan;
+
+		/// <summary>
+		/// True to take compressed files (zip, rar) aside from the checksum scan.
+		/// </summary>
+		public bool ScanCompressFile { get; set; }
+	}
+}
