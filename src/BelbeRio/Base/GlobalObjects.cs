@@ -36,12 +36,12 @@ namespace BelbeRio.Base
 		/// <summary>
 		/// Files larger than this many bytes are not hashed by the security scan (50 MB).
 		/// </summary>
-		public static long MAX_FILE_SIZE_TO_SCAN = 50L * 1024 * 1024;
+		public const long MAX_FILE_SIZE_TO_SCAN = 50L * 1024 * 1024;
 
 		/// <summary>
 		/// Paths this long or longer (MAX_PATH) are left out of the checksum scan.
 		/// </summary>
-		public static int MAX_FILE_LENGTH_TO_SCAN = 260;
+		public const int MAX_FILE_LENGTH_TO_SCAN = 260;
 
 		/// <summary>
 		/// The user profile folders of the machine.

@@ -638,6 +638,7 @@ namespace BelbeRio.Base.SecScanner
                                 {
                                     sServiceName = Environment.ExpandEnvironmentVariables(service.ServiceName);
                                 }
+                                DisplayScanedItem(sServiceName);
 
                                 if (lstDetectedList.Contains(sServiceName))
                                 {
