@@ -144,7 +144,7 @@ namespace TALREVIK.Tests
         {
             NewDatabase("ChromeFiles", 5, List("evil.js"), "FirefoxFiles", 6, List("bad.js"),
                 "ChromeExtentions", 7, List("badextensionid"), "FirefoxExtentions", 8, List("bad@addon"),
-                "FirefoxSearch", 1, List("badsearch.example"));
+                "FirefoxSearch", 1, List("badsearch.example"), "ChromeSearch", 1, List("91"), "ChromeSearch", 3, List("93"), "ChromeSearch", 5, List("95"));
         }
 
         [Fact]
@@ -156,13 +156,19 @@ namespace TALREVIK.Tests
             Directory.CreateDirectory(Path.Combine(sChrome, "Extensions", "badextensionid"));
             WriteFile(Path.Combine(sFirefox, "Extensions", "bad@addon.xpi"));
             WriteFile(Path.Combine(sFirefox, "prefs.js"), "user_pref(\"browser.search.defaulturl\", \"http://badsearch.example/?q=\");\n");
+            using (SQLiteConnection oWebData = new SQLiteConnection("Data Source=" + sChrome + @"\Web Data"))
+            {
+                oWebData.Open();
+                TestEnvironment.Execute(oWebData, "CREATE TABLE keywords (id INTEGER, prepopulate_id INTEGER); INSERT INTO keywords VALUES (1, 93)");
+            }
 
             oScanner.Browser_Security(false, true, true);
 
-            Assert.Equal(new[] { 7, 5, 8, 6, 1 }, lsThreats.Select(x => x.Key));
+            Assert.Equal(new[] { 7, 5, 3, 8, 6, 1 }, lsThreats.Select(x => x.Key));
             Assert.Equal((sChrome + @"\evil.js").ToLower(), lsThreats[1].Value.sItemLocation);
-            Assert.Equal("bad@addon.xpi", lsThreats[2].Value.oBrowserSettings.sFoundItem);
-            Assert.Equal(Path.Combine(sFirefox, "prefs.js"), lsThreats[4].Value.sDisplayLocation);
+            Assert.Equal("google chrome", lsThreats[2].Value.sItemLocation);
+            Assert.Equal("bad@addon.xpi", lsThreats[3].Value.oBrowserSettings.sFoundItem);
+            Assert.Equal(Path.Combine(sFirefox, "prefs.js"), lsThreats[5].Value.sDisplayLocation);
             Assert.Contains(sFirefox + @"\bad.js", lsDisplayed);
         }
 
