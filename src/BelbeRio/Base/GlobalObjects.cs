@@ -178,9 +178,12 @@ namespace BelbeRio.Base
 			return GENERAL_SETTINGS.ScanType == cEnumsAll.eScanType.DeepScan;
 		}
 
+		/// <summary>
+		/// The user's profile folder (%USERPROFILE%).
+		/// </summary>
 		public static string GetUserProfilePath()
 		{
-			return Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+			return Environment.ExpandEnvironmentVariables("%USERPROFILE%");
 		}
 
 		/// <summary>

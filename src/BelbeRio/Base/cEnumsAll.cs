@@ -481,7 +481,10 @@ namespace BelbeRio.Base
 			ProductIds,
 			[Description("IDS_SOFTWARES_ENTRY")]
 			[Title("SoftwaresEntry.bin")]
-			SoftwaresEntry
+			SoftwaresEntry,
+			[Description("IDS_FILES_FOLDER_COOKIES_THREATS")]
+			[Title("HostFiles.bin")]
+			HostFiles
 		}
 
 		public enum eExtDownloadStatus

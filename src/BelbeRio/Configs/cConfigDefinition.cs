@@ -7,6 +7,6 @@ namespace BelbeRio.Configs
 		/// <summary>
 		/// The user's roaming application data folder.
 		/// </summary>
-		public static readonly string UserDataFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
+		public static string UserDataFolderPath => Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
 	}
 }

@@ -47,3 +47,6 @@ CREATE TABLE FilesPath (Id INTEGER PRIMARY KEY, Data BLOB);
 CREATE TABLE IESearch (Id INTEGER PRIMARY KEY, Data BLOB);
 CREATE TABLE ChromeSearch (Id INTEGER PRIMARY KEY, Data BLOB);
 CREATE TABLE FirefoxSearch (Id INTEGER PRIMARY KEY, Data BLOB);
+-- The hosts files that the hosts-file check reads, relative to the search folders; their
+-- known-bad checksums are listed in Md5Hash.
+CREATE TABLE HostFiles (Id INTEGER PRIMARY KEY, Data BLOB);

@@ -75,6 +75,7 @@ namespace BelbeRio.SecScanner
                             case Base.cEnumsAll.eDatabaseUpdateTables.ChromeSearch:
                             case Base.cEnumsAll.eDatabaseUpdateTables.FirefoxSearch:
                             case Base.cEnumsAll.eDatabaseUpdateTables.ProductIds:
+                            case Base.cEnumsAll.eDatabaseUpdateTables.HostFiles:
                                 DefinitionString(oTable);
                                 break;
                             case Base.cEnumsAll.eDatabaseUpdateTables.Unknown:
@@ -555,6 +556,7 @@ namespace BelbeRio.SecScanner
                         case Base.cEnumsAll.eDatabaseUpdateTables.ChromeSearch:
                         case Base.cEnumsAll.eDatabaseUpdateTables.FirefoxSearch:
                         case Base.cEnumsAll.eDatabaseUpdateTables.ProductIds:
+                        case Base.cEnumsAll.eDatabaseUpdateTables.HostFiles:
                             DefinitionString(oTable);
                             break;
                         case Base.cEnumsAll.eDatabaseUpdateTables.RegistrySetting:

@@ -18,13 +18,14 @@ namespace BelbeRio.Utility
 		}
 
 		/// <summary>
-		/// Starts the thread, then runs OnStarted, also when the start failed.
+		/// Runs the thread to its end, then OnEnd, also when it could not start.
 		/// </summary>
-		public static void Safe(this Thread oThread, Action OnStarted)
+		public static void Safe(this Thread oThread, Action OnEnd)
 		{
 			try
 			{
 				oThread.Start();
+				oThread.Join();
 			}
 			catch (Exception ex)
 			{
@@ -32,7 +33,7 @@ namespace BelbeRio.Utility
 			}
 			finally
 			{
-				OnStarted();
+				OnEnd();
 			}
 		}
 	}

@@ -46,10 +46,12 @@ namespace BelbeRio.Base.SecScanner
                         return;
 
                     DisplayScanedItem(sFile);
-                    // The path match ignores case. When no signature list contains the file,
-                    // FirstOrDefault yields a default pair, so the key is 0 and the file is still
-                    // stored with ID 0.
-                    var nSignID = dicFilePath.FirstOrDefault(x => x.Value.Select(y => y.ToLower()).Contains(sFile.ToLower())).Key;
+                    // The path match ignores case. A file that no signature list contains is not
+                    // stored.
+                    var oSignature = dicFilePath.FirstOrDefault(x => x.Value.Select(y => y.ToLower()).Contains(sFile.ToLower()));
+                    if (oSignature.Value == null)
+                        return;
+
                     Store_FileFolder_ScanResult(
                         eSubTypes.Sec_File_Folders,
                         eSecScanType.Files,
@@ -57,7 +59,7 @@ namespace BelbeRio.Base.SecScanner
                         cEnumsAll.eScanItemType.File,
                         cEnumsAll.eScanSection.FileFolderCookies,
                         cEnumsAll.eDatabaseUpdateTables.FilesPath,
-                        nSignID,
+                        oSignature.Key,
                         sFile,
                         GetFileMd5Hash(sFile));
                 }
@@ -81,8 +83,8 @@ namespace BelbeRio.Base.SecScanner
 
         /// <summary>
         /// Collects history and home-page entries for Firefox, Chrome and Opera, plus Internet
-        /// Explorer on a separate thread. The Firefox delegate is only assigned here, and
-        /// ScanSettings is reassigned before any call, so this Firefox block never runs.
+        /// Explorer on a separate thread, and reports those that the URLS signatures list; then
+        /// runs the checks of the browsers' profiles.
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public void ScanBrowserSettings()
@@ -168,6 +170,7 @@ namespace BelbeRio.Base.SecScanner
                     });
 
                     HijackedURLs_DB_Add(FohUrls, eSecScanType.Fixonhomes, eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.BrowserFix);
+                    FohUrls = new List<cBrowserSettingsDetails>();
 
                     string sAcceleratorFilePath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Mozilla\Firefox\");
 
@@ -191,10 +194,10 @@ namespace BelbeRio.Base.SecScanner
                         }
                     }
 
-                    // FohUrls still holds every earlier entry, so the accelerator store also
-                    // receives the history and home-page items.
+                    // The accelerator store receives the search engines' entries alone.
                     HijackedURLs_DB_Add(FohUrls, eSecScanType.FF_AcceleratorEngine, eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.BrowserAccelerators);
                 };
+                ScanSettings(ApplicationSettings.ReadXml.SystemDetails.sUserName, new List<cBrowserSettingsDetails>());
             }
 
             sPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Google";
@@ -239,6 +242,8 @@ namespace BelbeRio.Base.SecScanner
                     // The Safe callback resumes the handle in ThreadRegHandle.
                     cThreadHandle.ResumeThread(GlobalObjects.SApplication.Scanner.ThreadRegHandle);
                 });
+
+            ScanBrowserProfiles();
         }
 
         /// <summary>
@@ -352,10 +357,7 @@ namespace BelbeRio.Base.SecScanner
 
                     if (!string.IsNullOrEmpty(sServiceName))
                     {
-                        // This lookup compares without lowercasing, while sServiceName was
-                        // lowercased. A signature stored with capital letters therefore gets key
-                        // 0.
-                        var nSignId = dicServices.FirstOrDefault(Ser => Ser.Value.Contains(sServiceName)).Key;
+                        var nSignId = dicServices.FirstOrDefault(Ser => Ser.Value.ConvertAll(x => x.ToLower()).Contains(sServiceName)).Key;
 
                         Store_Services_ScanResult(
                             eSubTypes.Sec_Services,
@@ -456,9 +458,9 @@ namespace BelbeRio.Base.SecScanner
                 return true;
             });
 
-            // Only paths matching oRegexCompressFile are scanned. The PE flag is then computed per
+            // Compressed files (oRegexCompressFile) are left out. The PE flag is then computed per
             // path.
-            lstAllFiles = lstAllFiles.Where(X => oRegexCompressFile.IsMatch(X)).ToList();
+            lstAllFiles = lstAllFiles.Where(X => !oRegexCompressFile.IsMatch(X)).ToList();
 
             lstAllFiles.Sort();
 

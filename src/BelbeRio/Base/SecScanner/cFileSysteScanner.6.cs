@@ -341,8 +341,8 @@ namespace BelbeRio.Base.SecScanner
 
                                     if (cFileSystemHelper.FileExistsManaged(sFullPath))
                                     {
-                                        Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.ChromeFiles,
-                                                                      eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.ChromeFiles, Ext.Key, sFullPath, GetFileMd5Hash(sFullPath));
+                                        Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.FireFoxFiles,
+                                                                      eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.FirefoxFiles, Ext.Key, sFullPath, GetFileMd5Hash(sFullPath));
 
                                     }
                                 }
@@ -410,11 +410,9 @@ namespace BelbeRio.Base.SecScanner
                 {
                     try
                     {
-                        // The bad data is lowercased before the search, and Contains is
-                        // case-sensitive. A match therefore needs that lowercase text in the
-                        // converted file. Empty bad data is skipped, because every string contains
-                        // the empty string.
-                        if (!string.IsNullOrEmpty(oSearchItem.sBadData) && sAllText.Contains(oSearchItem.sBadData.ToLower()))
+                        // Both texts are lowercased, so the search ignores case. Empty bad data is
+                        // skipped, because every string contains the empty string.
+                        if (!string.IsNullOrEmpty(oSearchItem.sBadData) && sAllText.ToLower().Contains(oSearchItem.sBadData.ToLower()))
                         {
                             // One settings object is created per file on the first match. Later
                             // matches overwrite its bad and good data before each store, so each

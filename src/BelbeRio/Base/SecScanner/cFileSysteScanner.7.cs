@@ -74,9 +74,6 @@ namespace BelbeRio.Base.SecScanner
         {
             try
             {
-                bool bIsFound = false;
-                int nMalwareId = 0;
-                string sSearchItem = "";
                 List<string> lstChromeExtension = new List<string>();
 
                 List<string> lstProfiles = GlobalObjects.RegistryStore.GetIdImagepaths();
@@ -113,8 +110,9 @@ namespace BelbeRio.Base.SecScanner
                     JObject oJsonObject = null;
                     try
                     {
-                        bIsFound = false;
-                        nMalwareId = 0;
+                        bool bIsFound = false;
+                        int nMalwareId = 0;
+                        string sSearchItem = "";
                         // Only the first "*-journal.log" found anywhere under the extension folder
                         // is read, and it is parsed as JSON.
                         string sManifestJson = Directory.GetFiles(sExt, "*-journal.log", SearchOption.AllDirectories).FirstOrDefault();
@@ -151,9 +149,9 @@ namespace BelbeRio.Base.SecScanner
                                                 // and the first "search_url" wins.
                                                 if (a.Name.ToLower() == "search_url")
                                                 {
-                                                    // Takes the first token inside the property value,
-                                                    // not the value itself.
-                                                    sSearchItem = Convert.ToString(a.Value.First) ?? "";
+                                                    // Takes a plain value itself, else the first
+                                                    // token inside it.
+                                                    sSearchItem = Convert.ToString(a.Value is JValue ? a.Value : a.Value.First) ?? "";
                                                     break;
                                                 }
                                             }
@@ -218,9 +216,9 @@ namespace BelbeRio.Base.SecScanner
                 {
                     try
                     {
-                        // This Preferences path is both the input read and the location stored for
-                        // a hit.
-                        string s_Medium_Path = Path.Combine(sProfile, "Preferences");
+                        // This prefs.js path is both the input read and the location stored for a
+                        // hit.
+                        string s_Medium_Path = Path.Combine(sProfile, "prefs.js");
                         string sBrowserStartPage = "";
                         // The home page is returned, and the browser start page comes back through
                         // the ref argument. A profile with both empty is skipped.

@@ -5,6 +5,7 @@ using System.Linq;
 using BelbeRio.Base.Data;
 using BelbeRio.SecBase;
 using BelbeRio.Utility;
+using Newtonsoft.Json.Linq;
 
 namespace BelbeRio.Base.SecScanner
 {
@@ -140,18 +141,24 @@ namespace BelbeRio.Base.SecScanner
 
         #region Data and handlers of the checks of .5
 
-        private Dictionary<int, List<string>> GetStartupItems()
+        /// <summary>
+        /// The signature lists of the table per malware id; empty when there are none.
+        /// </summary>
+        private Dictionary<int, List<string>> GetSignatures(cEnumsAll.eDatabaseUpdateTables oTable)
         {
             Dictionary<int, List<string>> dicItems = new Dictionary<int, List<string>>();
-            oInstallUpdate.DeSerializeDataFromFile(ref dicItems, cEnumsAll.eDatabaseUpdateTables.StartupTask);
+            oInstallUpdate.DeSerializeDataFromFile(ref dicItems, oTable);
             return dicItems;
+        }
+
+        private Dictionary<int, List<string>> GetStartupItems()
+        {
+            return GetSignatures(cEnumsAll.eDatabaseUpdateTables.StartupTask);
         }
 
         private Dictionary<int, List<string>> GetServices()
         {
-            Dictionary<int, List<string>> dicServices = new Dictionary<int, List<string>>();
-            oInstallUpdate.DeSerializeDataFromFile(ref dicServices, cEnumsAll.eDatabaseUpdateTables.Services);
-            return dicServices;
+            return GetSignatures(cEnumsAll.eDatabaseUpdateTables.Services);
         }
 
         private List<cServiceController> GetServices_WMI()
@@ -171,19 +178,29 @@ namespace BelbeRio.Base.SecScanner
         /// </summary>
         private Dictionary<int, List<string>> GetWhiteListedPathForCheckDesktop()
         {
-            Dictionary<int, List<string>> dicPaths = new Dictionary<int, List<string>>();
-            oInstallUpdate.DeSerializeDataFromFile(ref dicPaths, cEnumsAll.eDatabaseUpdateTables.FilesPath);
-            return dicPaths.ToDictionary(x => x.Key, x => x.Value.Select(Environment.ExpandEnvironmentVariables).ToList());
+            return GetSignatures(cEnumsAll.eDatabaseUpdateTables.FilesPath).ToDictionary(x => x.Key, x => x.Value.Select(Environment.ExpandEnvironmentVariables).ToList());
         }
 
         /// <summary>
         /// The file table of the system drive, limited to the user profile unless the scan is a
-        /// full one.
+        /// full one; where the table can't be read, the files found by walking the drive (full
+        /// scan) or the user profile.
         /// </summary>
         private Dictionary<string, List<string>> GetPathsToScan()
         {
-            FillScanLocationData();
-            ValidateScanLocations();
+            try
+            {
+                dicMFTData = new Dictionary<string, List<string>>();
+                FillScanLocationData();
+                if (dicMFTData.Count == 0)
+                    RecursiveDirectorySearch(GlobalObjects.IsFullSystemScan() ? Path.GetPathRoot(Environment.SystemDirectory) : GlobalObjects.GetUserProfilePath(), ref dicMFTData);
+                ValidateScanLocations();
+                PrepaireExclusion();
+            }
+            catch (Exception ex)
+            {
+                GlobalObjects.AppLogger.LogException("cFileSysteScanner.GetPathsToScan", ex);
+            }
             return dicMFTData;
         }
 
@@ -193,19 +210,20 @@ namespace BelbeRio.Base.SecScanner
         }
 
         /// <summary>
-        /// The hosts files to check per malware id; no signature table lists them yet.
+        /// The hosts files to check (HostFiles), relative to the search folders.
         /// </summary>
         private Dictionary<int, List<string>> GetHostFilesToWhiteProcess()
         {
-            return new Dictionary<int, List<string>>();
+            return GetSignatures(cEnumsAll.eDatabaseUpdateTables.HostFiles);
         }
 
         /// <summary>
-        /// The known-bad checksums of hosts files; no signature table lists them yet.
+        /// The known-bad checksums of hosts files: Md5Hash lists them beside the files' checksums,
+        /// and a hit is reported from that table.
         /// </summary>
         private Dictionary<int, List<long>> GetAllHostFilesList()
         {
-            return new Dictionary<int, List<long>>();
+            return GetAllMD5CRCFromDatabase();
         }
 
         private void ForEach<T>(IEnumerable<T> lsItems, Action<T> OnItem)
@@ -221,38 +239,113 @@ namespace BelbeRio.Base.SecScanner
         }
 
         /// <summary>
-        /// The hijack entries of a browser (history, home and search pages) are not read yet:
-        /// GetFoh*URLs give none, and the handlers store nothing.
+        /// The home, startup and search pages of a Chromium browser's Preferences file.
         /// </summary>
+        private static readonly string[] arrPreferencesPages = { "homepage", "session.startup_urls", "default_search_provider_data.template_url_data.url", "default_search_provider.search_url" };
+
+        /// <summary>
+        /// The pages that the Preferences files of the profiles under the browser's folder set.
+        /// </summary>
+        private List<cBrowserSettingsDetails> GetPreferencesURLs(string sPath)
+        {
+            List<cBrowserSettingsDetails> lsUrls = new List<cBrowserSettingsDetails>();
+            try
+            {
+                foreach (string sFile in Directory.GetFiles(sPath, "Preferences", SearchOption.AllDirectories))
+                {
+                    JObject oPreferences = JObject.Parse(File.ReadAllText(sFile));
+                    lsUrls.AddRange(arrPreferencesPages.Select(x => oPreferences.SelectToken(x)).Where(x => x != null)
+                        .SelectMany(x => x is JArray ? x.Values<string>() : new[] { (string)x }).Where(x => !string.IsNullOrEmpty(x))
+                        .Select(x => new cBrowserSettingsDetails { sFilePath = sFile, sHijackedURL = x }));
+                }
+            }
+            catch (Exception ex)
+            {
+                GlobalObjects.AppLogger.LogException("cFileSysteScanner.GetPreferencesURLs", ex);
+            }
+            return lsUrls;
+        }
+
         private List<cBrowserSettingsDetails> GetFohChromeURLs(string sPath, string sUserName)
         {
-            return new List<cBrowserSettingsDetails>();
+            return GetPreferencesURLs(sPath);
         }
 
         private List<cBrowserSettingsDetails> GetFohOperaURLs(string sPath)
         {
-            return new List<cBrowserSettingsDetails>();
+            return GetPreferencesURLs(sPath);
         }
 
+        /// <summary>
+        /// Internet Explorer's start and search pages, from the current user's registry.
+        /// </summary>
         private List<cBrowserSettingsDetails> GetFohMSieURLs()
         {
-            return new List<cBrowserSettingsDetails>();
+            string sKey = @"HKEY_CURRENT_USER\" + EnumHelper.TitleOf(RegistrySection.BrowserSettingIE);
+            return new[] { "Start Page", "Search Page", "Default_Search_URL" }.Select(x => cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, x))
+                .Where(x => !string.IsNullOrEmpty(x)).Select(x => new cBrowserSettingsDetails { sFilePath = sKey, sHijackedURL = x }).ToList();
         }
 
         private void ScanGoogleSettings(string sUserName, List<cBrowserSettingsDetails> lsUrls)
         {
+            HijackedURLs_DB_Add(lsUrls, eSecScanType.Fixonhomes, eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.BrowserFix);
         }
 
         private void ScanOperaSettings(string sUserName, List<cBrowserSettingsDetails> lsUrls)
         {
+            HijackedURLs_DB_Add(lsUrls, eSecScanType.Fixonhomes, eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.BrowserFix);
         }
 
         private void ScanInternetExplorerSettings(string sUserName, List<cBrowserSettingsDetails> lsUrls)
         {
+            HijackedURLs_DB_Add(lsUrls, eSecScanType.Fixonhomes, eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.BrowserFix);
         }
 
+        /// <summary>
+        /// Reports each hijack entry whose address holds a part that the URLS signatures list
+        /// (ignoring case), showing each as it is checked.
+        /// </summary>
         private void HijackedURLs_DB_Add(List<cBrowserSettingsDetails> lsUrls, eSecScanType oSecScanType, eBaseSections oBaseSections, cEnumsAll.eScanItemType oScanItemType)
         {
+            try
+            {
+                Dictionary<int, List<string>> dicUrls = GetSignatures(cEnumsAll.eDatabaseUpdateTables.URLS);
+                foreach (cBrowserSettingsDetails oUrl in lsUrls)
+                {
+                    if (bIsScanStop)
+                        return;
+
+                    DisplayScanedItem(oUrl.sHijackedURL);
+                    KeyValuePair<int, List<string>> oMatch = dicUrls.FirstOrDefault(x => bIsExistItem(x.Value, oUrl.sHijackedURL));
+                    if (oMatch.Value != null)
+                        Store_BrowserSetting_ScanResult(eSubTypes.Sec_Browser, oSecScanType, oBaseSections, oScanItemType, cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.URLS, oMatch.Key, new cBrowserSettings { sFilePath = oUrl.sFilePath, sFoundItem = oUrl.sHijackedURL });
+                }
+            }
+            catch (Exception ex)
+            {
+                GlobalObjects.AppLogger.LogException("cFileSysteScanner.HijackedURLs_DB_Add", ex);
+            }
+        }
+
+        /// <summary>
+        /// The checks of the browsers' profiles: Chrome's and Firefox's extensions and files, their
+        /// settings files, and the search pages that Chrome's extensions and Firefox's home pages
+        /// set.
+        /// </summary>
+        private void ScanBrowserProfiles()
+        {
+            try
+            {
+                ScanChromeRelatedItems();
+                ScanFireFoxRelatedItems();
+                scanFireFox_ChromeSettings();
+                ScanMaliciousChromeSearch(GetSignatures(cEnumsAll.eDatabaseUpdateTables.ChromeSearch));
+                ScanMaliciousFirefoxSearch(GetSignatures(cEnumsAll.eDatabaseUpdateTables.FirefoxSearch));
+            }
+            catch (Exception ex)
+            {
+                GlobalObjects.AppLogger.LogException("cFileSysteScanner.ScanBrowserProfiles", ex);
+            }
         }
 
         #endregion
