@@ -34,16 +34,17 @@ namespace TALREVIK.Tests
         }
 
         /// <summary>
-        /// The first key of the HKCU path that is missing, from Software\Microsoft down, which the
-        /// test then creates and deletes again (null when all exist); Software itself is shared.
+        /// The first key of the path that is missing, which the test then creates and deletes
+        /// again (null when all exist): in HKCU from Software\Microsoft down, as Software itself is
+        /// shared, under another root from its top.
         /// </summary>
-        public static string FirstMissingKey(string sPath)
+        public static string FirstMissingKey(string sPath, RegistryKey oRoot = null)
         {
             string[] lsParts = sPath.Split('\\');
-            for (int n = 2; n <= lsParts.Length; n++)
+            for (int n = oRoot == null ? 2 : 1; n <= lsParts.Length; n++)
             {
                 string sKey = string.Join("\\", lsParts.Take(n));
-                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(sKey))
+                using (RegistryKey oKey = (oRoot ?? Registry.CurrentUser).OpenSubKey(sKey))
                 {
                     if (oKey == null)
                         return sKey;

@@ -28,6 +28,8 @@ namespace TALREVIK.Tests
         private readonly cFileSysteScanner oScanner = new cFileSysteScanner();
         private readonly List<KeyValuePair<int, cSecurityScanResult>> lsThreats = new List<KeyValuePair<int, cSecurityScanResult>>();
         private readonly List<string> lsDisplayed = new List<string>();
+        private readonly Dictionary<string, string> dicEnvironment = new Dictionary<string, string>();
+        private string sServicesKey;
 
         public cFileSysteScannerTests()
         {
@@ -60,6 +62,28 @@ namespace TALREVIK.Tests
             }
             foreach (string sKey in arrCreatedKeys.Where(x => x != null))
                 Registry.CurrentUser.DeleteSubKeyTree(sKey, false);
+            foreach (string sService in new[] { sName, sName + "Other" })
+                Registry.LocalMachine.DeleteSubKeyTree(cServiceController.SERVICES_KEY + @"\" + sService, false);
+            if (sServicesKey != null)
+                Registry.LocalMachine.DeleteSubKeyTree(sServicesKey, false);
+            foreach (KeyValuePair<string, string> oVariable in dicEnvironment)
+                Environment.SetEnvironmentVariable(oVariable.Key, oVariable.Value);
+        }
+
+        // A new folder as the value of the environment variable (a folder of the user's under
+        // Mono), which Dispose sets back.
+        private string SetFolder(string sVariable)
+        {
+            dicEnvironment[sVariable] = Environment.GetEnvironmentVariable(sVariable);
+            string sFolder = TestEnvironment.NewFolder();
+            Environment.SetEnvironmentVariable(sVariable, sFolder);
+            return sFolder;
+        }
+
+        private static string Md5Of(string sFile)
+        {
+            using (MD5 oMd5 = MD5.Create())
+                return BitConverter.ToString(oMd5.ComputeHash(File.ReadAllBytes(sFile))).Replace("-", "").ToLower();
         }
 
         // A database from the shipped schema with the rows given as table, id, data.
@@ -124,9 +148,7 @@ namespace TALREVIK.Tests
         public void Scan_SystemMemory_ReportsALoadedModuleByTheChecksumOfItsMd5()
         {
             string sModule = Process.GetCurrentProcess().MainModule.FileName.ToLower();
-            string sMd5;
-            using (MD5 oMd5 = MD5.Create())
-                sMd5 = BitConverter.ToString(oMd5.ComputeHash(File.ReadAllBytes(sModule))).Replace("-", "").ToLower();
+            string sMd5 = Md5Of(sModule);
             NewDatabase("Md5Hash", 3, new List<long> { sMd5.GetCrcInt64OfString() });
 
             oScanner.Scan_SystemMemory();
@@ -204,6 +226,134 @@ namespace TALREVIK.Tests
             Assert.Equal(new[] { 9, 1527, 10 }, lsThreats.Select(x => x.Key));
             Assert.Equal("about:blank", lsThreats[0].Value.oBrowserSettings.sGoodData);
             Assert.Equal(cEnumsAll.eScanSection.Firefox, lsThreats[1].Value.oScanSection);
+        }
+
+        [Fact]
+        public void ScanDesktopIcon_ReportsTheDesktopFileThatFilesPathLists_AndNoOther()
+        {
+            string sDesktop = SetFolder("XDG_DESKTOP_DIR");
+            string sEvil = WriteFile(Path.Combine(sDesktop, "Evil.lnk"));
+            string sClean = WriteFile(Path.Combine(sDesktop, "clean.lnk"));
+            NewDatabase("FilesPath", 2, List("%XDG_DESKTOP_DIR%/evil.lnk"));
+
+            oScanner.ScanDesktopIcon();
+
+            KeyValuePair<int, cSecurityScanResult> oThreat = Assert.Single(lsThreats);
+            Assert.Equal(2, oThreat.Key);
+            Assert.Equal(sEvil, oThreat.Value.sDisplayLocation);
+            Assert.Equal(new[] { sEvil, sClean }.OrderBy(x => x), lsDisplayed.OrderBy(x => x));
+        }
+
+        [Fact]
+        public void ScanBrowserSettings_ReportsListedHomePagesExtensionsAndFiles_AndNoOther()
+        {
+            // Firefox's folders under Mono, where a backslash is part of a name: the check finds
+            // "<AppData>\Mozilla", then reads "Mozilla\Firefox\" and "Mozilla\Firefox\Profiles".
+            string sAppData = SetFolder("XDG_CONFIG_HOME");
+            Directory.CreateDirectory(sAppData + @"\Mozilla");
+            string sHomePage = "user_pref(\"browser.startup.homepage\", \"http://evil-home.example/start\");\n";
+            WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\", "abc.default", "prefs.js"), sHomePage);
+            string sPrefs = WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\Profiles", "abc.default", "prefs.js"), sHomePage);
+            WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\Profiles", "xyz.default", "prefs.js"), sHomePage.Replace("evil-home", "home"));
+            WriteFile(sAppData + @"\Google/Chrome/Default/Preferences", "{\"homepage\": \"http://evil-home.example/chrome\", \"session\": {\"startup_urls\": [\"http://home.example/\"]}}");
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(IEMainKey))
+            {
+                oKey.SetValue("Start Page", "http://www.evil-home.example/ie");
+            }
+            string sExtension = WriteFile(sChrome + @"\extensions\badextensionid/manifest.json");
+            WriteFile(sChrome + @"\extensions\goodextensionid/manifest.json");
+            WriteFile(sFirefox + @"\bad.js");
+            NewDatabase("URLS", 2, List("EVIL-HOME.example"), "FirefoxSearch", 1, List("evil-home.example"), "ChromeExtentions", 7, List("badextensionid"),
+                "FirefoxFiles", 8, List("bad.js"));
+
+            oScanner.ScanBrowserSettings();
+
+            Assert.Equal(new[] { 2, 2, 2, 7, 7, 8, 1 }, lsThreats.Select(x => x.Key));
+            Assert.Equal(new[] { "http://evil-home.example/start", "http://evil-home.example/chrome", "http://www.evil-home.example/ie" },
+                lsThreats.Take(3).Select(x => x.Value.oBrowserSettings.sFoundItem));
+            Assert.Equal(cEnumsAll.eScanItemType.BrowserFix, lsThreats[2].Value.oScanItemType);
+            Assert.Equal(Path.GetDirectoryName(sExtension), lsThreats[3].Value.sItemLocation);
+            Assert.Equal(sExtension, lsThreats[4].Value.sItemLocation);
+            Assert.Equal(cEnumsAll.eDatabaseUpdateTables.FirefoxFiles, lsThreats[5].Value.oSubScanSection);
+            Assert.Equal(sPrefs.ToLower(), lsThreats[6].Value.sItemLocation);
+            Assert.Contains("http://home.example/", lsDisplayed);
+        }
+
+        [Fact]
+        public void ScanStartupEntries_ReportsAnEntryTheStartupSignaturesName()
+        {
+            string sTarget = WriteFile(Path.Combine(sChrome, "run.exe"));
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(RunKey))
+            {
+                oKey.SetValue(sName, sTarget);
+            }
+            NewDatabase("StartupTask", 4, List(sName.ToUpper()));
+
+            oScanner.ScanStartupEntries();
+
+            KeyValuePair<int, cSecurityScanResult> oThreat = Assert.Single(lsThreats);
+            Assert.Equal(4, oThreat.Key);
+            Assert.Equal(sName, oThreat.Value.oStartupItem.Name);
+        }
+
+        [Fact]
+        public void ScanMaliciousServices_ReportsARegisteredServiceTheSignaturesName_AndNoOther()
+        {
+            sServicesKey = TestEnvironment.FirstMissingKey(cServiceController.SERVICES_KEY, Registry.LocalMachine);
+            string sImage = WriteFile(Path.Combine(sChrome, "service.exe"));
+            foreach (string sService in new[] { sName, sName + "Other" })
+            {
+                using (RegistryKey oKey = Registry.LocalMachine.CreateSubKey(cServiceController.SERVICES_KEY + @"\" + sService))
+                {
+                    oKey.SetValue("Type", 16);
+                    oKey.SetValue("ImagePath", sImage);
+                }
+            }
+            using (SQLiteConnection oDb = TestEnvironment.NewSecurityDatabase())
+                TestEnvironment.Execute(oDb, "INSERT INTO Services VALUES (@p0, 6, @p1)", sName, List(sName));
+
+            oScanner.ScanMaliciousServices();
+
+            KeyValuePair<int, cSecurityScanResult> oThreat = Assert.Single(lsThreats);
+            Assert.Equal(6, oThreat.Key);
+            Assert.Equal(sName, oThreat.Value.oServiceItem.sServiceName, ignoreCase: true);
+            Assert.Contains((sName + "Other").ToLower(), lsDisplayed.Select(x => x.ToLower()));
+        }
+
+        [Fact]
+        public void ScanThreatFiles_ReportsAProfileFileWhoseMd5ChecksumIsListed_AndNoOther()
+        {
+            string sProfile = SetFolder("USERPROFILE");
+            string sEvil = WriteFile(Path.Combine(sProfile, "evil.bin"), "MZ evil");
+            string sClean = WriteFile(Path.Combine(sProfile, "clean.bin"), "MZ clean");
+            NewDatabase("Md5Hash", 9, new List<long> { Md5Of(sEvil).GetCrcInt64OfString() });
+
+            oScanner.ScanThreatFiles();
+
+            KeyValuePair<int, cSecurityScanResult> oThreat = Assert.Single(lsThreats);
+            Assert.Equal(9, oThreat.Key);
+            Assert.Equal(sEvil, oThreat.Value.sItemLocation);
+            Assert.Equal(Md5Of(sEvil), oThreat.Value.sItemMd5);
+            Assert.Contains(sClean, lsDisplayed);
+        }
+
+        [Fact]
+        public void ScanMaliciousHostFiles_ReportsAHostsFileWithAKnownBadChecksum_AndNoOther()
+        {
+            // Hosts files under the temporary folder, one of the search folders.
+            string sFolder = TestEnvironment.NewFolder();
+            string sBad = WriteFile(Path.Combine(sFolder, "hosts"), "127.0.0.1 bank.example\n");
+            string sGood = WriteFile(Path.Combine(sFolder, "hosts.good"), "127.0.0.1 localhost\n");
+            // The CRC-32 of the hex dump "31 32 37 ... 0A" of the bad file.
+            NewDatabase("HostFiles", 1, List(sBad.Substring(Path.GetTempPath().Length), sGood.Substring(Path.GetTempPath().Length)),
+                "Md5Hash", 12, new List<long> { 2449793822 });
+
+            oScanner.ScanMaliciousHostFiles();
+
+            KeyValuePair<int, cSecurityScanResult> oThreat = Assert.Single(lsThreats);
+            Assert.Equal(12, oThreat.Key);
+            Assert.Equal(sBad, oThreat.Value.sItemLocation);
+            Assert.Contains(sGood, lsDisplayed);
         }
     }
 }
