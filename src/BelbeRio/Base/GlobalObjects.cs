@@ -138,6 +138,14 @@ namespace BelbeRio.Base
 		}
 
 		/// <summary>
+		/// The registry cleaner's exclusion list: its default entries and the keys the user added.
+		/// </summary>
+		public static string GetExlcusionListPath()
+		{
+			return Path.Combine(Directory.CreateDirectory(Path.Combine(DataFolder, "Exclusions")).FullName, "RegExclusion.bin");
+		}
+
+		/// <summary>
 		/// The folder of the startup items' icon files, emptied by every startup scan.
 		/// </summary>
 		public static string GetIconSavePath()
@@ -208,6 +216,14 @@ namespace BelbeRio.Base
 				AppLogger.LogException("GlobalObjects.IsFolderHashFile", ex);
 				return false;
 			}
+		}
+
+		/// <summary>
+		/// The product's display name.
+		/// </summary>
+		public static string GetProductNameDesc()
+		{
+			return "TALREVIK";
 		}
 
 		/// <summary>

@@ -121,5 +121,18 @@ namespace BelbeRio.Settings
     {
       this._ExclusionType = eExclusionType.KeyExact;
     }
+    /// <summary>
+    /// Two items are the same exclusion when hive, key, value name, value data, exclusion type and
+    /// category agree; whether the user added it plays no part.
+    /// </summary>
+    public override bool Equals(object obj)
+    {
+      ExclusionItem oItem = obj as ExclusionItem;
+      return oItem != null && this.RegHive == oItem.RegHive && this.RegKey == oItem.RegKey && this.ValueName == oItem.ValueName && this.ValueData == oItem.ValueData && this.ExclusionType == oItem.ExclusionType && this.Category == oItem.Category;
+    }
+    public override int GetHashCode()
+    {
+      return this.GetString.GetHashCode();
+    }
   }
 }

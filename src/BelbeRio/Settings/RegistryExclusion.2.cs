@@ -67,9 +67,9 @@ namespace BelbeRio.Settings
             lsDefaultList.Add(new ExclusionItem() { RegHive = cRegMainLight.ROOT_KEY.HKEY_CLASSES_ROOT, ValueData = "{3364614C-C3BB-4904-98E0-EFE3927CC00A}".ToLower(), ExclusionType = eExclusionType.OnlyValueDataExtact });
 
             // Category is set in one pass after all entries are built, so every control entry ends
-            // up tagged ControlList even though none sets it when created. Any entry added after
+            // up tagged Control even though none sets it when created. Any entry added after
             // this line would miss the tag.
-            lsDefaultList.ForEach(item => item.Category = eSubTypes.ControlList);
+            lsDefaultList.ForEach(item => item.Category = eSubTypes.Control);
             
             return lsDefaultList;
         }
@@ -134,6 +134,26 @@ namespace BelbeRio.Settings
             lsDefaultList.Add(new ExclusionItem() { Category = eSubTypes.DeepScan, RegHive = cRegMainLight.ROOT_KEY.HKEY_LOCAL_MACHINE, RegKey = @"SOFTWARE\Microsoft\VBA".ToLower(), ExclusionType = eExclusionType.KeyExact });
 
             return lsDefaultList;
+        }
+
+        /// <summary>
+        /// The class IDs of the Windows shell's own objects (the shell link, This PC, Recycle Bin,
+        /// Control Panel, Network, the user's files and Documents), which a registry scan must
+        /// never offer to remove. They are lower-case, as IsItemInExclusion compares lower-cased
+        /// keys.
+        /// </summary>
+        private List<string> AllExclusionClsid()
+        {
+            return new List<string>
+            {
+                "{00021401-0000-0000-c000-000000000046}",
+                "{20d04fe0-3aea-1069-a2d8-08002b30309d}",
+                "{645ff040-5081-101b-9f08-00aa002f954e}",
+                "{21ec2020-3aea-1069-a2dd-08002b30309d}",
+                "{f02c1a0d-be21-4350-88b0-7367fc96ef3c}",
+                "{59031a47-3f72-44a7-89c5-5595fe6b30ee}",
+                "{450d8fba-ad25-11d0-98a8-0800361b1103}"
+            };
         }
     }
 }

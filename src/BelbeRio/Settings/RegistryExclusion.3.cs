@@ -197,6 +197,9 @@ namespace BelbeRio.Settings
                 });
             });
 
+            // Tagged with the category GetExclusionList reads them back under.
+            lsDefaultList.ForEach(item => item.Category = eSubTypes.FileType_SoftwarePath);
+
             // This runs after both the fixed and the class-ID entries are in the list, so it
             // writes every key, one per line, in list order. It prints RegKey only, so an entry
             // under HKEY_LOCAL_MACHINE and one under HKEY_CLASSES_ROOT with the same text print

@@ -247,6 +247,9 @@ namespace BelbeRio.Settings
                                                 // matches every input.
                                                 bRes = x.Where(i => i.ExclusionType == oType &&  sValueData.IndexOf(i.ValueData) > -1).FirstOrDefault() != null;
                                                 break;
+                                             case eExclusionType.KeyTreeAfter:
+                                                bRes = x.Where(i => i.ExclusionType == oType && i.RegHive == Hive && SubKey.IndexOf(i.RegKey) > -1).FirstOrDefault() != null;
+                                                break;
                                          }
 
 

@@ -84,7 +84,7 @@ namespace BelbeRio.Settings
         public List<ExclusionItem> MRUExclusionList
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return _MRUExclusionList ?? GetDeepScanExlusionList(); }
+            get { return _MRUExclusionList ?? GetManualExlusionList(); }
             [MethodImpl(MethodImplOptions.NoInlining)]
             set { _MRUExclusionList = value; }
         }

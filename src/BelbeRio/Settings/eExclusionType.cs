@@ -13,6 +13,9 @@ namespace BelbeRio.Settings
         ValueDataContains = 6,
         OnlyValueDataExtact = 7,
         OnlyValueDataContains = 8,
+        // The key holds the entry's key anywhere in its path, so the entry's key and the whole tree
+        // below it are covered.
+        KeyTreeAfter = 9,
     }
 
     /// <summary>

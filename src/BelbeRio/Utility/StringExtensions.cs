@@ -38,6 +38,14 @@ namespace BelbeRio.Utility
 			return unchecked((long)sText.GetCrcUInt64());
 		}
 
+		/// <summary>
+		/// The text in lower case; null stays null.
+		/// </summary>
+		public static string ToLowerOrDefault(this string sText)
+		{
+			return sText == null ? null : sText.ToLower();
+		}
+
 		public static string to_s(this string sText)
 		{
 			return sText;
