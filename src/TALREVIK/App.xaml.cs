@@ -1,4 +1,5 @@
 using System.Windows;
+using BelbeRio.Shield;
 
 namespace TALREVIK
 {
@@ -9,11 +10,24 @@ namespace TALREVIK
     {
         public static Window oMainWindowReference;
 
+        /// <summary>
+        /// The real-time shields, monitoring from start-up to exit.
+        /// </summary>
+        private cShields oShields;
+
         protected override void OnStartup(StartupEventArgs e)
         {
             base.OnStartup(e);
+            oShields = new cShields();
+            oShields.StartMonitoring();
             oMainWindowReference = new MainWindow();
             oMainWindowReference.Show();
+        }
+
+        protected override void OnExit(ExitEventArgs e)
+        {
+            oShields.StopMonitoring();
+            base.OnExit(e);
         }
     }
 }

@@ -55,6 +55,36 @@ namespace BelbeRio.Base
 
 		public static cSApplication SApplication = new cSApplication();
 
+		/// <summary>
+		/// The licence (a stand-in here: always in trial).
+		/// </summary>
+		public static cLicManager LicManager = new cLicManager();
+
+		public static cHardwareDetails oHardwareDetails = new cHardwareDetails();
+
+		/// <summary>
+		/// The App.config setting SkipNotifierIfVM: the real-time shields don't start on a virtual machine.
+		/// </summary>
+		public static bool SkipNotifierIfVM = ConfigurationManager.AppSettings["SkipNotifierIfVM"] == "true";
+
+		/// <summary>
+		/// Set while the program scans or cleans; the real-time shields report nothing then.
+		/// </summary>
+		public static bool bIsAppBusy;
+
+		public static bool IsAppBusy()
+		{
+			return bIsAppBusy;
+		}
+
+		/// <summary>
+		/// The program's own executable.
+		/// </summary>
+		public static string GetExecutablePath()
+		{
+			return typeof(GlobalObjects).Assembly.Location;
+		}
+
 		private static string GetDefaultDataFolder()
 		{
 			string sFolder = ConfigurationManager.AppSettings["DataFolder"];

@@ -24,6 +24,8 @@ namespace BelbeRio.Shield
         
         private cStartupMonitor oStartupMonitor;
         private cEventViewerMonitor oEventViewerMonitor;
+        private cRecycleBinMonitor oRecycleBinMonitor;
+        private cSystemMonitor oSystemMonitor;
         
         /// <summary>
         /// Highest recycle bin item count already reported; a notification fires only when the
@@ -87,6 +89,28 @@ namespace BelbeRio.Shield
                         oEventViewerMonitor = new cEventViewerMonitor();
                         oEventViewerMonitor.ApplicationEventFound += new cEventViewerMonitor.delApplicationEventFound(oEventViewerMonitor_ApplicationEventFound);
                         oEventViewerMonitor.StartEventViewerMonitor();
+
+                        if (oRecycleBinMonitor != null)
+                        {
+                            oRecycleBinMonitor.ApplicationEventFound -= new cRecycleBinMonitor.delApplicationEventFound(oRecycleBinMonitor_ApplicationEventFound);
+                            oRecycleBinMonitor.StopRecycleBinMonitor();
+                            oRecycleBinMonitor = null;
+                        }
+
+                        oRecycleBinMonitor = new cRecycleBinMonitor();
+                        oRecycleBinMonitor.ApplicationEventFound += new cRecycleBinMonitor.delApplicationEventFound(oRecycleBinMonitor_ApplicationEventFound);
+                        oRecycleBinMonitor.StartRecycleBinMonitor();
+
+                        if (oSystemMonitor != null)
+                        {
+                            oSystemMonitor.SystemEventFound -= new cSystemMonitor.delSystemEventFound(oSystemMonitor_SystemEventFound);
+                            oSystemMonitor.StopSystemMonitor();
+                            oSystemMonitor = null;
+                        }
+
+                        oSystemMonitor = new cSystemMonitor();
+                        oSystemMonitor.SystemEventFound += new cSystemMonitor.delSystemEventFound(oSystemMonitor_SystemEventFound);
+                        oSystemMonitor.StartSystemMonitor();
                     }
                 }
             }
@@ -215,7 +239,7 @@ namespace BelbeRio.Shield
             try
             {
                 // Only entries whose scan result is not Good are reported.
-                if (oStartupItem.ScanStatus != cEnumsAll.eScanResult.Good)
+                if (oStartupItem.ScanStatus != eScanStatus.Clean)
                 {
                     // This handler has no null or busy check, so a missing subscriber throws here
                     // and is only logged.
@@ -248,6 +272,20 @@ namespace BelbeRio.Shield
                     oEventViewerMonitor.ApplicationEventFound -= new cEventViewerMonitor.delApplicationEventFound(oEventViewerMonitor_ApplicationEventFound);
                     oEventViewerMonitor.StopEventViewerMonitor();
                     oEventViewerMonitor = null;
+                }
+
+                if (oRecycleBinMonitor != null)
+                {
+                    oRecycleBinMonitor.ApplicationEventFound -= new cRecycleBinMonitor.delApplicationEventFound(oRecycleBinMonitor_ApplicationEventFound);
+                    oRecycleBinMonitor.StopRecycleBinMonitor();
+                    oRecycleBinMonitor = null;
+                }
+
+                if (oSystemMonitor != null)
+                {
+                    oSystemMonitor.SystemEventFound -= new cSystemMonitor.delSystemEventFound(oSystemMonitor_SystemEventFound);
+                    oSystemMonitor.StopSystemMonitor();
+                    oSystemMonitor = null;
                 }
             }
             catch (Exception ex)

@@ -58,9 +58,10 @@ namespace BelbeRio.Shields
                 if (oEventLog != null)
                 {
                     // Raising is turned off before unsubscribing so no EntryWritten arrives on a
-                    // half-released log.
+                    // half-released log; the log is then disposed, not left to its finalizer.
                     oEventLog.EnableRaisingEvents = false;
                     oEventLog.EntryWritten -= new EntryWrittenEventHandler(oEventLog_EntryWritten);
+                    oEventLog.Dispose();
                     oEventLog = null;
                 }
             }
@@ -76,7 +77,6 @@ namespace BelbeRio.Shields
         void oEventLog_EntryWritten(object sender, EntryWrittenEventArgs e)
         {
             cApplicationEventLogDetail oApplicationEventLogDetail = null;
-            EventLog oShieldEventLog = null;
 
             try
             {
@@ -88,13 +88,9 @@ namespace BelbeRio.Shields
                     {
                         oReaderWriterLockSlim.EnterReadLock();
 
-                        oShieldEventLog = new EventLog("Application");
                         oApplicationEventLogDetail = new cApplicationEventLogDetail();
 
-                        // Reads the newest entry in the log rather than e.Entry, so if another
-                        // entry was written in between, the paths come from that one while the
-                        // event ID still comes from e.Entry.
-                        foreach (string sCurrentReplacementString in oShieldEventLog.Entries[oShieldEventLog.Entries.Count - 1].ReplacementStrings)
+                        foreach (string sCurrentReplacementString in e.Entry.ReplacementStrings)
                         {
                             // Only replacement strings that are existing files ending in ".exe"
                             // are used; when several match, the last one overwrites the fields.
@@ -163,7 +159,6 @@ namespace BelbeRio.Shields
             }
             finally
             {
-                oShieldEventLog = null;
                 oApplicationEventLogDetail = null;
             }
         }

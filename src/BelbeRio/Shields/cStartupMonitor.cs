@@ -206,7 +206,7 @@ namespace BelbeRio.Shields
                     if (e == null)//no event args
                         return;
 
-                    string sFileName = Path.GetFileNameWithoutExtension(e.FullPath);
+                    string sFileName = Path.GetFileName(e.FullPath);
                     // A shortcut whose name already matches a known item is treated as nothing
                     // new, which also suppresses repeat events for the same file.
                     if (lstBefore.Count(X => X.DisplayName.ToLower() == sFileName.ToLower()) > 0)

@@ -1,0 +1,156 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Data.SQLite;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using BelbeRio.Base;
+using BelbeRio.Base.StartupManager;
+using BelbeRio.Shield;
+using BelbeRio.Shields;
+using Microsoft.Win32;
+using Xunit;
+
+namespace TALREVIK.Tests
+{
+    /// <summary>
+    /// The shields run as the program starts them, over the test's own Run values, Mono's local
+    /// event log in a temporary folder (MONO_EVENTLOG_TYPE) and a temporary desktop trash
+    /// (XDG_DATA_HOME), the recycle bin of the shell32 stand-in.
+    /// </summary>
+    [Collection("Security database")]
+    public class cShieldsTests : IDisposable
+    {
+        private const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
+        private static readonly string[] arrVariables = { "MONO_EVENTLOG_TYPE", "XDG_DATA_HOME" };
+        private readonly Dictionary<string, string> dicSavedVariables = arrVariables.ToDictionary(x => x, Environment.GetEnvironmentVariable);
+        // Names under 35 characters: the monitor tells entries apart by their display name, the
+        // first 35 characters.
+        private readonly string sName = "TalrevikTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly string sExcluded = "Dropbox" + Guid.NewGuid().ToString("N").Substring(0, 8);
+        private readonly string sCreatedKey;
+        private readonly string sFolder;
+        private readonly string sTrash;
+        private readonly cShields oShields = new cShields();
+        private readonly BlockingCollection<KeyValuePair<cEnumsAll.eRealtimeMonitorType, object>> lsFound = new BlockingCollection<KeyValuePair<cEnumsAll.eRealtimeMonitorType, object>>();
+
+        public cShieldsTests()
+        {
+            TestEnvironment.Init();
+            sFolder = TestEnvironment.NewFolder();
+            sTrash = Directory.CreateDirectory(Path.Combine(sFolder, "Trash", "files")).FullName;
+            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(sFolder, "EventLog"));
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", sFolder);
+            sCreatedKey = TestEnvironment.FirstMissingKey(RunKey);
+            Registry.CurrentUser.CreateSubKey(RunKey).Close();
+            oShields.RealTimeMonitorItemFound += (x, y) => lsFound.Add(new KeyValuePair<cEnumsAll.eRealtimeMonitorType, object>(x, y));
+        }
+
+        public void Dispose()
+        {
+            oShields.StopMonitoring();
+            GlobalObjects.LicManager.regDetails.RegStatus = eRegStats.Trial;
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(RunKey, true))
+            {
+                foreach (string sValue in new[] { sName + "A", sName + "B", sName + "C", sExcluded })
+                    oKey?.DeleteValue(sValue, false);
+            }
+            if (sCreatedKey != null)
+                Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
+            foreach (KeyValuePair<string, string> oVariable in dicSavedVariables)
+                Environment.SetEnvironmentVariable(oVariable.Key, oVariable.Value);
+        }
+
+        private static void WriteRunValues(params string[] arrNames)
+        {
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(RunKey))
+            {
+                foreach (string sValue in arrNames)
+                    oKey.SetValue(sValue, "/nowhere/" + sValue + ".exe");
+            }
+        }
+
+        private KeyValuePair<cEnumsAll.eRealtimeMonitorType, object> NextFinding()
+        {
+            KeyValuePair<cEnumsAll.eRealtimeMonitorType, object> oFinding;
+            Assert.True(lsFound.TryTake(out oFinding, TimeSpan.FromSeconds(30)), "no finding" + (File.Exists(GlobalObjects.GetLogFilePath()) ? File.ReadAllText(GlobalObjects.GetLogFilePath()) : "nolog"));
+            return oFinding;
+        }
+
+        private string MoveToTrash()
+        {
+            string sFile = Path.Combine(sFolder, "deleted.txt");
+            File.WriteAllBytes(sFile, new byte[7]);
+            File.Move(sFile, Path.Combine(sTrash, "deleted.txt"));
+            return Path.Combine(sTrash, "deleted.txt");
+        }
+
+        [Fact]
+        public void StartMonitoring_ReportsANewRunValueTheSignaturesName_NotAnExcludedOrCleanOne()
+        {
+            using (SQLiteConnection oDb = TestEnvironment.NewSecurityDatabase())
+                TestEnvironment.Execute(oDb, "INSERT INTO StartupTask (Id, Data) VALUES (4, @p0)", new List<string> { sName + "A", sName + "B", sExcluded });
+            oShields.StartMonitoring();
+
+            WriteRunValues(sExcluded, sName + "C", sName + "A");
+            KeyValuePair<cEnumsAll.eRealtimeMonitorType, object> oFinding = NextFinding();
+            // B comes with a later poll of the key, after the first change was handled whole.
+            WriteRunValues(sName + "B");
+            KeyValuePair<cEnumsAll.eRealtimeMonitorType, object> oLater = NextFinding();
+
+            Assert.Equal(cEnumsAll.eRealtimeMonitorType.StartupItem, oFinding.Key);
+            Assert.Equal(sName + "A", ((cStartupItem)oFinding.Value).Name);
+            Assert.Equal(eScanStatus.Infected, ((cStartupItem)oFinding.Value).ScanStatus);
+            Assert.Equal(sName + "B", ((cStartupItem)oLater.Value).Name);
+            Assert.Empty(lsFound);
+        }
+
+        [Fact]
+        public void StartMonitoring_ReportsEachApplicationLogEntryByTheProgramItNames()
+        {
+            string sFirst = Path.Combine(sFolder, "first.exe");
+            string sSecond = Path.Combine(sFolder, "second.exe");
+            File.Copy(typeof(cShieldsTests).Assembly.Location, sFirst);
+            File.Copy(typeof(cShieldsTests).Assembly.Location, sSecond);
+            oShields.StartMonitoring();
+
+            EventLog.WriteEvent("TalrevikTest", new EventInstance(1000, 0, EventLogEntryType.Error), "first.exe", sFirst);
+            EventLog.WriteEvent("TalrevikTest", new EventInstance(1002, 0, EventLogEntryType.Error), "second.exe", sSecond);
+            List<cApplicationEventLogDetail> lsDetails = new[] { NextFinding(), NextFinding() }
+                .Select(x => Assert.IsType<cApplicationEventLogDetail>(x.Value)).OrderBy(x => x.sEventID).ToList();
+
+            Assert.Equal(new[] { "1000", "1002" }, lsDetails.Select(x => x.sEventID));
+            Assert.Equal(new[] { sFirst, sSecond }, lsDetails.Select(x => x.sAppExePath));
+            Assert.Equal("TALREVIK.Tests", lsDetails[0].sAppName);
+        }
+
+        [Fact]
+        public void StartMonitoring_ReportsAFileMovedToTheRecycleBin()
+        {
+            oShields.StartMonitoring();
+
+            string sDeleted = MoveToTrash();
+            KeyValuePair<cEnumsAll.eRealtimeMonitorType, object> oFinding = NextFinding();
+
+            Assert.Equal(cEnumsAll.eRealtimeMonitorType.RecycleBinItem, oFinding.Key);
+            cRecycleBinItem oItem = (cRecycleBinItem)oFinding.Value;
+            Assert.Equal(sDeleted, oItem.sDeletedItem);
+            Assert.Equal(1, oItem.TotalItemCount);
+            Assert.Equal(7, oItem.TotalItemSize);
+        }
+
+        [Fact]
+        public void StartMonitoring_StartsNothingUnlessTheLicenceIsInTrial()
+        {
+            GlobalObjects.LicManager.regDetails.RegStatus = eRegStats.Registered;
+            oShields.StartMonitoring();
+
+            MoveToTrash();
+            Thread.Sleep(3000);
+
+            Assert.Empty(lsFound);
+        }
+    }
+}
