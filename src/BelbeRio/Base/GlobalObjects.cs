@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Configuration;
 using System.IO;
 using System.Linq;
@@ -71,6 +72,11 @@ namespace BelbeRio.Base
 		/// Set while the program scans or cleans; the real-time shields report nothing then.
 		/// </summary>
 		public static bool bIsAppBusy;
+
+		/// <summary>
+		/// The nag the user came from to the purchase page, sent with it as its tag.
+		/// </summary>
+		public static cEnumsAll.eAppNagTracking oAppNagTracking;
 
 		public static bool IsAppBusy()
 		{
@@ -246,6 +252,71 @@ namespace BelbeRio.Base
 				AppLogger.LogException("GlobalObjects.IsFolderHashFile", ex);
 				return false;
 			}
+		}
+
+		/// <summary>
+		/// The offered products the user chose not to be shown again.
+		/// </summary>
+		public static List<int> GetOfferExcuionProducts()
+		{
+			List<int> lsProductIds = new List<int>();
+			try
+			{
+				string sPath = GetOfferExclusionListPath();
+				if (File.Exists(sPath))
+					SERIALIZE_DATA.DeserializeBinData(ref lsProductIds, sPath);
+			}
+			catch (Exception ex)
+			{
+				AppLogger.LogException("GlobalObjects.GetOfferExcuionProducts", ex);
+			}
+			return lsProductIds;
+		}
+
+		public static void UpdateOfferExclusionProduct(int nProductId)
+		{
+			try
+			{
+				List<int> lsProductIds = GetOfferExcuionProducts();
+				if (!lsProductIds.Contains(nProductId))
+				{
+					lsProductIds.Add(nProductId);
+					SERIALIZE_DATA.SerializeBinData(lsProductIds, GetOfferExclusionListPath());
+				}
+			}
+			catch (Exception ex)
+			{
+				AppLogger.LogException("GlobalObjects.UpdateOfferExclusionProduct", ex);
+			}
+		}
+
+		private static string GetOfferExclusionListPath()
+		{
+			return Path.Combine(Directory.CreateDirectory(Path.Combine(DataFolder, "Exclusions")).FullName, "OfferExclusion.bin");
+		}
+
+		/// <summary>
+		/// The product's website, from the App.config setting WebsiteUrl.
+		/// </summary>
+		public static string GetURLWeb()
+		{
+			return ConfigurationManager.AppSettings["WebsiteUrl"];
+		}
+
+		/// <summary>
+		/// The licence agreement's page, from the App.config setting EulaUrl.
+		/// </summary>
+		public static string GetLicenseAggrementURL()
+		{
+			return ConfigurationManager.AppSettings["EulaUrl"];
+		}
+
+		/// <summary>
+		/// The privacy policy's page, from the App.config setting PrivacyPolicyUrl.
+		/// </summary>
+		public static string GetPrivacyPolicyURL()
+		{
+			return ConfigurationManager.AppSettings["PrivacyPolicyUrl"];
 		}
 
 		/// <summary>

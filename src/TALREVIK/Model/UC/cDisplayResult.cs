@@ -1,4 +1,3 @@
-using BITDUManager.Common;
 using TALREVIK.ViewModel;
 using Newtonsoft.Json;
 using System;

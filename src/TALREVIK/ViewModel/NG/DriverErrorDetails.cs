@@ -48,7 +48,7 @@ namespace TALREVIK.ViewModel.NG
         public bool ProblemDetectedCount
         {
             get { return _ProblemDetectedCount; }
-            set { _ProblemDetectedCount = value; OnPropertyChanged("_ProblemDetectedCount"); }
+            set { _ProblemDetectedCount = value; OnPropertyChanged("ProblemDetectedCount"); }
         }
 
     }

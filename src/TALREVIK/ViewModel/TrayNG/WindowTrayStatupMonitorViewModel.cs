@@ -4,6 +4,7 @@ using BelbeRio.Base;
 using TALREVIK.Properties;
 using TALREVIK.UIClasses;
 using TALREVIK.ViewModel.Utils;
+using StartupManager = BelbeRio.Base.StartupManager;
 
 namespace TALREVIK.ViewModel.TrayNG
 {

@@ -1,17 +1,9 @@
 using System.Collections.Generic;
 using BelbeRio.Base;
-using TALREVIK.Camera_Driver;
-using TALREVIK.DisplayControl;
-using TALREVIK.DisplayControl.Other_Controls;
 using TALREVIK.Properties;
 using TALREVIK.Repository;
-using TALREVIK.Singletons;
-using TALREVIK.Utils;
-using TALREVIK.View.UC;
 using TALREVIK.ViewModel.Utils;
-using Bitdrv_Steps;
 using System.Windows;
-using System.Windows.Forms;
 using TALREVIK.View;
 using Microsoft.Win32;
 

@@ -113,8 +113,9 @@ namespace TALREVIK.Views.UC
         {
             InitializeComponent();
             // Before layout ActualWidth and ActualHeight are 0, so this call returns early and
-            // leaves the geometry unset.
+            // leaves the geometry unset; the ring is drawn once the control has its size.
             Render();
+            SizeChanged += (sender, args) => Render();
         }
 
         #endregion
@@ -163,9 +164,9 @@ namespace TALREVIK.Views.UC
                 // Converts percent to degrees, e.g. Progress 75 sweeps 270 degrees.
                 _sweepAngle = Progress * 360.0 / 100.0;
                 _start = PointOnEllipseFromAngle(_center, _radiusX, _radiusY, StartAngle);
-                // At Progress 100 the end point equals the start point (StartAngle + 360 reduces
-                // to StartAngle), so the arc has zero length and the bar draws nothing.
-                _end = PointOnEllipseFromAngle(_center, _radiusX, _radiusY, StartAngle + _sweepAngle);
+                // At Progress 100 the arc stops just short of the start point, as an arc that ends
+                // where it starts would have zero length and draw nothing.
+                _end = PointOnEllipseFromAngle(_center, _radiusX, _radiusY, StartAngle + Math.Min(_sweepAngle, 359.99));
 
                 // Track
                 Track.Center = _center;
