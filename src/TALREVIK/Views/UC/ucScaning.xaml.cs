@@ -28,10 +28,11 @@ namespace TALREVIK.Views.UC
         #region InitControls
 
         /// <summary>
-        /// sLabel is accepted but the body does nothing.
+        /// Shows sLabel as the title of the list.
         /// </summary>
         public void InitControls(string sLabel = null)
         {
+            lblScan.Text = sLabel;
         }
         #endregion
 
