@@ -24,6 +24,7 @@ namespace TALREVIK
             oViewModel.PropertyChanged += oViewModel_PropertyChanged;
             DataContext = oViewModel;
             ShowScreen();
+            oViewModel.ShowOfferCount();
         }
 
         private void oViewModel_PropertyChanged(object sender, PropertyChangedEventArgs e)
@@ -34,7 +35,7 @@ namespace TALREVIK
 
         /// <summary>
         /// Shows the screen's user control, moving it in: the scanning list for the Scan and
-        /// Cleaning screens, titled with the screen's name.
+        /// Cleaning screens, titled with the screen's name; the toolbox with its offers reloaded.
         /// </summary>
         private void ShowScreen()
         {
@@ -53,6 +54,10 @@ namespace TALREVIK
                 else if (oScreen == cEnumsAll.eMainScreen.ScanResult)
                 {
                     ucScanResultScreen.AnimationMoveUserControl();
+                }
+                else if (oScreen == cEnumsAll.eMainScreen.ToolBox)
+                {
+                    oViewModel.oToolBoxViewModel.InitData();
                 }
             }
             catch (Exception ex)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
@@ -293,6 +294,56 @@ namespace BelbeRio.Base
 		private static string GetOfferExclusionListPath()
 		{
 			return Path.Combine(Directory.CreateDirectory(Path.Combine(DataFolder, "Exclusions")).FullName, "OfferExclusion.bin");
+		}
+
+		/// <summary>
+		/// The offer catalogue that the offer updater downloads (UpgradeManager reads it).
+		/// </summary>
+		public static string GetActDataPath()
+		{
+			return Path.Combine(DataFolder, "ActCenter.xml");
+		}
+
+		/// <summary>
+		/// The source the program was installed from, from the App.config setting UtmSource ("" when
+		/// it has none).
+		/// </summary>
+		public static string GetUTMSource()
+		{
+			return ConfigurationManager.AppSettings["UtmSource"] ?? "";
+		}
+
+		/// <summary>
+		/// An offered installer's command line, its environment variables expanded.
+		/// </summary>
+		public static string PrepaireExeParam(string sExeParams)
+		{
+			return Environment.ExpandEnvironmentVariables(sExeParams ?? "");
+		}
+
+		/// <summary>
+		/// The country of the user's region that offer prices are chosen by: its ISO code of three
+		/// letters, else of two.
+		/// </summary>
+		public static string GetCountryCodeForPrice(bool bThreeLetter)
+		{
+			try
+			{
+				return bThreeLetter ? RegionInfo.CurrentRegion.ThreeLetterISORegionName : RegionInfo.CurrentRegion.TwoLetterISORegionName;
+			}
+			catch (Exception ex)
+			{
+				AppLogger.LogException("GlobalObjects.GetCountryCodeForPrice", ex);
+				return "";
+			}
+		}
+
+		/// <summary>
+		/// The program's folder, where accepted offers' installers are downloaded to.
+		/// </summary>
+		public static string GetStartupPath()
+		{
+			return Path.GetDirectoryName(GetExecutablePath());
 		}
 
 		/// <summary>

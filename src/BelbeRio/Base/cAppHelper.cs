@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using BelbeRio.Utility;
 using Microsoft.Win32;
 
 namespace BelbeRio.Base
@@ -64,6 +65,32 @@ namespace BelbeRio.Base
 			{
 				GlobalObjects.AppLogger.LogException("cAppHelper.GetRootKeyFromString", ex);
 				return null;
+			}
+		}
+
+		/// <summary>
+		/// True when a product is installed: when its path exists, a registry key such as
+		/// "HKEY_LOCAL_MACHINE\SOFTWARE\Maker\Product" when bInstallTypeReg is set, else a file or
+		/// folder (environment variables expanded).
+		/// </summary>
+		public bool CheckPathInstalled(string sInstalledPath, bool bInstallTypeReg)
+		{
+			try
+			{
+				if (string.IsNullOrEmpty(sInstalledPath))
+					return false;
+				string sPath = Environment.ExpandEnvironmentVariables(sInstalledPath);
+				if (bInstallTypeReg)
+				{
+					int nRootEnd = sPath.IndexOf('\\');
+					return new cRegMainLight().KeyExists(cRegMainLight.GetRootKeyFromString(sPath.Substring(0, nRootEnd)), sPath.Substring(nRootEnd + 1));
+				}
+				return cFileSystemHelper.FileExists(sPath) || cFileSystemHelper.DirectoryExists(sPath);
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cAppHelper.CheckPathInstalled", ex);
+				return false;
 			}
 		}
 

@@ -11,5 +11,10 @@ namespace BelbeRio.Base
 		/// True to take compressed files (zip, rar) aside from the checksum scan.
 		/// </summary>
 		public bool ScanCompressFile { get; set; }
+
+		/// <summary>
+		/// The language of the program's texts, which are in English.
+		/// </summary>
+		public cLanguage CurrentLanguage { get; set; } = new cLanguage { ShortNameAbv = "en" };
 	}
 }

@@ -8,6 +8,8 @@ namespace TALREVIK.UIClasses
 {
     public static class UIGlobalObjects
     {
+        public static cNotificationManager oNotificationManager = new cNotificationManager();
+
         /// <summary>
         /// Opens the purchase page in the browser (sUrl, or the App.config setting BuyNowUrl when it
         /// is empty) with the plan, the discount and the tag of the nag the user came from.

@@ -63,6 +63,8 @@ namespace TALREVIK.ViewModel.FRMS
 
         public ScanResultViewModel oScanResultViewModel { get; } = new ScanResultViewModel();
 
+        public ToolBoxViewModel oToolBoxViewModel { get; } = new ToolBoxViewModel();
+
         /// <summary>
         /// What the scan is checking, and after a clean what was cleaned.
         /// </summary>
@@ -124,6 +126,7 @@ namespace TALREVIK.ViewModel.FRMS
         /// </summary>
         public void ShowOfferCount()
         {
+            OfferCount = oToolBoxViewModel.GetOfferCount();
             OnPropertyChanged("OfferCount");
         }
 

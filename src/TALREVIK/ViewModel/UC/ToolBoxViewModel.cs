@@ -1,6 +1,4 @@
 using TALREVIK.UIClasses;
-using TALREVIK.View.UC;
-using TALREVIK.View.Windows;
 using TALREVIK.ViewModel.Dialogs;
 using TALREVIK.ViewModel.FRMS;
 using TALREVIK.ViewModel.Utils;
@@ -32,6 +30,10 @@ namespace TALREVIK.ViewModel.UC
         private ObservableCollection<ActDisplayModelBase> _LsActItemsReg = null;
         private string _NoItemFound = null;
         private bool _IsNoItemFound = false;
+        /// <summary>
+        /// The UI thread's, as the view model is made on it.
+        /// </summary>
+        private readonly Dispatcher oDispatcher = Dispatcher.CurrentDispatcher;
         #endregion Member variables
 
         #region Member Properties 
@@ -185,7 +187,7 @@ namespace TALREVIK.ViewModel.UC
                     if (oActDisplayModelBase != null)
                     {
                         // Items marked OpenInBrowser open their link first. Install state then
-                        // decides whether the app is launched or the link is opened.
+                        // decides whether the app is launched or the link is opened, once.
                         if (oActDisplayModelBase.OpenInBrowser == true)
                         {
                             OpenWebLink(oActDisplayModelBase.SLinkUrl);
@@ -194,7 +196,7 @@ namespace TALREVIK.ViewModel.UC
                         {
                             LaunchInstalledApp(oActDisplayModelBase);
                         }
-                        else
+                        else if (oActDisplayModelBase.OpenInBrowser == false)
                         {
                             OpenWebLink(oActDisplayModelBase.SLinkUrl);
                         }
@@ -286,7 +288,7 @@ namespace TALREVIK.ViewModel.UC
 
         public void InitData()
         {
-            cActCenterDetails oActFullDetails = null;
+            BelbeRio.Upgrader.cActCenterDetails oActFullDetails = null;
             try
             {
                 // Registration state is read before filtering because it selects which list and
@@ -296,9 +298,9 @@ namespace TALREVIK.ViewModel.UC
                 if (oActFullDetails != null)
                 {
                     ObservableCollection<ActDisplayModelBase> lstFinalData = new ObservableCollection<ActDisplayModelBase>();                    
-                    // Invoke is synchronous: the caller waits until the UI thread runs this at
-                    // Background priority. Called from the UI thread, it runs inline.
-                    Application.Current.Dispatcher.Invoke(DispatcherPriority.Background, new Action(() => {
+                    // The caller waits until the UI thread runs this. Called from the UI thread,
+                    // it runs inline.
+                    cUIThread.UIThread(oDispatcher, new Action(() => {
                         if (!IsRegistered)
                         {
                             lstFinalData = FilterOfferData(oActFullDetails, true);
@@ -324,7 +326,7 @@ namespace TALREVIK.ViewModel.UC
                             }
                             else
                             {
-                                LsActItems = new ObservableCollection<ActDisplayModelBase>();
+                                LsActItemsReg = new ObservableCollection<ActDisplayModelBase>();
                                 IsNoItemFound = true;
                             }
                         }
@@ -341,7 +343,7 @@ namespace TALREVIK.ViewModel.UC
                 // The main window's badge is refreshed after every rebuild. This assumes the main
                 // window's DataContext is a MainWindowViewModel; if it is not, the cast throws and
                 // the error is logged.
-                cUIThread.UIThread(Application.Current.Dispatcher, () => { (((MainWindowViewModel)(App.oMainWindowReference.DataContext)).ShowOfferCount()); });
+                cUIThread.UIThread(oDispatcher, () => { ((MainWindowViewModel)(App.oMainWindowReference.DataContext)).ShowOfferCount(); });
             }
 
             catch (Exception ex)

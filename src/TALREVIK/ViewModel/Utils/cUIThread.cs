@@ -17,7 +17,7 @@ namespace TALREVIK.ViewModel.Utils
                 if (oDispatcher.CheckAccess())
                     oAction();
                 else
-                    oDispatcher.Invoke(oAction);
+                    oDispatcher.Invoke(DispatcherPriority.Send, oAction);
             }
             catch (Exception ex)
             {

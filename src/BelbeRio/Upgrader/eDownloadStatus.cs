@@ -1,0 +1,9 @@
+namespace BelbeRio.Upgrader
+{
+	public enum eDownloadStatus
+	{
+		NotStarted,
+		Success,
+		Failed
+	}
+}
