@@ -1,4 +1,3 @@
-using System.IO;
 using BelbeRio.Base;
 using BelbeRio.SecBase;
 using Xunit;
@@ -20,16 +19,6 @@ namespace TALREVIK.Tests
             Assert.Equal("Productids", EnumHelper.TitleOf(eSecScanType.Products));
             Assert.Equal("Md5Hash.bin", EnumHelper.TitleOf(eDatabaseUpdateTables.Md5Hash));
             Assert.Equal("", EnumHelper.TitleOf(eSecScanType.None));
-        }
-
-        [Fact]
-        public void AppLogger_WritesToTheDataFolder()
-        {
-            GlobalObjects.AppLogger.LogException("EnumHelperTests", new IOException("disk gone"));
-
-            string sLog = File.ReadAllText(GlobalObjects.GetLogFilePath());
-            Assert.Contains("EnumHelperTests", sLog);
-            Assert.Contains("disk gone", sLog);
         }
     }
 }

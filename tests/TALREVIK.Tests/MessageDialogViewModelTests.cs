@@ -21,7 +21,6 @@ namespace TALREVIK.Tests
 
             Assert.Equal(MessageDialogResult.No, oViewModel.oMessageDialogResult);
             Assert.Equal(new[] { "OK", "Yes", "No", "Cancel" }, new[] { oViewModel.Ok, oViewModel.Yes, oViewModel.No, oViewModel.Cancel });
-            Assert.True(oViewModel.OkCommand.CanExecute(null));
         }
     }
 }

@@ -67,8 +67,7 @@ namespace TALREVIK.Tests
             oRegisteredOnly.oNotiferType = eNotifyType.ShowInRegisterOnly;
             cActItem oGerman = Offer(1306);
             oGerman.TextDetails[0].LangCode = "de";
-            // Product 7 is the one OfferAppDialogViewModelTests excludes too, so that test's list
-            // stays as it expects.
+            // "Don't show again" in the offer dialog stores the product the same way.
             GlobalObjects.UpdateOfferExclusionProduct(7);
             WriteCatalogue(oThisOS, oTrialOnly, oOtherOS, oOtherSource, oRegisteredOnly, oGerman, Offer(7));
 
