@@ -280,6 +280,19 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
+        public void ScanBrowserSettings_WithoutAFirefoxFolder_StillChecksChrome()
+        {
+            string sAppData = SetFolder("XDG_CONFIG_HOME");
+            Directory.CreateDirectory(sAppData + @"\Mozilla");
+            WriteFile(sAppData + @"\Google/Chrome/Default/Preferences", "{\"homepage\": \"http://evil-home.example/chrome\"}");
+            NewDatabase("URLS", 2, List("evil-home.example"));
+
+            oScanner.ScanBrowserSettings();
+
+            Assert.Equal("http://evil-home.example/chrome", lsThreats.First().Value.oBrowserSettings.sFoundItem);
+        }
+
+        [Fact]
         public void ScanStartupEntries_ReportsAnEntryTheStartupSignaturesName()
         {
             string sTarget = WriteFile(Path.Combine(sChrome, "run.exe"));

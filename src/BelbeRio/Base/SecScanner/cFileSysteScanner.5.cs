@@ -197,7 +197,14 @@ namespace BelbeRio.Base.SecScanner
                     // The accelerator store receives the search engines' entries alone.
                     HijackedURLs_DB_Add(FohUrls, eSecScanType.FF_AcceleratorEngine, eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.BrowserAccelerators);
                 };
-                ScanSettings(ApplicationSettings.ReadXml.SystemDetails.sUserName, new List<cBrowserSettingsDetails>());
+                try
+                {
+                    ScanSettings(ApplicationSettings.ReadXml.SystemDetails.sUserName, new List<cBrowserSettingsDetails>());
+                }
+                catch (Exception ex)
+                {
+                    GlobalObjects.AppLogger.LogException("cFileSysteScanner.ScanBrowserSettings", ex);
+                }
             }
 
             sPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Google";

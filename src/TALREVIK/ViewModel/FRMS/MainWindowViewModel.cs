@@ -194,19 +194,34 @@ namespace TALREVIK.ViewModel.FRMS
                 lock (LsScanItems)
                     LsScanItems.Clear();
 
-                oSecurityScanner.StartSecurityScan(ref oWorker);
-                oJunkPrivacyScanner.StartPrivacyAndJunkScan(ref oWorker);
-                oFileSysteScanner.StartFileSystemScan();
-                oFileSysteScanner.Scan_SystemMemory();
-                oFileSysteScanner.Scan_StartupItems();
-                oFileSysteScanner.Browser_Security(true, true, true);
-                oFileSysteScanner.Scan_Browser_Setting();
-                oFileSysteScanner.ScanDesktopIcon();
-                oFileSysteScanner.ScanBrowserSettings();
-                oFileSysteScanner.ScanStartupEntries();
-                oFileSysteScanner.ScanMaliciousServices();
-                oFileSysteScanner.ScanThreatFiles();
-                oFileSysteScanner.ScanMaliciousHostFiles();
+                // Each check has its own catch, so one that fails leaves the others to run.
+                Action[] arrChecks =
+                {
+                    () => oSecurityScanner.StartSecurityScan(ref oWorker),
+                    () => oJunkPrivacyScanner.StartPrivacyAndJunkScan(ref oWorker),
+                    () => oFileSysteScanner.StartFileSystemScan(),
+                    oFileSysteScanner.Scan_SystemMemory,
+                    oFileSysteScanner.Scan_StartupItems,
+                    () => oFileSysteScanner.Browser_Security(true, true, true),
+                    oFileSysteScanner.Scan_Browser_Setting,
+                    () => oFileSysteScanner.ScanDesktopIcon(),
+                    oFileSysteScanner.ScanBrowserSettings,
+                    oFileSysteScanner.ScanStartupEntries,
+                    oFileSysteScanner.ScanMaliciousServices,
+                    oFileSysteScanner.ScanThreatFiles,
+                    oFileSysteScanner.ScanMaliciousHostFiles
+                };
+                foreach (Action oCheck in arrChecks)
+                {
+                    try
+                    {
+                        oCheck();
+                    }
+                    catch (Exception ex)
+                    {
+                        GlobalObjects.AppLogger.LogException("MainWindowViewModel.Scan", ex);
+                    }
+                }
             }
             catch (Exception ex)
             {
