@@ -92,6 +92,7 @@ namespace TALREVIK.Tests
                 oScanner.LsPrivFoundItems.Select(x => $"{x.PrivacyFoundItem.SubTraceType} {x.PrivacyFoundItem.TotalItem} {x.PrivacyFoundItem.FileSize}"));
             Assert.Equal(lsFiles, oScanner.LsPrivFoundItems.Take(3).Select(x => x.PrivacyFoundItem.FileDetails));
             Assert.Empty(oScanner.LsJunkFoundItems);
+            Assert.False(File.Exists(Path.Combine(sFirefox, "cookies.sqlite")));
 
             int nCount = 0;
             oScanner.RemoveJunkPrivTraces(oScanner.LsPrivFoundItems, ref nCount);

@@ -13,8 +13,9 @@ namespace BelbeRio.DBObjects
 		public SQLiteConnection DatabaseConnection { get; private set; }
 
 		/// <summary>
-		/// Opens the database as DatabaseConnection. A missing file fails with bFailIfMissing or
-		/// bReadOnly, and is otherwise created empty. The passwords are applied when not empty.
+		/// Opens the database as DatabaseConnection and disposes the one it replaces. A missing file
+		/// fails whatever bFailIfMissing says: no caller needs a database created. The passwords are
+		/// applied when not empty.
 		/// </summary>
 		public void CreateConnection(string sDataSource, bool bFailIfMissing, bool bReadOnly, bool bForeignKeys, string sPassword, string sTextPassword)
 		{
@@ -23,7 +24,7 @@ namespace BelbeRio.DBObjects
 				SQLiteConnectionStringBuilder oBuilder = new SQLiteConnectionStringBuilder
 				{
 					DataSource = sDataSource,
-					FailIfMissing = bFailIfMissing,
+					FailIfMissing = true,
 					ReadOnly = bReadOnly,
 					ForeignKeys = bForeignKeys
 				};
@@ -33,6 +34,7 @@ namespace BelbeRio.DBObjects
 					oBuilder.TextPassword = sTextPassword;
 				SQLiteConnection oConnection = new SQLiteConnection(oBuilder.ConnectionString);
 				oConnection.Open();
+				DatabaseConnection?.Dispose();
 				DatabaseConnection = oConnection;
 			}
 			catch (Exception ex)
