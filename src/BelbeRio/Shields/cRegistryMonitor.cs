@@ -30,7 +30,8 @@ namespace BelbeRio.Shields
         }
 
         /// <summary>
-        /// Set to read the key in the 64-bit view of the registry, else the process's own view.
+        /// Set on a 64-bit machine's monitor of the 32-bit (WOW6432) view, as cStartupMonitor does:
+        /// the key is read in the 32-bit view of the registry, else in the process's own view.
         /// </summary>
         public bool Is64BitMonitor { get; set; }
 
@@ -105,7 +106,7 @@ namespace BelbeRio.Shields
         /// </summary>
         private string ReadKey()
         {
-            using (RegistryKey oBaseKey = RegistryKey.OpenBaseKey(oRegHive, Is64BitMonitor ? RegistryView.Registry64 : RegistryView.Default))
+            using (RegistryKey oBaseKey = RegistryKey.OpenBaseKey(oRegHive, Is64BitMonitor ? RegistryView.Registry32 : RegistryView.Default))
             using (RegistryKey oKey = oBaseKey.OpenSubKey(sRegistryKey, false))
             {
                 if (oKey == null)
