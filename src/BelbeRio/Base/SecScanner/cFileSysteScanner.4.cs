@@ -129,8 +129,8 @@ namespace BelbeRio.Base.SecScanner
                     {
                         // If no entry holds the folder's name, FirstOrDefault yields a default
                         // pair and the id becomes 0. If several entries hold the name, the first
-                        // one in dictionary order wins. Name matching is exact and case-sensitive.
-                        int nMalwareId = dicFolderName.FirstOrDefault((KeyValuePair<int, List<string>> X) => X.Value.Contains(Path.GetFileName(sDir))).Key;
+                        // one in dictionary order wins. Names match ignoring case (the paths are lowercase).
+                        int nMalwareId = dicFolderName.FirstOrDefault((KeyValuePair<int, List<string>> X) => X.Value.Contains(Path.GetFileName(sDir), StringComparer.OrdinalIgnoreCase)).Key;
                         // This one hash is computed from the folder path and reused for the folder
                         // record and for every file record under it.
                         string sMd5 = ControlExtensions.GetMD5HashResult(sDir);
@@ -311,9 +311,9 @@ namespace BelbeRio.Base.SecScanner
                     }
 
                     oScanner.DisplayScanedItem(sFile);
-                    // The match uses the bare file name, exactly and case-sensitively. When
+                    // The match uses the bare file name, ignoring case. When
                     // nothing matches, the id defaults to 0.
-                    int nMalwareId = dicFileName.FirstOrDefault((KeyValuePair<int, List<string>> X) => X.Value.Contains(Path.GetFileName(sFile))).Key;
+                    int nMalwareId = dicFileName.FirstOrDefault((KeyValuePair<int, List<string>> X) => X.Value.Contains(Path.GetFileName(sFile), StringComparer.OrdinalIgnoreCase)).Key;
                     // The hash is taken per file, so a file that cannot be read fails inside this
                     // try block and is logged without stopping the scan.
                     oScanner.Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.Files, eBaseSections.Security_Filefolder, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.FileFolderCookies, cEnumsAll.eDatabaseUpdateTables.FileNames, nMalwareId, sFile, oScanner.GetFileMd5Hash(sFile));
