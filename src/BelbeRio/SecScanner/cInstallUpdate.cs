@@ -585,5 +585,18 @@ namespace BelbeRio.SecScanner
             // oInput as the read left it.
             return bResult;
         }
+
+        /// <summary>
+        ///     Closes the database connection that the reads opened
+        /// </summary>
+        internal void CloseConnection()
+        {
+            try
+            {
+                oSQliteCore.DatabaseConnection?.Dispose();
+            }
+            catch (Exception ex)
+            { GlobalObjects.AppLogger.LogException("cInstallUpdate.CloseConnection", ex); }
+        }
     }
 }

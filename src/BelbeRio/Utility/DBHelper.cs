@@ -21,16 +21,38 @@ namespace BelbeRio.Utility
 		/// </summary>
 		public static Dictionary<int, List<string>> GetSecurityRelatedItems(string sSection)
 		{
-			Dictionary<int, List<string>> dicItems = new Dictionary<int, List<string>>();
 			try
 			{
-				new cInstallUpdate().DeSerializeDataFromFile(ref dicItems, dicSections[sSection]);
+				return GetSignatures<Dictionary<int, List<string>>>(dicSections[sSection]);
 			}
 			catch (Exception ex)
 			{
 				GlobalObjects.AppLogger.LogException("DBHelper.GetSecurityRelatedItems", ex);
+				return new Dictionary<int, List<string>>();
 			}
-			return dicItems;
+		}
+
+		/// <summary>
+		/// The rows of a signature table as its definition cache gives them; empty when there are
+		/// none. The connection that the read opens is closed after it.
+		/// </summary>
+		public static T GetSignatures<T>(cEnumsAll.eDatabaseUpdateTables oTable) where T : new()
+		{
+			T oItems = new T();
+			cInstallUpdate oInstallUpdate = new cInstallUpdate();
+			try
+			{
+				oInstallUpdate.DeSerializeDataFromFile(ref oItems, oTable);
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("DBHelper.GetSignatures", ex);
+			}
+			finally
+			{
+				oInstallUpdate.CloseConnection();
+			}
+			return oItems;
 		}
 	}
 }

@@ -4,7 +4,6 @@ using System.IO;
 using System.Linq;
 using BelbeRio.Base;
 using BelbeRio.Base.SecScanner;
-using BelbeRio.SecScanner;
 
 namespace BelbeRio.Utility
 {
@@ -107,11 +106,9 @@ namespace BelbeRio.Utility
 
 		private static Dictionary<string, List<cBrowserSettingsDetails>> GetBrowserDetails(string sPrefix)
 		{
-			Dictionary<string, List<cBrowserSettingsDetails>> dicDetails = new Dictionary<string, List<cBrowserSettingsDetails>>();
 			try
 			{
-				new cInstallUpdate().DeSerializeDataFromFile(ref dicDetails, cEnumsAll.eDatabaseUpdateTables.Browsers);
-				return dicDetails.Where(x => x.Key.StartsWith(sPrefix, StringComparison.OrdinalIgnoreCase)).ToDictionary(x => x.Key, x => x.Value);
+				return DBHelper.GetSignatures<Dictionary<string, List<cBrowserSettingsDetails>>>(cEnumsAll.eDatabaseUpdateTables.Browsers).Where(x => x.Key.StartsWith(sPrefix, StringComparison.OrdinalIgnoreCase)).ToDictionary(x => x.Key, x => x.Value);
 			}
 			catch (Exception ex)
 			{

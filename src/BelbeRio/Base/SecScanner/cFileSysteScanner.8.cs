@@ -146,9 +146,7 @@ namespace BelbeRio.Base.SecScanner
         /// </summary>
         private Dictionary<int, List<string>> GetSignatures(cEnumsAll.eDatabaseUpdateTables oTable)
         {
-            Dictionary<int, List<string>> dicItems = new Dictionary<int, List<string>>();
-            oInstallUpdate.DeSerializeDataFromFile(ref dicItems, oTable);
-            return dicItems;
+            return DBHelper.GetSignatures<Dictionary<int, List<string>>>(oTable);
         }
 
         private Dictionary<int, List<string>> GetStartupItems()
@@ -168,9 +166,7 @@ namespace BelbeRio.Base.SecScanner
 
         private Dictionary<int, List<long>> GetAllMD5CRCFromDatabase()
         {
-            Dictionary<int, List<long>> dicMd5CRC = new Dictionary<int, List<long>>();
-            oInstallUpdate.DeSerializeDataFromFile(ref dicMd5CRC, cEnumsAll.eDatabaseUpdateTables.Md5Hash);
-            return dicMd5CRC;
+            return DBHelper.GetSignatures<Dictionary<int, List<long>>>(cEnumsAll.eDatabaseUpdateTables.Md5Hash);
         }
 
         /// <summary>
