@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BelbeRio.Base;
@@ -10,6 +11,11 @@ namespace BelbeRio.Utility
 	public static class cChrome
 	{
 		/// <summary>
+		/// Where a Preferences file names the default search engine's address.
+		/// </summary>
+		public static readonly string[] arrSearchTokens = { "default_search_provider_data.template_url_data.url", "default_search_provider.search_url" };
+
+		/// <summary>
 		/// The search address of Chrome's default search engine, from the Preferences file of the
 		/// first profile that names one; null when none does.
 		/// </summary>
@@ -18,14 +24,31 @@ namespace BelbeRio.Utility
 			try
 			{
 				return JunkPrivacyLocs.ChromeProfiles.Select(x => Path.Combine(x, "Preferences")).Where(File.Exists)
-					.Select(x => JObject.Parse(File.ReadAllText(x)))
-					.Select(x => (string)(x.SelectToken("default_search_provider_data.template_url_data.url") ?? x.SelectToken("default_search_provider.search_url")))
-					.FirstOrDefault(x => x != null);
+					.SelectMany(x => GetPreferences(x, arrSearchTokens)).FirstOrDefault();
 			}
 			catch (Exception ex)
 			{
 				GlobalObjects.AppLogger.LogException("cChrome.GetChromeSearch", ex);
 				return null;
+			}
+		}
+
+		/// <summary>
+		/// The values that the Preferences file sets at the tokens, in their order, each item of a
+		/// list on its own; empty ones left out.
+		/// </summary>
+		public static List<string> GetPreferences(string sFile, string[] arrTokens)
+		{
+			try
+			{
+				JObject oPreferences = JObject.Parse(File.ReadAllText(sFile));
+				return arrTokens.Select(x => oPreferences.SelectToken(x)).Where(x => x != null)
+					.SelectMany(x => x is JArray ? x.Values<string>() : new[] { (string)x }).Where(x => !string.IsNullOrEmpty(x)).ToList();
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cChrome.GetPreferences", ex);
+				return new List<string>();
 			}
 		}
 	}

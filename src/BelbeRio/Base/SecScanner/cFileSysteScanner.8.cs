@@ -5,7 +5,6 @@ using System.Linq;
 using BelbeRio.Base.Data;
 using BelbeRio.SecBase;
 using BelbeRio.Utility;
-using Newtonsoft.Json.Linq;
 
 namespace BelbeRio.Base.SecScanner
 {
@@ -237,7 +236,7 @@ namespace BelbeRio.Base.SecScanner
         /// <summary>
         /// The home, startup and search pages of a Chromium browser's Preferences file.
         /// </summary>
-        private static readonly string[] arrPreferencesPages = { "homepage", "session.startup_urls", "default_search_provider_data.template_url_data.url", "default_search_provider.search_url" };
+        private static readonly string[] arrPreferencesPages = new[] { "homepage", "session.startup_urls" }.Concat(cChrome.arrSearchTokens).ToArray();
 
         /// <summary>
         /// The pages that the Preferences files of the profiles under the browser's folder set.
@@ -248,12 +247,7 @@ namespace BelbeRio.Base.SecScanner
             try
             {
                 foreach (string sFile in Directory.GetFiles(sPath, "Preferences", SearchOption.AllDirectories))
-                {
-                    JObject oPreferences = JObject.Parse(File.ReadAllText(sFile));
-                    lsUrls.AddRange(arrPreferencesPages.Select(x => oPreferences.SelectToken(x)).Where(x => x != null)
-                        .SelectMany(x => x is JArray ? x.Values<string>() : new[] { (string)x }).Where(x => !string.IsNullOrEmpty(x))
-                        .Select(x => new cBrowserSettingsDetails { sFilePath = sFile, sHijackedURL = x }));
-                }
+                    lsUrls.AddRange(cChrome.GetPreferences(sFile, arrPreferencesPages).Select(x => new cBrowserSettingsDetails { sFilePath = sFile, sHijackedURL = x }));
             }
             catch (Exception ex)
             {
