@@ -167,11 +167,19 @@ namespace BelbeRio.Base
 		}
 
 		/// <summary>
+		/// The file of that name in the folder of the exclusion lists.
+		/// </summary>
+		private static string GetExclusionFilePath(string sFileName)
+		{
+			return Path.Combine(Directory.CreateDirectory(Path.Combine(DataFolder, "Exclusions")).FullName, sFileName);
+		}
+
+		/// <summary>
 		/// The security scan's exclusion list: the findings the user chose to ignore.
 		/// </summary>
 		public static string GetSecExlcusionListPath()
 		{
-			return Path.Combine(Directory.CreateDirectory(Path.Combine(DataFolder, "Exclusions")).FullName, "SecExclusion.bin");
+			return GetExclusionFilePath("SecExclusion.bin");
 		}
 
 		/// <summary>
@@ -179,7 +187,7 @@ namespace BelbeRio.Base
 		/// </summary>
 		public static string GetExlcusionListPath()
 		{
-			return Path.Combine(Directory.CreateDirectory(Path.Combine(DataFolder, "Exclusions")).FullName, "RegExclusion.bin");
+			return GetExclusionFilePath("RegExclusion.bin");
 		}
 
 		/// <summary>
@@ -293,7 +301,7 @@ namespace BelbeRio.Base
 
 		private static string GetOfferExclusionListPath()
 		{
-			return Path.Combine(Directory.CreateDirectory(Path.Combine(DataFolder, "Exclusions")).FullName, "OfferExclusion.bin");
+			return GetExclusionFilePath("OfferExclusion.bin");
 		}
 
 		/// <summary>
