@@ -507,7 +507,7 @@ namespace BelbeRio.SecScanner
                 // not try to rebuild anything.
                 if (oSQliteCore.DatabaseConnection == null)
                 {
-                    if (Utility.cFileSystemHelper.FileExistsManaged(GlobalObjects.GetSecurityDBPath()))
+                    if (Utility.cFileSystemHelper.FileExists(GlobalObjects.GetSecurityDBPath()))
                         oSQliteCore.CreateConnection(GlobalObjects.GetSecurityDBPath(), false, true, true, "", "");
                     else
                         return bResult;

@@ -94,7 +94,7 @@ namespace BelbeRio.Shields
                         {
                             // Only replacement strings that are existing files ending in ".exe"
                             // are used; when several match, the last one overwrites the fields.
-                            if (cFileSystemHelper.FileExistsManaged(sCurrentReplacementString) && sCurrentReplacementString.ToLower().EndsWith(".exe"))
+                            if (cFileSystemHelper.FileExists(sCurrentReplacementString) && sCurrentReplacementString.ToLower().EndsWith(".exe"))
                             {
                                 FileVersionInfo oFileVersionInfo = null;
 

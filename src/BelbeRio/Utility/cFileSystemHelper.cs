@@ -66,14 +66,6 @@ namespace BelbeRio.Utility
 			}
 		}
 
-		/// <summary>
-		/// The check through the managed file API, which FileExists uses too.
-		/// </summary>
-		public static bool FileExistsManaged(string sPath)
-		{
-			return FileExists(sPath);
-		}
-
 		public static void DeleteDirectoryRecursive(string sPath)
 		{
 			try

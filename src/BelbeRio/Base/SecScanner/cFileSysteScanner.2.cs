@@ -114,7 +114,7 @@ namespace BelbeRio.Base.SecScanner
             string sFileMD5Hash = String.Empty;
             try
             {
-                if (cFileSystemHelper.FileExistsManaged(sFilePath))
+                if (cFileSystemHelper.FileExists(sFilePath))
                 {
                     // FileShare.ReadWrite lets the file be opened even while another process holds
                     // it open for writing.
@@ -493,7 +493,7 @@ namespace BelbeRio.Base.SecScanner
             string sMd5 = "";
             try
             {
-                if (cFileSystemHelper.FileExistsManaged(sFilePath))
+                if (cFileSystemHelper.FileExists(sFilePath))
                 {
                     FileInfo fInfo = new FileInfo(sFilePath);
                     // Files larger than MAX_FILE_SIZE_TO_SCAN give an empty hash instead of being

@@ -17,7 +17,7 @@ namespace BelbeRio.Base.SecScanner
             cBrowserSettings oBrowserSettings = null;
             try
             {
-                if (BelbeRio.Utility.cFileSystemHelper.FileExistsManaged(sFilePath))
+                if (BelbeRio.Utility.cFileSystemHelper.FileExists(sFilePath))
                 {
                     oBrowserSettings = new cBrowserSettings
                     {

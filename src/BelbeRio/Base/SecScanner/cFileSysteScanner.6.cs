@@ -174,7 +174,7 @@ namespace BelbeRio.Base.SecScanner
 
                                     DisplayScanedItem(sFile);
 
-                                    if (cFileSystemHelper.FileExistsManaged(sFile))
+                                    if (cFileSystemHelper.FileExists(sFile))
                                     {
                                         Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.ChromeFiles,
                                                                       eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.ChromeFiles, Ext.Key, sFile, GetFileMd5Hash(sFile));
@@ -245,7 +245,7 @@ namespace BelbeRio.Base.SecScanner
                                     // A matching path may be a single file or a folder. The file
                                     // check runs first, and a folder is only looked at when no
                                     // file exists there.
-                                    if (cFileSystemHelper.FileExistsManaged(sDirFile))
+                                    if (cFileSystemHelper.FileExists(sDirFile))
                                     {
                                         Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.FireFoxExtensions,
                                                              eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.FirefoxExtentions, Ext.Key, sDirFile, GetFileMd5Hash(sDirFile));
@@ -339,7 +339,7 @@ namespace BelbeRio.Base.SecScanner
                                         return;
                                     DisplayScanedItem(sFullPath);
 
-                                    if (cFileSystemHelper.FileExistsManaged(sFullPath))
+                                    if (cFileSystemHelper.FileExists(sFullPath))
                                     {
                                         Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.FireFoxFiles,
                                                                       eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.FirefoxFiles, Ext.Key, sFullPath, GetFileMd5Hash(sFullPath));
@@ -380,7 +380,7 @@ namespace BelbeRio.Base.SecScanner
             {
                 DisplayScanedItem(sFilePath);
 
-                if (!cFileSystemHelper.FileExistsManaged(sFilePath))
+                if (!cFileSystemHelper.FileExists(sFilePath))
                     return;
 
                 string sAllText;

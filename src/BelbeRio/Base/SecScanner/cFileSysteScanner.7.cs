@@ -44,7 +44,7 @@ namespace BelbeRio.Base.SecScanner
                             DisplayScanedItem(sFile);
                             // The MD5 hash is taken only for files that exist, because hashing a
                             // missing file would fail.
-                            if (cFileSystemHelper.FileExistsManaged(sFile))
+                            if (cFileSystemHelper.FileExists(sFile))
                             {
                                 // Ext.Key is the malware id recorded for the hit, and sFile is the
                                 // location.

@@ -217,7 +217,7 @@ namespace TALREVIK.ViewModel.UC
                 {
                     // AppExePath entries are tried in list order, and the first one that exists on
                     // disk is launched. This makes the list order the priority.
-                    string sAppPath = oActDisplayModelBase.AppExePath.FirstOrDefault(X => cFileSystemHelper.FileExistsManaged(X));
+                    string sAppPath = oActDisplayModelBase.AppExePath.FirstOrDefault(X => cFileSystemHelper.FileExists(X));
                     if(!string.IsNullOrEmpty(sAppPath))
                     {
                         System.Diagnostics.Process.Start(sAppPath);
