@@ -133,15 +133,14 @@ namespace TALREVIK.Tests
             }
 
             // Both startup checks of the file-system scanner report the Run value, as does the
-            // security scanner's own startup section.
+            // security scanner's own startup section, which names it by itself: one row.
             Scan("Md5Hash", 9, new List<long> { ControlExtensions.GetCrcInt64OfFile(sEvil) }, "StartupTask", 4, new List<string> { sName });
-            Assert.Equal(5, Rows().Count);
-            Assert.Contains(sEvil, Rows());
+            Assert.Equal(new[] { sRegistryRow, sName, sSessionFile, sEvil }, Rows());
 
             Clean(sEvil);
 
             Assert.False(File.Exists(sEvil));
-            Assert.Equal(4, Rows().Count);
+            Assert.Equal(new[] { sRegistryRow, sName, sSessionFile }, Rows());
         }
     }
 }

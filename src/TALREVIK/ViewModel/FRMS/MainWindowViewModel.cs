@@ -282,7 +282,8 @@ namespace TALREVIK.ViewModel.FRMS
 
         /// <summary>
         /// A file-system finding becomes the security scanner's kind of finding, so that its clean
-        /// removes it. Several checks may report the same item; it is listed once.
+        /// removes it. Several checks, and the security scanner, may report the same item; it is
+        /// listed once.
         /// </summary>
         private void oFileSysteScanner_ThreatFound(int nMalwareId, cSecurityScanResult oFound)
         {
@@ -295,7 +296,7 @@ namespace TALREVIK.ViewModel.FRMS
                 };
                 lock (dicFindings)
                 {
-                    if (!dicFindings.Values.Any(x => x.secScanType == oResult.secScanType && string.Equals(x.DisplayName, oResult.DisplayName, StringComparison.OrdinalIgnoreCase)))
+                    if (!dicFindings.Values.Any(x => ItemOf(x) == ItemOf(oResult)))
                         AddFinding(oResult);
                 }
             }
@@ -303,6 +304,16 @@ namespace TALREVIK.ViewModel.FRMS
             {
                 GlobalObjects.AppLogger.LogException("MainWindowViewModel.oFileSysteScanner_ThreatFound", ex);
             }
+        }
+
+        /// <summary>
+        /// The item a finding names, whichever scanner found it: a startup entry or a service by its
+        /// name, as the file-system scanner's text adds the path; anything else by its row's text.
+        /// </summary>
+        private static string ItemOf(ScanResult oResult)
+        {
+            string sName = oResult.StartupName + "|" + oResult.Name;
+            return string.Join("|", oResult.secScanType, oResult.StartupType, sName != "|" ? sName : DetectedItemOf(oResult)).ToLower();
         }
 
         private static string TextOf(Enum oValue)
