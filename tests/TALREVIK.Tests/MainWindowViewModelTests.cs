@@ -5,7 +5,6 @@ using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using BelbeRio.Base;
-using BelbeRio.JunkBase;
 using BelbeRio.Utility;
 using Microsoft.Win32;
 using TALREVIK.Model.UC;
@@ -15,18 +14,16 @@ using Xunit;
 namespace TALREVIK.Tests
 {
     /// <summary>
-    /// The main window's scan over a temporary user tree (as in cJunkPrivacyScannerTests) that
+    /// The main window's scan over a temporary user tree (TestEnvironment.NewUserTree) that
     /// holds one privacy trace, a Firefox session file, and a registry value that the security
     /// database lists. The temporary-files section is off: it would scan the machine's own.
     /// </summary>
     [Collection("Security database")]
     public class MainWindowViewModelTests : IDisposable
     {
-        private const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
-        private static readonly string[] arrVariables = { "USERPROFILE", "XDG_DATA_HOME", "XDG_CONFIG_HOME" };
-        private readonly Dictionary<string, string> dtSavedVariables = arrVariables.ToDictionary(x => x, Environment.GetEnvironmentVariable);
-        private readonly string[] arrCreatedKeys = { TestEnvironment.FirstMissingKey(RunKey) };
         private readonly string sName = "TalrevikTest" + Guid.NewGuid().ToString("N");
+        private readonly Action oRestoreUserTree;
+        private readonly Action oDeleteRunValues;
         private readonly string sProfile;
         private readonly string sSessionFile;
         private readonly string sRegistryRow;
@@ -35,14 +32,9 @@ namespace TALREVIK.Tests
         public MainWindowViewModelTests()
         {
             TestEnvironment.Init();
-            // The file-system scanner reads the profile's paths in lower case.
-            sProfile = Path.Combine(TestEnvironment.NewFolder(), "users", Environment.UserName.ToLower());
-            string sRoaming = Path.Combine(sProfile, "AppData", "Roaming");
-            Environment.SetEnvironmentVariable("USERPROFILE", sProfile);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(sProfile, "AppData", "Local")).FullName);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", sRoaming);
-            JunkPrivacyLocs.SystemUsers = null;
-            string sFirefox = Directory.CreateDirectory(Path.Combine(sRoaming, @"Mozilla\Firefox\Profiles", "abc.default")).FullName;
+            sProfile = TestEnvironment.NewUserTree(out oRestoreUserTree);
+            oDeleteRunValues = TestEnvironment.DeleteRunValuesLater(sName);
+            string sFirefox = Directory.CreateDirectory(Path.Combine(sProfile, "AppData", "Roaming", @"Mozilla\Firefox\Profiles", "abc.default")).FullName;
             sSessionFile = Path.Combine(sFirefox, "sessionstore.js");
             File.WriteAllText(sSessionFile, "{}");
 
@@ -57,26 +49,15 @@ namespace TALREVIK.Tests
         public void Dispose()
         {
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\" + sName, false);
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(RunKey, true))
-            {
-                oKey?.DeleteValue(sName, false);
-            }
-            foreach (string sKey in arrCreatedKeys.Where(x => x != null))
-                Registry.CurrentUser.DeleteSubKeyTree(sKey, false);
-            foreach (KeyValuePair<string, string> oVariable in dtSavedVariables)
-                Environment.SetEnvironmentVariable(oVariable.Key, oVariable.Value);
-            JunkPrivacyLocs.SystemUsers = null;
+            oDeleteRunValues();
+            oRestoreUserTree();
         }
 
         // Scans with a database that lists the registry value and the rows given as table, id, data.
         private void Scan(params object[] arrRows)
         {
-            using (SQLiteConnection oDb = TestEnvironment.NewSecurityDatabase())
-            {
+            using (SQLiteConnection oDb = TestEnvironment.NewSecurityDatabase(arrRows))
                 TestEnvironment.Execute(oDb, "INSERT INTO softwares VALUES (@p0)", sName + "|Updater");
-                for (int n = 0; n < arrRows.Length; n += 3)
-                    TestEnvironment.Execute(oDb, "INSERT INTO " + arrRows[n] + " (Id, Data) VALUES (@p0, @p1)", arrRows[n + 1], arrRows[n + 2]);
-            }
             oViewModel.Scan(new BackgroundWorker());
         }
 
@@ -127,10 +108,7 @@ namespace TALREVIK.Tests
         {
             string sEvil = Path.Combine(sProfile, "evil.bin");
             File.WriteAllText(sEvil, "MZ evil");
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(RunKey))
-            {
-                oKey.SetValue(sName, sEvil);
-            }
+            TestEnvironment.WriteRunValue(sName, sEvil);
 
             // Both startup checks of the file-system scanner report the Run value, as does the
             // security scanner's own startup section, which names it by itself: one row.

@@ -15,32 +15,30 @@ namespace TALREVIK.Tests
     [Collection("Security database")]
     public class SecurityScannerTests : IDisposable
     {
-        private const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
         private const string IEMainKey = @"Software\Microsoft\Internet Explorer\Main";
         private readonly string sName = "TalrevikTest" + Guid.NewGuid().ToString("N");
-        private readonly string[] arrCreatedKeys;
+        private readonly Action oDeleteRunValues;
+        private readonly string sCreatedKey;
         private readonly string sFile;
 
         public SecurityScannerTests()
         {
             TestEnvironment.Init();
-            arrCreatedKeys = new[] { TestEnvironment.FirstMissingKey(RunKey), TestEnvironment.FirstMissingKey(IEMainKey) };
+            oDeleteRunValues = TestEnvironment.DeleteRunValuesLater(sName);
+            sCreatedKey = TestEnvironment.FirstMissingKey(IEMainKey);
             sFile = Path.Combine(TestEnvironment.NewFolder(), "evil.exe");
         }
 
         public void Dispose()
         {
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\" + sName, false);
-            foreach (string sKey in new[] { RunKey, IEMainKey })
+            oDeleteRunValues();
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IEMainKey, true))
             {
-                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(sKey, true))
-                {
-                    oKey?.DeleteValue(sName, false);
-                    oKey?.DeleteValue(sName + " URL", false);
-                }
+                oKey?.DeleteValue(sName + " URL", false);
             }
-            foreach (string sKey in arrCreatedKeys.Where(x => x != null))
-                Registry.CurrentUser.DeleteSubKeyTree(sKey, false);
+            if (sCreatedKey != null)
+                Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
         }
 
         private static void NewDatabase(string sTable, params object[] arrRows)
@@ -158,10 +156,7 @@ namespace TALREVIK.Tests
         public void Startuptasks_FindsAListedRunValue_AndRemovesItAndItsTarget()
         {
             File.WriteAllText(sFile, "");
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(RunKey))
-            {
-                oKey.SetValue(sName, sFile);
-            }
+            TestEnvironment.WriteRunValue(sName, sFile);
             NewDatabase("StartupTask", new List<string> { sName });
             SecurityScanner oScanner = NewScanner();
             oScanner.ScanStartuptasks = true;
@@ -171,7 +166,7 @@ namespace TALREVIK.Tests
             Clean(oScanner, oScanner.LsFoundData);
 
             Assert.Equal(1, oFound.Cleaned);
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(RunKey))
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(TestEnvironment.RunKey))
             {
                 Assert.Null(oKey.GetValue(sName));
             }

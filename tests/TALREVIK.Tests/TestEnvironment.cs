@@ -1,9 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using BelbeRio.Base;
+using BelbeRio.JunkBase;
 using Microsoft.Win32;
 
 namespace TALREVIK.Tests
@@ -13,6 +15,7 @@ namespace TALREVIK.Tests
     /// </summary>
     internal static class TestEnvironment
     {
+        public const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
         public static readonly string Root = Path.Combine(Path.GetTempPath(), "talrevik.tests." + Guid.NewGuid().ToString("N"));
 
         static TestEnvironment()
@@ -31,6 +34,69 @@ namespace TALREVIK.Tests
             string sFolder = Path.Combine(Root, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(sFolder);
             return sFolder;
+        }
+
+        /// <summary>
+        /// Sets the environment variables, given as name, value, name, value...; the action it gives
+        /// sets their old values back.
+        /// </summary>
+        public static Action SetVariables(params string[] arrNamesAndValues)
+        {
+            Dictionary<string, string> dicSaved = new Dictionary<string, string>();
+            for (int n = 0; n < arrNamesAndValues.Length; n += 2)
+            {
+                dicSaved.Add(arrNamesAndValues[n], Environment.GetEnvironmentVariable(arrNamesAndValues[n]));
+                Environment.SetEnvironmentVariable(arrNamesAndValues[n], arrNamesAndValues[n + 1]);
+            }
+            return () => dicSaved.ToList().ForEach(x => Environment.SetEnvironmentVariable(x.Key, x.Value));
+        }
+
+        /// <summary>
+        /// A temporary user tree: USERPROFILE is the user's folder (in lower case, as the
+        /// file-system scanner reads the profile's paths) and Mono's LocalApplicationData and
+        /// ApplicationData (XDG_DATA_HOME, XDG_CONFIG_HOME) lie in it, so the scans find the test's
+        /// own browser profiles and the trash of the recycle-bin stand-in. Under Mono backslashes
+        /// are no separators, so each Windows sub-path is one folder name. Gives the user's folder;
+        /// oRestore sets the variables back.
+        /// </summary>
+        public static string NewUserTree(out Action oRestore)
+        {
+            string sProfile = Path.Combine(NewFolder(), "users", Environment.UserName.ToLower());
+            Action oRestoreVariables = SetVariables("USERPROFILE", sProfile, "XDG_DATA_HOME", Directory.CreateDirectory(Path.Combine(sProfile, "AppData", "Local")).FullName,
+                "XDG_CONFIG_HOME", Path.Combine(sProfile, "AppData", "Roaming"));
+            JunkPrivacyLocs.SystemUsers = null;
+            oRestore = () => { oRestoreVariables(); JunkPrivacyLocs.SystemUsers = null; };
+            return sProfile;
+        }
+
+        /// <summary>
+        /// Sets a value in HKCU's Run key, a startup entry.
+        /// </summary>
+        public static void WriteRunValue(string sName, string sData)
+        {
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(RunKey))
+            {
+                oKey.SetValue(sName, sData);
+            }
+        }
+
+        /// <summary>
+        /// Called before the test writes to the Run key: the action it gives deletes the named Run
+        /// values and the keys of its path that were missing.
+        /// </summary>
+        public static Action DeleteRunValuesLater(params string[] arrNames)
+        {
+            string sCreatedKey = FirstMissingKey(RunKey);
+            return () =>
+            {
+                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(RunKey, true))
+                {
+                    foreach (string sName in arrNames)
+                        oKey?.DeleteValue(sName, false);
+                }
+                if (sCreatedKey != null)
+                    Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
+            };
         }
 
         /// <summary>
@@ -54,16 +120,19 @@ namespace TALREVIK.Tests
         }
 
         /// <summary>
-        /// A new security database made from the shipped schema, with no cache files beside it.
-        /// The tests that use it share the collection "Security database".
+        /// A new security database made from the shipped schema, with no cache files beside it,
+        /// holding the rows given as table, id, data. The tests that use it share the collection
+        /// "Security database".
         /// </summary>
-        public static SQLiteConnection NewSecurityDatabase()
+        public static SQLiteConnection NewSecurityDatabase(params object[] arrRows)
         {
             foreach (string sFile in Directory.GetFiles(GlobalObjects.GetDatabasePath()))
                 File.Delete(sFile);
             SQLiteConnection oConnection = new SQLiteConnection("Data Source=" + GlobalObjects.GetSecurityDBPath());
             oConnection.Open();
             Execute(oConnection, File.ReadAllText(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "SecurityDB.sql")));
+            for (int n = 0; n < arrRows.Length; n += 3)
+                Execute(oConnection, "INSERT INTO " + arrRows[n] + " (Id, Data) VALUES (@p0, @p1)", arrRows[n + 1], arrRows[n + 2]);
             return oConnection;
         }
 

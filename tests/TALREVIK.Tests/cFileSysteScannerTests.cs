@@ -18,23 +18,24 @@ namespace TALREVIK.Tests
     [Collection("Security database")]
     public class cFileSysteScannerTests : IDisposable
     {
-        private const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
         private const string IEMainKey = @"Software\Microsoft\Internet Explorer\Main";
         private readonly string sName = "TalrevikTest" + Guid.NewGuid().ToString("N");
-        private readonly string[] arrCreatedKeys;
+        private readonly Action oDeleteRunValues;
+        private readonly string sCreatedKey;
         private readonly object oStartPage;
         private readonly string sChrome;
         private readonly string sFirefox;
         private readonly cFileSysteScanner oScanner = new cFileSysteScanner();
         private readonly List<KeyValuePair<int, cSecurityScanResult>> lsThreats = new List<KeyValuePair<int, cSecurityScanResult>>();
         private readonly List<string> lsDisplayed = new List<string>();
-        private readonly Dictionary<string, string> dicEnvironment = new Dictionary<string, string>();
+        private Action oRestoreVariables = () => { };
         private string sServicesKey;
 
         public cFileSysteScannerTests()
         {
             TestEnvironment.Init();
-            arrCreatedKeys = new[] { TestEnvironment.FirstMissingKey(RunKey), TestEnvironment.FirstMissingKey(IEMainKey) };
+            oDeleteRunValues = TestEnvironment.DeleteRunValuesLater(sName);
+            sCreatedKey = TestEnvironment.FirstMissingKey(IEMainKey);
             oStartPage = Registry.CurrentUser.OpenSubKey(IEMainKey)?.GetValue("Start Page");
             string sFolder = TestEnvironment.NewFolder();
             sChrome = Directory.CreateDirectory(Path.Combine(sFolder, "default")).FullName;
@@ -49,10 +50,7 @@ namespace TALREVIK.Tests
         {
             JunkPrivacyLocs.ChromeProfiles = null;
             JunkPrivacyLocs.MozillaProfiles = null;
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(RunKey, true))
-            {
-                oKey?.DeleteValue(sName, false);
-            }
+            oDeleteRunValues();
             using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IEMainKey, true))
             {
                 if (oStartPage == null)
@@ -60,23 +58,21 @@ namespace TALREVIK.Tests
                 else
                     oKey.SetValue("Start Page", oStartPage);
             }
-            foreach (string sKey in arrCreatedKeys.Where(x => x != null))
-                Registry.CurrentUser.DeleteSubKeyTree(sKey, false);
+            if (sCreatedKey != null)
+                Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
             foreach (string sService in new[] { sName, sName + "Other" })
                 Registry.LocalMachine.DeleteSubKeyTree(cServiceController.SERVICES_KEY + @"\" + sService, false);
             if (sServicesKey != null)
                 Registry.LocalMachine.DeleteSubKeyTree(sServicesKey, false);
-            foreach (KeyValuePair<string, string> oVariable in dicEnvironment)
-                Environment.SetEnvironmentVariable(oVariable.Key, oVariable.Value);
+            oRestoreVariables();
         }
 
         // A new folder as the value of the environment variable (a folder of the user's under
         // Mono), which Dispose sets back.
         private string SetFolder(string sVariable)
         {
-            dicEnvironment[sVariable] = Environment.GetEnvironmentVariable(sVariable);
             string sFolder = TestEnvironment.NewFolder();
-            Environment.SetEnvironmentVariable(sVariable, sFolder);
+            oRestoreVariables += TestEnvironment.SetVariables(sVariable, sFolder);
             return sFolder;
         }
 
@@ -89,11 +85,7 @@ namespace TALREVIK.Tests
         // A database from the shipped schema with the rows given as table, id, data.
         private static void NewDatabase(params object[] arrRows)
         {
-            using (SQLiteConnection oDb = TestEnvironment.NewSecurityDatabase())
-            {
-                for (int n = 0; n < arrRows.Length; n += 3)
-                    TestEnvironment.Execute(oDb, "INSERT INTO " + arrRows[n] + " (Id, Data) VALUES (@p0, @p1)", arrRows[n + 1], arrRows[n + 2]);
-            }
+            TestEnvironment.NewSecurityDatabase(arrRows).Dispose();
         }
 
         private static List<string> List(params string[] arrItems)
@@ -130,10 +122,7 @@ namespace TALREVIK.Tests
         public void Scan_StartupItems_ReportsAListedRunValue()
         {
             string sTarget = WriteFile(Path.Combine(sChrome, "run.exe"));
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(RunKey))
-            {
-                oKey.SetValue(sName, sTarget);
-            }
+            TestEnvironment.WriteRunValue(sName, sTarget);
             NewDatabase("StartupTask", 4, List(sName));
 
             oScanner.Scan_StartupItems();
@@ -296,10 +285,7 @@ namespace TALREVIK.Tests
         public void ScanStartupEntries_ReportsAnEntryTheStartupSignaturesName()
         {
             string sTarget = WriteFile(Path.Combine(sChrome, "run.exe"));
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(RunKey))
-            {
-                oKey.SetValue(sName, sTarget);
-            }
+            TestEnvironment.WriteRunValue(sName, sTarget);
             NewDatabase("StartupTask", 4, List(sName.ToUpper()));
 
             oScanner.ScanStartupEntries();

@@ -10,36 +10,24 @@ using Xunit;
 namespace TALREVIK.Tests
 {
     /// <summary>
-    /// The scans run over a temporary user tree: USERPROFILE is the user's folder and Mono's
-    /// LocalApplicationData and ApplicationData (XDG_DATA_HOME, XDG_CONFIG_HOME) lie in it, so the
-    /// browser profiles and the trash of the recycle-bin stand-in are the test's own. Under Mono
-    /// backslashes are no separators, so each Windows sub-path is one folder name here.
+    /// The scans run over a temporary user tree (TestEnvironment.NewUserTree).
     /// </summary>
     public class cJunkPrivacyScannerTests : IDisposable
     {
-        private static readonly string[] arrVariables = { "USERPROFILE", "XDG_DATA_HOME", "XDG_CONFIG_HOME" };
-        private readonly Dictionary<string, string> dtSavedVariables = arrVariables.ToDictionary(x => x, Environment.GetEnvironmentVariable);
+        private readonly Action oRestoreUserTree;
         private readonly string sLocal;
         private readonly string sTrash;
 
         public cJunkPrivacyScannerTests()
         {
             TestEnvironment.Init();
-            string sProfile = Path.Combine(TestEnvironment.NewFolder(), "users", Environment.UserName);
-            sLocal = Path.Combine(sProfile, "AppData", "Local");
+            sLocal = Path.Combine(TestEnvironment.NewUserTree(out oRestoreUserTree), "AppData", "Local");
             sTrash = Path.Combine(sLocal, "Trash");
-            Directory.CreateDirectory(sLocal);
-            Environment.SetEnvironmentVariable("USERPROFILE", sProfile);
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", sLocal);
-            Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(sProfile, "AppData", "Roaming"));
-            JunkPrivacyLocs.SystemUsers = null;
         }
 
         public void Dispose()
         {
-            foreach (KeyValuePair<string, string> oVariable in dtSavedVariables)
-                Environment.SetEnvironmentVariable(oVariable.Key, oVariable.Value);
-            JunkPrivacyLocs.SystemUsers = null;
+            oRestoreUserTree();
         }
 
         private static string WriteFile(string sFolder, string sName, int nBytes)

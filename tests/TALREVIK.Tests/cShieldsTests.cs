@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
-using System.Data.SQLite;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -23,14 +22,12 @@ namespace TALREVIK.Tests
     [Collection("Security database")]
     public class cShieldsTests : IDisposable
     {
-        private const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
-        private static readonly string[] arrVariables = { "MONO_EVENTLOG_TYPE", "XDG_DATA_HOME" };
-        private readonly Dictionary<string, string> dicSavedVariables = arrVariables.ToDictionary(x => x, Environment.GetEnvironmentVariable);
         // Names under 35 characters: the monitor tells entries apart by their display name, the
         // first 35 characters.
         private readonly string sName = "TalrevikTest" + Guid.NewGuid().ToString("N").Substring(0, 8);
         private readonly string sExcluded = "Dropbox" + Guid.NewGuid().ToString("N").Substring(0, 8);
-        private readonly string sCreatedKey;
+        private readonly Action oRestoreVariables;
+        private readonly Action oDeleteRunValues;
         private readonly string sFolder;
         private readonly string sTrash;
         private readonly cShields oShields = new cShields();
@@ -41,10 +38,9 @@ namespace TALREVIK.Tests
             TestEnvironment.Init();
             sFolder = TestEnvironment.NewFolder();
             sTrash = Directory.CreateDirectory(Path.Combine(sFolder, "Trash", "files")).FullName;
-            Environment.SetEnvironmentVariable("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(sFolder, "EventLog"));
-            Environment.SetEnvironmentVariable("XDG_DATA_HOME", sFolder);
-            sCreatedKey = TestEnvironment.FirstMissingKey(RunKey);
-            Registry.CurrentUser.CreateSubKey(RunKey).Close();
+            oRestoreVariables = TestEnvironment.SetVariables("MONO_EVENTLOG_TYPE", "local:" + Path.Combine(sFolder, "EventLog"), "XDG_DATA_HOME", sFolder);
+            oDeleteRunValues = TestEnvironment.DeleteRunValuesLater(sName + "A", sName + "B", sName + "C", sExcluded);
+            Registry.CurrentUser.CreateSubKey(TestEnvironment.RunKey).Close();
             oShields.RealTimeMonitorItemFound += (x, y) => lsFound.Add(new KeyValuePair<cEnumsAll.eRealtimeMonitorType, object>(x, y));
         }
 
@@ -52,24 +48,14 @@ namespace TALREVIK.Tests
         {
             oShields.StopMonitoring();
             GlobalObjects.LicManager.regDetails.RegStatus = eRegStats.Trial;
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(RunKey, true))
-            {
-                foreach (string sValue in new[] { sName + "A", sName + "B", sName + "C", sExcluded })
-                    oKey?.DeleteValue(sValue, false);
-            }
-            if (sCreatedKey != null)
-                Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
-            foreach (KeyValuePair<string, string> oVariable in dicSavedVariables)
-                Environment.SetEnvironmentVariable(oVariable.Key, oVariable.Value);
+            oDeleteRunValues();
+            oRestoreVariables();
         }
 
         private static void WriteRunValues(params string[] arrNames)
         {
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(RunKey))
-            {
-                foreach (string sValue in arrNames)
-                    oKey.SetValue(sValue, "/nowhere/" + sValue + ".exe");
-            }
+            foreach (string sValue in arrNames)
+                TestEnvironment.WriteRunValue(sValue, "/nowhere/" + sValue + ".exe");
         }
 
         private KeyValuePair<cEnumsAll.eRealtimeMonitorType, object> NextFinding()
@@ -90,8 +76,7 @@ namespace TALREVIK.Tests
         [Fact]
         public void StartMonitoring_ReportsANewRunValueTheSignaturesName_NotAnExcludedOrCleanOne()
         {
-            using (SQLiteConnection oDb = TestEnvironment.NewSecurityDatabase())
-                TestEnvironment.Execute(oDb, "INSERT INTO StartupTask (Id, Data) VALUES (4, @p0)", new List<string> { sName + "A", sName + "B", sExcluded });
+            TestEnvironment.NewSecurityDatabase("StartupTask", 4, new List<string> { sName + "A", sName + "B", sExcluded }).Dispose();
             oShields.StartMonitoring();
 
             WriteRunValues(sExcluded, sName + "C", sName + "A");

@@ -10,34 +10,20 @@ namespace TALREVIK.Tests
 {
     public class cStartupManagerTests : IDisposable
     {
-        private const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
         private readonly string sValueName = "TalrevikTest" + Guid.NewGuid().ToString("N");
-        private readonly string sCreatedKey;
+        private readonly Action oDeleteRunValues;
         private readonly string sFolder;
 
         public cStartupManagerTests()
         {
             TestEnvironment.Init();
             sFolder = TestEnvironment.NewFolder();
-            sCreatedKey = TestEnvironment.FirstMissingKey(RunKey);
+            oDeleteRunValues = TestEnvironment.DeleteRunValuesLater(sValueName);
         }
 
         public void Dispose()
         {
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(RunKey, true))
-            {
-                oKey?.DeleteValue(sValueName, false);
-            }
-            if (sCreatedKey != null)
-                Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
-        }
-
-        private void WriteRunValue(string sData)
-        {
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(RunKey))
-            {
-                oKey.SetValue(sValueName, sData);
-            }
+            oDeleteRunValues();
         }
 
         private List<cStartupItem> Scan(out List<cStartupItem> lsRaised)
@@ -55,7 +41,7 @@ namespace TALREVIK.Tests
         {
             string sTarget = Path.Combine(sFolder, "app.exe");
             File.WriteAllText(sTarget, "");
-            WriteRunValue("\"" + sTarget + "\" --minimized");
+            TestEnvironment.WriteRunValue(sValueName, "\"" + sTarget + "\" --minimized");
 
             List<cStartupItem> lsRaised;
             cStartupItem oItem = Assert.Single(Scan(out lsRaised));
@@ -74,7 +60,7 @@ namespace TALREVIK.Tests
         public void List_MarksAMissingTargetNotScanned()
         {
             string sTarget = Path.Combine(sFolder, "gone.exe");
-            WriteRunValue(sTarget + " /quiet");
+            TestEnvironment.WriteRunValue(sValueName, sTarget + " /quiet");
 
             List<cStartupItem> lsRaised;
             cStartupItem oItem = Assert.Single(Scan(out lsRaised));
@@ -87,7 +73,7 @@ namespace TALREVIK.Tests
         [Fact]
         public void List_SkipsAValueWithEmptyData()
         {
-            WriteRunValue("");
+            TestEnvironment.WriteRunValue(sValueName, "");
 
             List<cStartupItem> lsRaised;
             Assert.Empty(Scan(out lsRaised));
@@ -99,14 +85,14 @@ namespace TALREVIK.Tests
         {
             string sTarget = Path.Combine(sFolder, "app.exe");
             File.WriteAllText(sTarget, "");
-            WriteRunValue(sTarget);
+            TestEnvironment.WriteRunValue(sValueName, sTarget);
             cStartupManager oManager = new cStartupManager(false);
             oManager.Get_StartManagerDetails();
             cStartupItem oItem = oManager.listStartupItemsWithoutDups.Single(x => x.Name == sValueName);
 
             oManager.RemoveStartupItem(oItem);
 
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(RunKey))
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(TestEnvironment.RunKey))
             {
                 Assert.Null(oKey.GetValue(sValueName));
             }
