@@ -7,20 +7,25 @@ using Xunit;
 
 namespace TALREVIK.Tests
 {
-    public class RegistryExclusionTests
+    public class RegistryExclusionTests : IDisposable
     {
         private const cRegMainLight.ROOT_KEY HKCR = cRegMainLight.ROOT_KEY.HKEY_CLASSES_ROOT;
         private const cRegMainLight.ROOT_KEY HKCU = cRegMainLight.ROOT_KEY.HKEY_CURRENT_USER;
         private const cRegMainLight.ROOT_KEY HKLM = cRegMainLight.ROOT_KEY.HKEY_LOCAL_MACHINE;
+        private readonly Action oRestoreVariables;
 
         public RegistryExclusionTests()
         {
             TestEnvironment.Init();
             // The Uninstall defaults read %programfiles%, which Windows names without regard to
             // case and Linux only as written.
-            if (Environment.GetEnvironmentVariable("programfiles") == null)
-                Environment.SetEnvironmentVariable("programfiles", @"C:\Program Files");
+            oRestoreVariables = TestEnvironment.SetVariables("programfiles", Environment.GetEnvironmentVariable("programfiles") ?? @"C:\Program Files");
             File.Delete(GlobalObjects.GetExlcusionListPath());
+        }
+
+        public void Dispose()
+        {
+            oRestoreVariables();
         }
 
         private static ExclusionItem UserItem()
