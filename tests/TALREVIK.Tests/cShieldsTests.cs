@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
+using System.Reflection;
 using BelbeRio.Base;
 using BelbeRio.Base.StartupManager;
 using BelbeRio.Shield;
@@ -49,6 +49,8 @@ namespace TALREVIK.Tests
             oShields.StopMonitoring();
             GlobalObjects.LicManager.regDetails.RegStatus = eRegStats.Trial;
             oDeleteRunValues();
+            if (EventLog.SourceExists("TalrevikTest"))
+                EventLog.DeleteEventSource("TalrevikTest");
             oRestoreVariables();
         }
 
@@ -129,13 +131,18 @@ namespace TALREVIK.Tests
         [Fact]
         public void StartMonitoring_StartsNothingUnlessTheLicenceIsInTrial()
         {
+            // The shields' monitors, null until started.
+            Func<IEnumerable<object>> lsMonitors = () => new[] { "oStartupMonitor", "oEventViewerMonitor", "oRecycleBinMonitor", "oSystemMonitor" }
+                .Select(x => typeof(cShields).GetField(x, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(oShields));
             GlobalObjects.LicManager.regDetails.RegStatus = eRegStats.Registered;
             oShields.StartMonitoring();
 
-            MoveToTrash();
-            Thread.Sleep(3000);
+            Assert.All(lsMonitors(), Assert.Null);
 
-            Assert.Empty(lsFound);
+            GlobalObjects.LicManager.regDetails.RegStatus = eRegStats.Trial;
+            oShields.StartMonitoring();
+
+            Assert.All(lsMonitors(), Assert.NotNull);
         }
     }
 }
