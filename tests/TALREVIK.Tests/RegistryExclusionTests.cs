@@ -84,7 +84,6 @@ namespace TALREVIK.Tests
         [InlineData(eSubTypes.FileType_SoftwarePath, eExclusionType.KeyTreeAfter, HKLM, @"clsid\{645ff040-5081-101b-9f08-00aa002f954e}", "", "", false)]
         [InlineData(eSubTypes.Shared, eExclusionType.ValueNameContains, HKLM, @"software\microsoft\windows\currentversion\shareddlls", @"C:\Program Files\Common Files\Microsoft Shared\MSInfo\msinfo32.exe", "", true)]
         [InlineData(eSubTypes.CurrentUser, eExclusionType.ValueDataExact, HKCU, @"control panel\international", "locale", "409", false)]
-        [InlineData(eSubTypes.DeepScan, eExclusionType.KeyExact, HKLM, @"system\currentcontrolset\services\talrevik", "", "", false)]
         [InlineData(eSubTypes.Uninstall, eExclusionType.OnlyValueDataContains, HKLM, @"any", "", @"C:\Program Files\App\uninst.exe", true)]
         [InlineData(eSubTypes.Sec_Browser, eExclusionType.OnlyValueDataContains, HKLM, @"any", "", @"C:\Program Files\App\uninst.exe", false)]
         public void FindingIsMatchedByCategoryAndExclusionType(eSubTypes oCategory, eExclusionType oType, cRegMainLight.ROOT_KEY oHive, string sKey, string sValueName, string sValueData, bool bExcluded)

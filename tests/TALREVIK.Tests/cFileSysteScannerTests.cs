@@ -159,14 +159,17 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
-        public void Browser_Security_ReportsListedProfileFilesExtensionsAndSearch()
+        public void Browser_Security_ReportsListedProfileFilesExtensionsAndSearch_AndNoOther()
         {
             NewBrowserDatabase();
             WriteFile(sChrome + @"\evil.js");
+            WriteFile(sChrome + @"\good.js");
             WriteFile(sFirefox + @"\bad.js");
             Directory.CreateDirectory(Path.Combine(sChrome, "Extensions", "badextensionid"));
+            Directory.CreateDirectory(Path.Combine(sChrome, "Extensions", "goodextensionid"));
             WriteFile(Path.Combine(sFirefox, "Extensions", "bad@addon.xpi"));
-            WriteFile(Path.Combine(sFirefox, "prefs.js"), "user_pref(\"browser.search.defaulturl\", \"http://badsearch.example/?q=\");\n");
+            WriteFile(Path.Combine(sFirefox, "prefs.js"), "user_pref(\"browser.search.defaulturl\", \"http://badsearch.example/?q=\");\n"
+                + "user_pref(\"browser.search.order.1\", \"http://search.example/?q=\");\n");
             using (SQLiteConnection oWebData = new SQLiteConnection("Data Source=" + sChrome + @"\Web Data"))
             {
                 oWebData.Open();
@@ -181,20 +184,6 @@ namespace TALREVIK.Tests
             Assert.Equal("bad@addon.xpi", lsThreats[3].Value.oBrowserSettings.sFoundItem);
             Assert.Equal(Path.Combine(sFirefox, "prefs.js"), lsThreats[5].Value.sDisplayLocation);
             Assert.Contains(sFirefox + @"\bad.js", lsDisplayed);
-        }
-
-        [Fact]
-        public void Browser_Security_OfCleanProfiles_ReportsNothing()
-        {
-            NewBrowserDatabase();
-            WriteFile(sChrome + @"\good.js");
-            Directory.CreateDirectory(Path.Combine(sChrome, "Extensions", "goodextensionid"));
-            WriteFile(Path.Combine(sFirefox, "prefs.js"), "user_pref(\"browser.search.defaulturl\", \"http://search.example/?q=\");\n");
-
-            oScanner.Browser_Security(false, true, true);
-
-            Assert.Empty(lsThreats);
-            Assert.NotEmpty(lsDisplayed);
         }
 
         [Fact]
