@@ -37,6 +37,16 @@ namespace TALREVIK.Tests
         }
 
         /// <summary>
+        /// Writes the file, and the folders it needs.
+        /// </summary>
+        public static string WriteFile(string sPath, string sText = "")
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(sPath));
+            File.WriteAllText(sPath, sText);
+            return sPath;
+        }
+
+        /// <summary>
         /// Sets the environment variables, given as name, value, name, value...; the action it gives
         /// sets their old values back.
         /// </summary>

@@ -93,13 +93,6 @@ namespace TALREVIK.Tests
             return arrItems.ToList();
         }
 
-        private static string WriteFile(string sPath, string sText = "")
-        {
-            Directory.CreateDirectory(Path.GetDirectoryName(sPath));
-            File.WriteAllText(sPath, sText);
-            return sPath;
-        }
-
         [Fact]
         public void AllStartupItemScanner_MarksAnEntryTheStartupSignaturesName_AndRaisesEachEntry()
         {
@@ -121,7 +114,7 @@ namespace TALREVIK.Tests
         [Fact]
         public void Scan_StartupItems_ReportsAListedRunValue()
         {
-            string sTarget = WriteFile(Path.Combine(sChrome, "run.exe"));
+            string sTarget = TestEnvironment.WriteFile(Path.Combine(sChrome, "run.exe"));
             TestEnvironment.WriteRunValue(sName, sTarget);
             NewDatabase("StartupTask", 4, List(sName));
 
@@ -162,13 +155,13 @@ namespace TALREVIK.Tests
         public void Browser_Security_ReportsListedProfileFilesExtensionsAndSearch_AndNoOther()
         {
             NewBrowserDatabase();
-            WriteFile(sChrome + @"\evil.js");
-            WriteFile(sChrome + @"\good.js");
-            WriteFile(sFirefox + @"\bad.js");
+            TestEnvironment.WriteFile(sChrome + @"\evil.js");
+            TestEnvironment.WriteFile(sChrome + @"\good.js");
+            TestEnvironment.WriteFile(sFirefox + @"\bad.js");
             Directory.CreateDirectory(Path.Combine(sChrome, "Extensions", "badextensionid"));
             Directory.CreateDirectory(Path.Combine(sChrome, "Extensions", "goodextensionid"));
-            WriteFile(Path.Combine(sFirefox, "Extensions", "bad@addon.xpi"));
-            WriteFile(Path.Combine(sFirefox, "prefs.js"), "user_pref(\"browser.search.defaulturl\", \"http://badsearch.example/?q=\");\n"
+            TestEnvironment.WriteFile(Path.Combine(sFirefox, "Extensions", "bad@addon.xpi"));
+            TestEnvironment.WriteFile(Path.Combine(sFirefox, "prefs.js"), "user_pref(\"browser.search.defaulturl\", \"http://badsearch.example/?q=\");\n"
                 + "user_pref(\"browser.search.order.1\", \"http://search.example/?q=\");\n");
             using (SQLiteConnection oWebData = new SQLiteConnection("Data Source=" + sChrome + @"\Web Data"))
             {
@@ -193,7 +186,7 @@ namespace TALREVIK.Tests
             {
                 oKey.SetValue("Start Page", "http://www.hijacker.example/home");
             }
-            WriteFile(Path.Combine(sFirefox, "prefs.js"), "user_pref(\"browser.startup.homepage\", \"http://start.example/?hp=1\");\n");
+            TestEnvironment.WriteFile(Path.Combine(sFirefox, "prefs.js"), "user_pref(\"browser.startup.homepage\", \"http://start.example/?hp=1\");\n");
             NewDatabase("Browsers", 1, new Dictionary<string, List<string>>
             {
                 { "IESetting", List("9$$#$$hijacker.example$$#$$about:blank") }, { "FFSetting", List("10$$#$$start.example$$#$$about:home") }
@@ -210,8 +203,8 @@ namespace TALREVIK.Tests
         public void ScanDesktopIcon_ReportsTheDesktopFileThatFilesPathLists_AndNoOther()
         {
             string sDesktop = SetFolder("XDG_DESKTOP_DIR");
-            string sEvil = WriteFile(Path.Combine(sDesktop, "Evil.lnk"));
-            string sClean = WriteFile(Path.Combine(sDesktop, "clean.lnk"));
+            string sEvil = TestEnvironment.WriteFile(Path.Combine(sDesktop, "Evil.lnk"));
+            string sClean = TestEnvironment.WriteFile(Path.Combine(sDesktop, "clean.lnk"));
             NewDatabase("FilesPath", 2, List("%XDG_DESKTOP_DIR%/evil.lnk"));
 
             oScanner.ScanDesktopIcon();
@@ -230,17 +223,17 @@ namespace TALREVIK.Tests
             string sAppData = SetFolder("XDG_CONFIG_HOME");
             Directory.CreateDirectory(sAppData + @"\Mozilla");
             string sHomePage = "user_pref(\"browser.startup.homepage\", \"http://evil-home.example/start\");\n";
-            WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\", "abc.default", "prefs.js"), sHomePage);
-            string sPrefs = WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\Profiles", "abc.default", "prefs.js"), sHomePage);
-            WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\Profiles", "xyz.default", "prefs.js"), sHomePage.Replace("evil-home", "home"));
-            WriteFile(sAppData + @"\Google/Chrome/Default/Preferences", "{\"homepage\": \"http://evil-home.example/chrome\", \"session\": {\"startup_urls\": [\"http://home.example/\"]}}");
+            TestEnvironment.WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\", "abc.default", "prefs.js"), sHomePage);
+            string sPrefs = TestEnvironment.WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\Profiles", "abc.default", "prefs.js"), sHomePage);
+            TestEnvironment.WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\Profiles", "xyz.default", "prefs.js"), sHomePage.Replace("evil-home", "home"));
+            TestEnvironment.WriteFile(sAppData + @"\Google/Chrome/Default/Preferences", "{\"homepage\": \"http://evil-home.example/chrome\", \"session\": {\"startup_urls\": [\"http://home.example/\"]}}");
             using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(IEMainKey))
             {
                 oKey.SetValue("Start Page", "http://www.evil-home.example/ie");
             }
-            string sExtension = WriteFile(sChrome + @"\extensions\badextensionid/manifest.json");
-            WriteFile(sChrome + @"\extensions\goodextensionid/manifest.json");
-            WriteFile(sFirefox + @"\bad.js");
+            string sExtension = TestEnvironment.WriteFile(sChrome + @"\extensions\badextensionid/manifest.json");
+            TestEnvironment.WriteFile(sChrome + @"\extensions\goodextensionid/manifest.json");
+            TestEnvironment.WriteFile(sFirefox + @"\bad.js");
             NewDatabase("URLS", 2, List("EVIL-HOME.example"), "FirefoxSearch", 1, List("evil-home.example"), "ChromeExtentions", 7, List("badextensionid"),
                 "FirefoxFiles", 8, List("bad.js"));
 
@@ -262,7 +255,7 @@ namespace TALREVIK.Tests
         {
             string sAppData = SetFolder("XDG_CONFIG_HOME");
             Directory.CreateDirectory(sAppData + @"\Mozilla");
-            WriteFile(sAppData + @"\Google/Chrome/Default/Preferences", "{\"homepage\": \"http://evil-home.example/chrome\"}");
+            TestEnvironment.WriteFile(sAppData + @"\Google/Chrome/Default/Preferences", "{\"homepage\": \"http://evil-home.example/chrome\"}");
             NewDatabase("URLS", 2, List("evil-home.example"));
 
             oScanner.ScanBrowserSettings();
@@ -273,7 +266,7 @@ namespace TALREVIK.Tests
         [Fact]
         public void ScanStartupEntries_ReportsAnEntryTheStartupSignaturesName()
         {
-            string sTarget = WriteFile(Path.Combine(sChrome, "run.exe"));
+            string sTarget = TestEnvironment.WriteFile(Path.Combine(sChrome, "run.exe"));
             TestEnvironment.WriteRunValue(sName, sTarget);
             NewDatabase("StartupTask", 4, List(sName.ToUpper()));
 
@@ -288,7 +281,7 @@ namespace TALREVIK.Tests
         public void ScanMaliciousServices_ReportsARegisteredServiceTheSignaturesName_AndNoOther()
         {
             sServicesKey = TestEnvironment.FirstMissingKey(cServiceController.SERVICES_KEY, Registry.LocalMachine);
-            string sImage = WriteFile(Path.Combine(sChrome, "service.exe"));
+            string sImage = TestEnvironment.WriteFile(Path.Combine(sChrome, "service.exe"));
             foreach (string sService in new[] { sName, sName + "Other" })
             {
                 using (RegistryKey oKey = Registry.LocalMachine.CreateSubKey(cServiceController.SERVICES_KEY + @"\" + sService))
@@ -312,8 +305,8 @@ namespace TALREVIK.Tests
         public void ScanThreatFiles_ReportsAProfileFileWhoseMd5ChecksumIsListed_AndNoOther()
         {
             string sProfile = SetFolder("USERPROFILE");
-            string sEvil = WriteFile(Path.Combine(sProfile, "evil.bin"), "MZ evil");
-            string sClean = WriteFile(Path.Combine(sProfile, "clean.bin"), "MZ clean");
+            string sEvil = TestEnvironment.WriteFile(Path.Combine(sProfile, "evil.bin"), "MZ evil");
+            string sClean = TestEnvironment.WriteFile(Path.Combine(sProfile, "clean.bin"), "MZ clean");
             NewDatabase("Md5Hash", 9, new List<long> { Md5Of(sEvil).GetCrcInt64OfString() });
 
             oScanner.ScanThreatFiles();
@@ -330,8 +323,8 @@ namespace TALREVIK.Tests
         {
             // Hosts files under the temporary folder, one of the search folders.
             string sFolder = TestEnvironment.NewFolder();
-            string sBad = WriteFile(Path.Combine(sFolder, "hosts"), "127.0.0.1 bank.example\n");
-            string sGood = WriteFile(Path.Combine(sFolder, "hosts.good"), "127.0.0.1 localhost\n");
+            string sBad = TestEnvironment.WriteFile(Path.Combine(sFolder, "hosts"), "127.0.0.1 bank.example\n");
+            string sGood = TestEnvironment.WriteFile(Path.Combine(sFolder, "hosts.good"), "127.0.0.1 localhost\n");
             // The CRC-32 of the hex dump "31 32 37 ... 0A" of the bad file.
             NewDatabase("HostFiles", 1, List(sBad.Substring(Path.GetTempPath().Length), sGood.Substring(Path.GetTempPath().Length)),
                 "Md5Hash", 12, new List<long> { 2449793822 });

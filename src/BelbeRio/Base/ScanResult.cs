@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using BelbeRio.Base.SecScanner;
 using BelbeRio.Base.StartupManager;
 using BelbeRio.JunkBase;
 using BelbeRio.SecBase;
@@ -67,5 +68,10 @@ namespace BelbeRio.Base
 		public cPrivacyFoundItem PrivacyFoundItem { get; set; }
 
 		public cJunkFoundItem JunkFoundItem { get; set; }
+
+		/// <summary>
+		/// A hijacked page of a browser's settings file, which the clean sets back in the file.
+		/// </summary>
+		public cBrowserSettings BrowserSettings { get; set; }
 	}
 }

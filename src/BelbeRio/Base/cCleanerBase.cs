@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.ServiceProcess;
 using Microsoft.Win32;
+using BelbeRio.Base.SecScanner;
 using BelbeRio.Utility;
 
 namespace BelbeRio.Base
@@ -71,13 +72,14 @@ namespace BelbeRio.Base
 
 		/// <summary>
 		/// Deletes the file, or, when it is in use, leaves it to Windows to delete at the next start
-		/// and sets GlobalObjects.ISREBOOTCLEANINGREQUIRED. True when the file is gone or queued.
+		/// and sets GlobalObjects.ISREBOOTCLEANINGREQUIRED. True when the file is gone or queued; a
+		/// file that is not there, as one in a folder that an earlier finding removed, is gone.
 		/// </summary>
 		public bool TryDeleteFile(string sPath)
 		{
 			try
 			{
-				bool bDone = cFileSystemHelper.DeleteFileWithReboot(sPath);
+				bool bDone = !File.Exists(sPath) || cFileSystemHelper.DeleteFileWithReboot(sPath);
 				if (bDone && File.Exists(sPath))
 					GlobalObjects.ISREBOOTCLEANINGREQUIRED = true;
 				return bDone;
@@ -91,18 +93,23 @@ namespace BelbeRio.Base
 
 		/// <summary>
 		/// Deletes the finding's file as TryDeleteFile does. A Firefox extension (bIsFirefoxExtension)
-		/// is one file in the profile, removed the same way.
+		/// is a file or a folder in the profile; a folder is removed with all it holds.
 		/// </summary>
 		public bool DeleteMainFile(ScanResult oItem, bool bIsFirefoxExtension = false)
 		{
+			if (bIsFirefoxExtension && Directory.Exists(oItem.FullPath))
+				return DeleteMainFolder(oItem);
 			return TryDeleteFile(oItem.FullPath);
 		}
 
 		/// <summary>
-		/// Deletes the finding's folder with all it holds; false when it is not all gone.
+		/// Deletes the finding's folder with all it holds; false when it is not all gone. A path
+		/// that is no folder, as a file of a Chrome extension, is deleted as TryDeleteFile does.
 		/// </summary>
 		public bool DeleteMainFolder(ScanResult oItem)
 		{
+			if (!Directory.Exists(oItem.FullPath))
+				return TryDeleteFile(oItem.FullPath);
 			try
 			{
 				Directory.Delete(oItem.FullPath, true);
@@ -111,6 +118,25 @@ namespace BelbeRio.Base
 			catch (Exception ex)
 			{
 				GlobalObjects.AppLogger.LogException("cCleanerBase.DeleteMainFolder", ex);
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Sets a hijacked page back in the file it was found in (BrowserSettings.sFilePath): the
+		/// text found there is replaced by the signature's good value, "" when it gives none.
+		/// </summary>
+		public bool SetBackBrowserSetting(ScanResult oItem)
+		{
+			try
+			{
+				cBrowserSettings oSettings = oItem.BrowserSettings;
+				File.WriteAllText(oSettings.sFilePath, File.ReadAllText(oSettings.sFilePath).Replace(oSettings.sFoundItem, oSettings.sGoodData));
+				return true;
+			}
+			catch (Exception ex)
+			{
+				GlobalObjects.AppLogger.LogException("cCleanerBase.SetBackBrowserSetting", ex);
 				return false;
 			}
 		}

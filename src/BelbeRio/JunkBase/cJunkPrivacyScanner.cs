@@ -967,6 +967,11 @@ namespace BelbeRio.JunkBase
                         {
                             BelbeRio.Base.GlobalObjects.AppLogger.LogException("Changed when fetching :" + scanItem.PathToScan, ex);
                         }
+                        finally
+                        {
+                            // Closed once counted, so that the clean can delete the database.
+                            oManager.DatabaseConnection?.Dispose();
+                        }
                         break;
                     case ePathType.ShellFolder:
                         // Only the Recycle Bin is handled as a shell folder. Other shell-folder

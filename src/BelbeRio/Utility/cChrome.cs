@@ -17,14 +17,17 @@ namespace BelbeRio.Utility
 
 		/// <summary>
 		/// The search address of Chrome's default search engine, from the Preferences file of the
-		/// first profile that names one; null when none does.
+		/// first profile that names one, which sPreferences gives; null when none does.
 		/// </summary>
-		public static string GetChromeSearch()
+		public static string GetChromeSearch(out string sPreferences)
 		{
+			sPreferences = null;
 			try
 			{
-				return JunkPrivacyLocs.ChromeProfiles.Select(x => Path.Combine(x, "Preferences")).Where(File.Exists)
-					.SelectMany(x => GetPreferences(x, arrSearchTokens)).FirstOrDefault();
+				var oFound = JunkPrivacyLocs.ChromeProfiles.Select(x => Path.Combine(x, "Preferences")).Where(File.Exists)
+					.Select(x => new { sFile = x, sSearch = GetPreferences(x, arrSearchTokens).FirstOrDefault() }).FirstOrDefault(x => x.sSearch != null);
+				sPreferences = oFound?.sFile;
+				return oFound?.sSearch;
 			}
 			catch (Exception ex)
 			{

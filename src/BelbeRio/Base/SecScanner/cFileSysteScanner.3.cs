@@ -517,7 +517,7 @@ namespace BelbeRio.Base.SecScanner
         [MethodImpl(MethodImplOptions.NoInlining)]
         internal void Scan_Browser_Setting()
         {
-            Action<string, List<cBrowserSettingsDetails>> ScanSettings;
+            Action<string, List<cBrowserSettingsDetails>, string> ScanSettings;
 
             // Collect Ids from database
             Dictionary<string, List<cBrowserSettingsDetails>> dicBrowserSetting = null;
@@ -530,16 +530,17 @@ namespace BelbeRio.Base.SecScanner
                 // flush runs.
                 if (oInstallUpdate.DeSerializeDataFromFile(ref dicBrowserSetting, cEnumsAll.eDatabaseUpdateTables.Browsers) && dicBrowserSetting.Count > 0)
                 {
-                    // This callback receives a registry or search value and the database entries
-                    // for that browser. Each entry whose bad data the value holds, ignoring case,
-                    // is reported with the value as its location.
-                    ScanSettings = (sDefaultSeacrh, lstBrowserSettingsDetails) =>
+                    // This callback receives a registry or search value, the database entries for
+                    // that browser and where the value was read: a file, or a registry value's
+                    // path. Each entry whose bad data the value holds, ignoring case, is reported
+                    // with that location and the value as the item found.
+                    ScanSettings = (sDefaultSeacrh, lstBrowserSettingsDetails, sLocation) =>
                     {
                         if (string.IsNullOrEmpty(sDefaultSeacrh))
                             return;
                         DisplayScanedItem(sDefaultSeacrh);
                         lstBrowserSettingsDetails.Where(x => !string.IsNullOrEmpty(x.sBadData) && sDefaultSeacrh.ToLower().Contains(x.sBadData.ToLower())).ToList()
-                            .ForEach(x => Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.BrowserSettings, cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.Browsers, x.nMalwareId, new cBrowserSettings(sDefaultSeacrh, x)));
+                            .ForEach(x => Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.BrowserSettings, cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.Browsers, x.nMalwareId, new cBrowserSettings(sLocation, x) { sFoundItem = sDefaultSeacrh }));
                     };
 
                     dicBrowserSetting.All(oItem =>
@@ -548,18 +549,19 @@ namespace BelbeRio.Base.SecScanner
                         {
                             // The four Internet Explorer values are read and checked one after
                             // another against the same database entries.
-                            ScanSettings(cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, "Search Page"), oItem.Value);
-                            ScanSettings(cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, "SearchScope"), oItem.Value);
-                            ScanSettings(cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, "Start Page"), oItem.Value);
-                            ScanSettings(cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, "Default_Search_URL"), oItem.Value);
+                            ScanSettings(cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, "Search Page"), oItem.Value, sIEMainKey + "Search Page");
+                            ScanSettings(cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, "SearchScope"), oItem.Value, sIEMainKey + "SearchScope");
+                            ScanSettings(cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, "Start Page"), oItem.Value, sIEMainKey + "Start Page");
+                            ScanSettings(cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, "Default_Search_URL"), oItem.Value, sIEMainKey + "Default_Search_URL");
                         }
                         else if (oItem.Key == "ChromeSetting")
                         {
-                            var sDefaultSeacrh = cChrome.GetChromeSearch();
+                            string sPreferences;
+                            var sDefaultSeacrh = cChrome.GetChromeSearch(out sPreferences);
 
                             if (sDefaultSeacrh != null)
                             {
-                                ScanSettings(sDefaultSeacrh, oItem.Value);
+                                ScanSettings(sDefaultSeacrh, oItem.Value, sPreferences);
                             }
                         }
                         else if (oItem.Key == "FFSetting")
@@ -576,12 +578,12 @@ namespace BelbeRio.Base.SecScanner
                                     // id.
                                     if (item.data.Value.Contains("hp="))
                                     {
-                                        Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Firefox, cEnumsAll.eDatabaseUpdateTables.Browsers, 1527, new cBrowserSettings() { sFilePath = item.file.FullName });
+                                        Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Firefox, cEnumsAll.eDatabaseUpdateTables.Browsers, 1527, new cBrowserSettings() { sFilePath = item.file.FullName, sFoundItem = item.data.Value });
                                     }
 
                                     // The search values of the default profile are checked against
                                     // the settings entries too.
-                                    if (item.bIsDefaultProfile) ScanSettings(item.data.Value, oItem.Value);
+                                    if (item.bIsDefaultProfile) ScanSettings(item.data.Value, oItem.Value, item.file.FullName);
                                 });
                             }
                         }
@@ -940,7 +942,7 @@ namespace BelbeRio.Base.SecScanner
                             // reported with malware id 1 against its own file.
                             if (bIsExistItem(dicFirefoxSearch[1], item.data.Value))
                             {
-                                Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Firefox, cEnumsAll.eDatabaseUpdateTables.FirefoxSearch, 1, new cBrowserSettings() { sFilePath = item.file.FullName });
+                                Store_BrowserSetting_ScanResult(eSubTypes.BrowserSetting, eSecScanType.BrowserSetting, eBaseSections.ScanForSafety, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.Firefox, cEnumsAll.eDatabaseUpdateTables.FirefoxSearch, 1, new cBrowserSettings() { sFilePath = item.file.FullName, sFoundItem = item.data.Value });
                             }
                         });
 

@@ -152,18 +152,19 @@ namespace BelbeRio.Base.SecScanner
                     var arrFiles = Directory.GetFiles(sFirefoxPath, "prefs.js", SearchOption.AllDirectories);
                     // ReadTextAsync tasks are awaited through Result inside the query, so each
                     // file is read synchronously when the sequence is enumerated.
-                    var Matches = arrFiles.Select(x => PathEx.ReadTextAsync(x, Encoding.GetEncoding(ApplicationSettings.ReadXml.SystemDetails.encodingType)))
-                                                .SelectMany(x => x.Result.Split(new string[] { Environment.NewLine }, StringSplitOptions.None)
-                                                .Where(sLine => !sLine.StartsWith(cConstants.sWhiteListSearchURL) && (sLine.Contains(cConstants.FirefoxyBrowserHomePage) || sLine.Contains(cConstants.FirefoxxBrowserHomePage))));
+                    var Matches = arrFiles.SelectMany(sFile => PathEx.ReadTextAsync(sFile, Encoding.GetEncoding(ApplicationSettings.ReadXml.SystemDetails.encodingType))
+                                                .Result.Split(new string[] { Environment.NewLine }, StringSplitOptions.None)
+                                                .Where(sLine => !sLine.StartsWith(cConstants.sWhiteListSearchURL) && (sLine.Contains(cConstants.FirefoxyBrowserHomePage) || sLine.Contains(cConstants.FirefoxxBrowserHomePage)))
+                                                .Select(sLine => new KeyValuePair<string, string>(sFile, sLine)));
 
                     // Home-page lines are added to the same list as the history rows, so the
                     // Fixonhomes store below receives both.
-                    IfAny(Matches.ToList(), delegate(string HijackedURLs)
+                    IfAny(Matches.ToList(), delegate(KeyValuePair<string, string> HijackedURLs)
                     {
                         FohUrls.Add(new cBrowserSettingsDetails
                         {
-                            sFilePath = sFirefoxPath,
-                            sHijackedURL = HijackedURLs.ExtractMatch(Regex.Match(HijackedURLs, ControlExtensions.cRegEx.sHomePage, RegexOptions.IgnoreCase).Value),
+                            sFilePath = HijackedURLs.Key,
+                            sHijackedURL = HijackedURLs.Value.ExtractMatch(Regex.Match(HijackedURLs.Value, ControlExtensions.cRegEx.sHomePage, RegexOptions.IgnoreCase).Value),
                             Is_Fixed = (int)eThreatStatus.Aware,
                             nSignatureID = (int)eSearchBrowser.mozilla
                         });
@@ -177,17 +178,18 @@ namespace BelbeRio.Base.SecScanner
                     // search.json.mozlz4 is read as plain text with the configured encoding, and
                     // its lines are filtered the same way as prefs.js.
                     var lstSuggestEngineFiles = Directory.GetFiles(sAcceleratorFilePath, "search.json.mozlz4", SearchOption.AllDirectories);
-                    var SuggesturlMatches = lstSuggestEngineFiles.Select(x => PathEx.ReadTextAsync(x, Encoding.GetEncoding(ApplicationSettings.ReadXml.SystemDetails.encodingType)))
-                                                .SelectMany(x => x.Result.Split(new string[] { Environment.NewLine }, StringSplitOptions.None).Where(sLine => !sLine.StartsWith(cConstants.sWhiteListSearchURL) && (sLine.Contains(cConstants.jsonsearchURL) || (sLine.StartsWith("http") || sLine.StartsWith("www.")))));
+                    var SuggesturlMatches = lstSuggestEngineFiles.SelectMany(sFile => PathEx.ReadTextAsync(sFile, Encoding.GetEncoding(ApplicationSettings.ReadXml.SystemDetails.encodingType))
+                                                .Result.Split(new string[] { Environment.NewLine }, StringSplitOptions.None).Where(sLine => !sLine.StartsWith(cConstants.sWhiteListSearchURL) && (sLine.Contains(cConstants.jsonsearchURL) || (sLine.StartsWith("http") || sLine.StartsWith("www."))))
+                                                .Select(sLine => new KeyValuePair<string, string>(sFile, sLine)));
 
                     foreach (var oItem in SuggesturlMatches)
                     {
-                        if (!string.IsNullOrEmpty(oItem))
+                        if (!string.IsNullOrEmpty(oItem.Value))
                         {
                             FohUrls.Add(new cBrowserSettingsDetails()
                             {
-                                sFilePath = sAcceleratorFilePath,
-                                sHijackedURL = oItem.ExtractMatch(Regex.Match(oItem, ControlExtensions.cRegEx.sHomePage, RegexOptions.IgnoreCase).Value),
+                                sFilePath = oItem.Key,
+                                sHijackedURL = oItem.Value.ExtractMatch(Regex.Match(oItem.Value, ControlExtensions.cRegEx.sHomePage, RegexOptions.IgnoreCase).Value),
                                 Is_Fixed = (int)eThreatStatus.Aware,
                                 nSignatureID = (int)eSearchBrowser.mozilla
                             });

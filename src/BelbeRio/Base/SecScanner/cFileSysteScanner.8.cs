@@ -267,13 +267,18 @@ namespace BelbeRio.Base.SecScanner
         }
 
         /// <summary>
+        /// The path of Internet Explorer's settings key in the current user's registry, to which a
+        /// value's name is added to give where a page was read.
+        /// </summary>
+        internal static readonly string sIEMainKey = @"HKEY_CURRENT_USER\" + EnumHelper.TitleOf(RegistrySection.BrowserSettingIE) + @"\";
+
+        /// <summary>
         /// Internet Explorer's start and search pages, from the current user's registry.
         /// </summary>
         private List<cBrowserSettingsDetails> GetFohMSieURLs()
         {
-            string sKey = @"HKEY_CURRENT_USER\" + EnumHelper.TitleOf(RegistrySection.BrowserSettingIE);
-            return new[] { "Start Page", "Search Page", "Default_Search_URL" }.Select(x => cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, x))
-                .Where(x => !string.IsNullOrEmpty(x)).Select(x => new cBrowserSettingsDetails { sFilePath = sKey, sHijackedURL = x }).ToList();
+            return new[] { "Start Page", "Search Page", "Default_Search_URL" }.Select(x => new cBrowserSettingsDetails { sFilePath = sIEMainKey + x, sHijackedURL = cRegistryHelper.GetRegistryString(RegistrySection.BrowserSettingIE, x) })
+                .Where(x => !string.IsNullOrEmpty(x.sHijackedURL)).ToList();
         }
 
         private void ScanGoogleSettings(string sUserName, List<cBrowserSettingsDetails> lsUrls)

@@ -9,6 +9,7 @@ using BelbeRio.Base;
 using BelbeRio.Base.SecScanner;
 using BelbeRio.JunkBase;
 using BelbeRio.SecBase;
+using BelbeRio.Utility;
 using TALREVIK.Model.UC;
 using TALREVIK.ViewModel.UC;
 using TALREVIK.ViewModel.Utils;
@@ -245,6 +246,8 @@ namespace TALREVIK.ViewModel.FRMS
                     dicSelected = lsRows.ToDictionary(x => x, x => dicFindings[x.sGuid]);
                 ILookup<bool, ScanResult> lsIsJunk = dicSelected.Values.ToLookup(x => x.PrivacyFoundItem != null || x.JunkFoundItem != null);
                 int nCount = 0;
+                foreach (ScanResult oHijack in lsIsJunk[false].Where(x => x.BrowserSettings != null))
+                    oHijack.Cleaned = oSecurityScanner.SetBackBrowserSetting(oHijack) ? 1 : 0;
                 oSecurityScanner.CleanFoundMalwares(lsIsJunk[false], ref nCount);
                 oJunkPrivacyScanner.RemoveJunkPrivTraces(lsIsJunk[true], ref nCount);
 
@@ -281,9 +284,21 @@ namespace TALREVIK.ViewModel.FRMS
         }
 
         /// <summary>
+        /// The kind of finding that a browser check's signature table names.
+        /// </summary>
+        private static readonly Dictionary<cEnumsAll.eDatabaseUpdateTables, eSecScanType> dicBrowserTables = new Dictionary<cEnumsAll.eDatabaseUpdateTables, eSecScanType>
+        {
+            { cEnumsAll.eDatabaseUpdateTables.ChromeExtentions, eSecScanType.ChromeExtensions }, { cEnumsAll.eDatabaseUpdateTables.ChromeFiles, eSecScanType.ChromeFiles },
+            { cEnumsAll.eDatabaseUpdateTables.FirefoxExtentions, eSecScanType.FireFoxExtensions }, { cEnumsAll.eDatabaseUpdateTables.FirefoxFiles, eSecScanType.FireFoxFiles }
+        };
+
+        /// <summary>
         /// A file-system finding becomes the security scanner's kind of finding, so that its clean
-        /// removes it. Several checks, and the security scanner, may report the same item; it is
-        /// listed once.
+        /// removes it: a checksum or process hit is a file, a browser check's hit the kind its
+        /// table names. A hijacked page is set back: an Internet Explorer value, whose registry
+        /// path the finding gives, as the security scanner's own; a settings file's text by
+        /// SetBackBrowserSetting. Several checks, and the security scanner, may report the same
+        /// item; it is listed once.
         /// </summary>
         private void oFileSysteScanner_ThreatFound(int nMalwareId, cSecurityScanResult oFound)
         {
@@ -294,6 +309,26 @@ namespace TALREVIK.ViewModel.FRMS
                     secScanType = oFound.oSecScanType, SubCategory = oFound.oSubTypes, Directory = oFound.sItemLocation, DisplayName = oFound.sDisplayLocation,
                     Name = oFound.oServiceItem.sServiceName, StartupName = oFound.oStartupItem.Name, StartupType = oFound.StartupType
                 };
+                cBrowserSettings oSettings = oFound.oBrowserSettings;
+                eSecScanType oType;
+                if (oFound.oSecScanType == eSecScanType.Md5CRC || (oFound.oSecScanType == eSecScanType.Services && oResult.Name == ""))
+                    oResult.secScanType = eSecScanType.Files;
+                else if (oFound.oSecScanType == eSecScanType.BrowserSetting && dicBrowserTables.TryGetValue(oFound.oSubScanSection, out oType))
+                    oResult.secScanType = oType;
+                else if (oSettings.sFoundItem != "" && oSettings.sFilePath.StartsWith(cFileSysteScanner.sIEMainKey))
+                {
+                    oResult.secScanType = eSecScanType.IEUrls;
+                    oResult.Root = cRegMainLight.ROOT_KEY.HKEY_CURRENT_USER;
+                    oResult.Key = EnumHelper.TitleOf(RegistrySection.BrowserSettingIE);
+                    oResult.Value = oSettings.sFilePath.Substring(cFileSysteScanner.sIEMainKey.Length);
+                    oResult.Data = oSettings.sFoundItem;
+                    oResult.DisplayName = "";
+                }
+                else if (oSettings.sFoundItem != "" && new[] { eSecScanType.BrowserSetting, eSecScanType.Fixonhomes, eSecScanType.FF_AcceleratorEngine }.Contains(oFound.oSecScanType))
+                {
+                    oResult.BrowserSettings = oSettings;
+                    oResult.DisplayName += " " + oSettings.sFoundItem;
+                }
                 lock (dicFindings)
                 {
                     if (!dicFindings.Values.Any(x => ItemOf(x) == ItemOf(oResult)))
