@@ -29,11 +29,9 @@ namespace TALREVIK.Tests
         private readonly string sProfile;
         private readonly string sSessionFile;
         private readonly string sRegistryRow;
-        private readonly string sCreatedKey = TestEnvironment.FirstMissingKey(IEMainKey);
-        private readonly object oStartPage = Registry.CurrentUser.OpenSubKey(IEMainKey)?.GetValue("Start Page");
+        private readonly Action oRestoreStartPage = TestEnvironment.RestoreStartPageLater();
         private readonly MainWindowViewModel oViewModel = new MainWindowViewModel();
         private Process oProcess;
-        private const string IEMainKey = @"Software\Microsoft\Internet Explorer\Main";
 
         public MainWindowViewModelTests()
         {
@@ -59,15 +57,7 @@ namespace TALREVIK.Tests
             oRestoreUserTree();
             JunkPrivacyLocs.ChromeProfiles = null;
             JunkPrivacyLocs.MozillaProfiles = null;
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IEMainKey, true))
-            {
-                if (oStartPage == null)
-                    oKey?.DeleteValue("Start Page", false);
-                else
-                    oKey.SetValue("Start Page", oStartPage);
-            }
-            if (sCreatedKey != null)
-                Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
+            oRestoreStartPage();
             if (oProcess != null && !oProcess.HasExited)
                 oProcess.Kill();
         }
@@ -188,7 +178,7 @@ namespace TALREVIK.Tests
             string sFirefoxSearch = TestEnvironment.WriteFile(Path.Combine(sFirefox, "prefs.js"), "user_pref(\"browser.search.defaulturl\", \"http://badsearch.example/?q=\");\n");
             string sFirefoxHome = TestEnvironment.WriteFile(Path.Combine(sRoaming, @"Mozilla\Firefox\", "abc.default", "prefs.js"), "user_pref(\"browser.startup.homepage\", \"http://evil-home.example/start\");\n");
             string sFirefoxEngine = TestEnvironment.WriteFile(Path.Combine(sRoaming, @"Mozilla\Firefox\", "abc.default", "search.json.mozlz4"), "\"template\": \"http://evil-home.example/find\"\n");
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(IEMainKey))
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(TestEnvironment.IEMainKey))
             {
                 oKey.SetValue("Start Page", "http://www.evil-home.example/ie");
             }
@@ -218,7 +208,7 @@ namespace TALREVIK.Tests
             Assert.Equal("{\"default_search_provider\": {\"search_url\": \"http://search.example/?q={searchTerms}\"}}", File.ReadAllText(sChromeSearch));
             Assert.Equal(new[] { "{\"homepage\": \"\"}", "user_pref(\"browser.search.defaulturl\", \"\");\n", "user_pref(\"browser.startup.homepage\", \"\");\n", "\"template\": \"\"\n" },
                 new[] { sChromeHome, sFirefoxSearch, sFirefoxHome, sFirefoxEngine }.Select(File.ReadAllText));
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IEMainKey))
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(TestEnvironment.IEMainKey))
             {
                 Assert.Equal(oViewModel.oSecurityScanner.DEFAULT_VALUEDATE_TOREPLACE, oKey.GetValue("Start Page"));
             }

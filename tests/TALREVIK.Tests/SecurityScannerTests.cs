@@ -15,7 +15,6 @@ namespace TALREVIK.Tests
     [Collection("Security database")]
     public class SecurityScannerTests : IDisposable
     {
-        private const string IEMainKey = @"Software\Microsoft\Internet Explorer\Main";
         private readonly string sName = "TalrevikTest" + Guid.NewGuid().ToString("N");
         private readonly Action oDeleteRunValues;
         private readonly string sCreatedKey;
@@ -25,7 +24,7 @@ namespace TALREVIK.Tests
         {
             TestEnvironment.Init();
             oDeleteRunValues = TestEnvironment.DeleteRunValuesLater(sName);
-            sCreatedKey = TestEnvironment.FirstMissingKey(IEMainKey);
+            sCreatedKey = TestEnvironment.FirstMissingKey(TestEnvironment.IEMainKey);
             sFile = Path.Combine(TestEnvironment.NewFolder(), "evil.exe");
         }
 
@@ -33,7 +32,7 @@ namespace TALREVIK.Tests
         {
             Registry.CurrentUser.DeleteSubKeyTree(@"Software\" + sName, false);
             oDeleteRunValues();
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IEMainKey, true))
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(TestEnvironment.IEMainKey, true))
             {
                 oKey?.DeleteValue(sName + " URL", false);
             }
@@ -133,7 +132,7 @@ namespace TALREVIK.Tests
         [Fact]
         public void IEUrls_FindsAStartPageValueByItsCapitalisedName_AndResetsIt()
         {
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(IEMainKey))
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(TestEnvironment.IEMainKey))
             {
                 oKey.SetValue(sName + " URL", "http://" + sName.ToLower() + ".example/start");
             }
@@ -146,7 +145,7 @@ namespace TALREVIK.Tests
             Clean(oScanner, oScanner.LsFoundData);
 
             Assert.Equal(1, oFound.Cleaned);
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IEMainKey))
+            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(TestEnvironment.IEMainKey))
             {
                 Assert.Equal(oScanner.DEFAULT_VALUEDATE_TOREPLACE, oKey.GetValue(sName + " URL"));
             }

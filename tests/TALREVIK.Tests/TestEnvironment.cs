@@ -16,6 +16,7 @@ namespace TALREVIK.Tests
     internal static class TestEnvironment
     {
         public const string RunKey = @"Software\Microsoft\Windows\CurrentVersion\Run";
+        public const string IEMainKey = @"Software\Microsoft\Internet Explorer\Main";
         public static readonly string Root = Path.Combine(Path.GetTempPath(), "talrevik.tests." + Guid.NewGuid().ToString("N"));
 
         static TestEnvironment()
@@ -103,6 +104,28 @@ namespace TALREVIK.Tests
                 {
                     foreach (string sName in arrNames)
                         oKey?.DeleteValue(sName, false);
+                }
+                if (sCreatedKey != null)
+                    Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
+            };
+        }
+
+        /// <summary>
+        /// Called before the test sets Internet Explorer's start page: the action it gives sets its
+        /// old value back and deletes the keys of its path that were missing.
+        /// </summary>
+        public static Action RestoreStartPageLater()
+        {
+            string sCreatedKey = FirstMissingKey(IEMainKey);
+            object oStartPage = Registry.CurrentUser.OpenSubKey(IEMainKey)?.GetValue("Start Page");
+            return () =>
+            {
+                using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IEMainKey, true))
+                {
+                    if (oStartPage == null)
+                        oKey?.DeleteValue("Start Page", false);
+                    else
+                        oKey.SetValue("Start Page", oStartPage);
                 }
                 if (sCreatedKey != null)
                     Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);

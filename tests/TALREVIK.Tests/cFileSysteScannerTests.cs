@@ -18,11 +18,9 @@ namespace TALREVIK.Tests
     [Collection("Security database")]
     public class cFileSysteScannerTests : IDisposable
     {
-        private const string IEMainKey = @"Software\Microsoft\Internet Explorer\Main";
         private readonly string sName = "TalrevikTest" + Guid.NewGuid().ToString("N");
         private readonly Action oDeleteRunValues;
-        private readonly string sCreatedKey;
-        private readonly object oStartPage;
+        private readonly Action oRestoreStartPage = TestEnvironment.RestoreStartPageLater();
         private readonly string sChrome;
         private readonly string sFirefox;
         private readonly cFileSysteScanner oScanner = new cFileSysteScanner();
@@ -35,8 +33,6 @@ namespace TALREVIK.Tests
         {
             TestEnvironment.Init();
             oDeleteRunValues = TestEnvironment.DeleteRunValuesLater(sName);
-            sCreatedKey = TestEnvironment.FirstMissingKey(IEMainKey);
-            oStartPage = Registry.CurrentUser.OpenSubKey(IEMainKey)?.GetValue("Start Page");
             string sFolder = TestEnvironment.NewFolder();
             sChrome = Directory.CreateDirectory(Path.Combine(sFolder, "default")).FullName;
             sFirefox = Directory.CreateDirectory(Path.Combine(sFolder, "abc.default")).FullName;
@@ -51,15 +47,7 @@ namespace TALREVIK.Tests
             JunkPrivacyLocs.ChromeProfiles = null;
             JunkPrivacyLocs.MozillaProfiles = null;
             oDeleteRunValues();
-            using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(IEMainKey, true))
-            {
-                if (oStartPage == null)
-                    oKey?.DeleteValue("Start Page", false);
-                else
-                    oKey.SetValue("Start Page", oStartPage);
-            }
-            if (sCreatedKey != null)
-                Registry.CurrentUser.DeleteSubKeyTree(sCreatedKey, false);
+            oRestoreStartPage();
             foreach (string sService in new[] { sName, sName + "Other" })
                 Registry.LocalMachine.DeleteSubKeyTree(cServiceController.SERVICES_KEY + @"\" + sService, false);
             if (sServicesKey != null)
@@ -182,7 +170,7 @@ namespace TALREVIK.Tests
         [Fact]
         public void Scan_Browser_Setting_ReportsListedIEAndFirefoxHomePages_AndAFirefoxHomePageWithHp()
         {
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(IEMainKey))
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(TestEnvironment.IEMainKey))
             {
                 oKey.SetValue("Start Page", "http://www.hijacker.example/home");
             }
@@ -227,7 +215,7 @@ namespace TALREVIK.Tests
             string sPrefs = TestEnvironment.WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\Profiles", "abc.default", "prefs.js"), sHomePage);
             TestEnvironment.WriteFile(Path.Combine(sAppData, @"Mozilla\Firefox\Profiles", "xyz.default", "prefs.js"), sHomePage.Replace("evil-home", "home"));
             TestEnvironment.WriteFile(sAppData + @"\Google/Chrome/Default/Preferences", "{\"homepage\": \"http://evil-home.example/chrome\", \"session\": {\"startup_urls\": [\"http://home.example/\"]}}");
-            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(IEMainKey))
+            using (RegistryKey oKey = Registry.CurrentUser.CreateSubKey(TestEnvironment.IEMainKey))
             {
                 oKey.SetValue("Start Page", "http://www.evil-home.example/ie");
             }
