@@ -324,7 +324,7 @@ namespace TALREVIK.ViewModel.FRMS
                     oResult.Data = oSettings.sFoundItem;
                     oResult.DisplayName = "";
                 }
-                else if (oSettings.sFoundItem != "" && new[] { eSecScanType.BrowserSetting, eSecScanType.Fixonhomes, eSecScanType.FF_AcceleratorEngine }.Contains(oFound.oSecScanType))
+                else if (oSettings.sFoundItem != "")
                 {
                     oResult.BrowserSettings = oSettings;
                     oResult.DisplayName += " " + oSettings.sFoundItem;
