@@ -190,12 +190,20 @@ namespace TALREVIK.Tests
                 oCookies.Open();
                 TestEnvironment.Execute(oCookies, "CREATE TABLE cookies (baseDomain TEXT, expiry INTEGER)");
             }
+            // Firefox's history, with a listed non-web address beside a plain page.
+            string sHistory = Path.Combine(sRoaming, @"Mozilla\Firefox\", "abc.default", "places.sqlite");
+            using (SQLiteConnection oHistory = new SQLiteConnection("Data Source=" + sHistory))
+            {
+                oHistory.Open();
+                TestEnvironment.Execute(oHistory, "CREATE TABLE moz_places (url TEXT, title TEXT, visit_count INTEGER)");
+                TestEnvironment.Execute(oHistory, "INSERT INTO moz_places VALUES ('ftp://histevil-hijack.example/', 'a', 3), ('https://www.mozilla.org/', 'b', 5)");
+            }
             object[] arrRows =
             {
                 "Md5Hash", 9, new List<long> { ControlExtensions.GetCrcInt64OfFile(sProgram) },
                 "ChromeExtentions", 7, new List<string> { "badextensionid" }, "ChromeFiles", 5, new List<string> { "evil.js" },
                 "FirefoxExtentions", 8, new List<string> { "bad@addon" }, "FirefoxFiles", 6, new List<string> { "bad.js" },
-                "FirefoxSearch", 1, new List<string> { "badsearch.example" }, "URLS", 2, new List<string> { "evil-home.example" },
+                "FirefoxSearch", 1, new List<string> { "badsearch.example" }, "URLS", 2, new List<string> { "evil-home.example", "histevil-hijack.example" },
                 "Browsers", 1, new Dictionary<string, List<string>> { { "ChromeSetting", new List<string> { "11$$#$$evil-search.example$$#$$http://search.example/?q={searchTerms}" } } }
             };
 
@@ -211,6 +219,12 @@ namespace TALREVIK.Tests
             using (RegistryKey oKey = Registry.CurrentUser.OpenSubKey(TestEnvironment.IEMainKey))
             {
                 Assert.Equal(oViewModel.oSecurityScanner.DEFAULT_VALUEDATE_TOREPLACE, oKey.GetValue("Start Page"));
+            }
+            using (SQLiteConnection oHistory = new SQLiteConnection("Data Source=" + sHistory))
+            using (SQLiteCommand oCommand = new SQLiteCommand("SELECT group_concat(url) FROM moz_places", oHistory))
+            {
+                oHistory.Open();
+                Assert.Equal("https://www.mozilla.org/", oCommand.ExecuteScalar());
             }
 
             Scan(arrRows);

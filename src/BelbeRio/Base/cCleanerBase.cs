@@ -1,4 +1,5 @@
 using System;
+using System.Data.SQLite;
 using System.IO;
 using System.ServiceProcess;
 using Microsoft.Win32;
@@ -124,13 +125,22 @@ namespace BelbeRio.Base
 
 		/// <summary>
 		/// Sets a hijacked page back in the file it was found in (BrowserSettings.sFilePath): the
-		/// text found there is replaced by the signature's good value, "" when it gives none.
+		/// text found there is replaced by the signature's good value, "" when it gives none. An
+		/// address found in Firefox's history is deleted from it instead; true when a row was.
 		/// </summary>
 		public bool SetBackBrowserSetting(ScanResult oItem)
 		{
 			try
 			{
 				cBrowserSettings oSettings = oItem.BrowserSettings;
+				if (oSettings.sFilePath.EndsWith(cEnumsAll.cConstants.FirefoxDatabasePath, StringComparison.OrdinalIgnoreCase))
+					using (SQLiteConnection oConnection = new SQLiteConnection("Data Source=" + oSettings.sFilePath))
+					using (SQLiteCommand oCommand = new SQLiteCommand("DELETE FROM moz_places WHERE url = @url", oConnection))
+					{
+						oConnection.Open();
+						oCommand.Parameters.AddWithValue("@url", oSettings.sFoundItem);
+						return oCommand.ExecuteNonQuery() > 0;
+					}
 				File.WriteAllText(oSettings.sFilePath, File.ReadAllText(oSettings.sFilePath).Replace(oSettings.sFoundItem, oSettings.sGoodData));
 				return true;
 			}
