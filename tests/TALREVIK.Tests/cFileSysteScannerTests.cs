@@ -307,6 +307,24 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
+        public void ScanThreatFiles_SkipsAProfileUnderTheSystemDrivesTempFolderOrAMicrosoftSharedFolder()
+        {
+            // Windows paths, each one folder name under Mono.
+            string sFolder = TestEnvironment.NewFolder();
+            oRestoreVariables += TestEnvironment.SetVariables("SYSTEMDRIVE", Path.Combine(sFolder, "c:"), "USERPROFILE", null);
+            NewDatabase("Md5Hash", 9, new List<long> { Md5Of(TestEnvironment.WriteFile(Path.Combine(sFolder, "evil.bin"), "MZ evil")).GetCrcInt64OfString() });
+
+            foreach (string sProfile in new[] { @"c:\temp\user", @"c:\program files\common files\microsoft shared\user" })
+            {
+                Environment.SetEnvironmentVariable("USERPROFILE", Path.Combine(sFolder, sProfile));
+                TestEnvironment.WriteFile(Path.Combine(sFolder, sProfile, "evil.bin"), "MZ evil");
+                oScanner.ScanThreatFiles();
+            }
+
+            Assert.Empty(lsThreats);
+        }
+
+        [Fact]
         public void ScanMaliciousHostFiles_ReportsAHostsFileWithAKnownBadChecksum_AndNoOther()
         {
             // Hosts files under the temporary folder, one of the search folders.

@@ -52,7 +52,7 @@ namespace TALREVIK.Tests
 
             new cInstallUpdate().SerializeDefinition();
 
-            foreach (string sTitle in new[] { "MalwareDetails.bin", "Registry.bin", "Md5Hash.bin", "FolderNames.bin" })
+            foreach (string sTitle in new[] { "MalwareDetails.bin", "Registry.bin", "Md5Hash.bin", "FolderNames.bin", "RegistrySetting.bin", "Browsers.bin" })
                 Assert.True(File.Exists(Path.Combine(GlobalObjects.GetDatabasePath(), sTitle)), sTitle);
             Dictionary<int, cMalwareDetail> dicMalware = null;
             Dictionary<int, List<cRegistryDetail>> dicRegistry = null;

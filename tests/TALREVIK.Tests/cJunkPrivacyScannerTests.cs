@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Data.SQLite;
 using System.IO;
 using System.Linq;
 using BelbeRio.Base;
@@ -90,6 +91,24 @@ namespace TALREVIK.Tests
             Assert.DoesNotContain(lsFiles, File.Exists);
             Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(sTrash, "files")));
             Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(sTrash, "info")));
+        }
+
+        [Fact]
+        public void Scan_ReportsTheRowCountOfAFirefoxCookieDatabase()
+        {
+            string sFirefox = Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), @"Mozilla\Firefox\Profiles", "abc.default");
+            Directory.CreateDirectory(sFirefox);
+            using (SQLiteConnection oDb = new SQLiteConnection("Data Source=" + Path.Combine(sFirefox, "cookies.sqlite")))
+            {
+                oDb.Open();
+                TestEnvironment.Execute(oDb, "CREATE TABLE moz_cookies (baseDomain TEXT, expiry INTEGER)");
+                TestEnvironment.Execute(oDb, "INSERT INTO moz_cookies VALUES ('a.example', 1), ('b.example', 2)");
+            }
+
+            cPrivacyFoundItem oItem = Assert.Single(Scan().LsPrivFoundItems).PrivacyFoundItem;
+
+            Assert.Equal(eSubPrivacyTraceType.Cookies, oItem.SubTraceType);
+            Assert.Equal(2, oItem.TotalItem);
         }
 
         [Fact]

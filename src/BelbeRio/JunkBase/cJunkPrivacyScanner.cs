@@ -223,6 +223,7 @@ namespace BelbeRio.JunkBase
             DtScanSection.Add(eSubTypes.Disk_CGTrace, _IsDisk_CGTrace);
             DtScanSection.Add(eSubTypes.Disk_System, _IsDisk_System);
             DtScanSection.Add(eSubTypes.Disk_TempFiles, _IsDisk_TempFiles);
+            DtScanSection.Add(eSubTypes.Disk_OldPrefetch, _IsDisk_OldPrefetch);
             DtScanSection.Add(eSubTypes.Disk_LogFilesActivityTrace, _IsDisk_LogFilesActivityTrace);
             DtScanSection.Add(eSubTypes.Disk_WPFFont, _IsDisk_WPFFont);
             DtScanSection.Add(eSubTypes.Disk_RLogFiles, _IsDisk_RLogFiles);
@@ -962,6 +963,11 @@ namespace BelbeRio.JunkBase
                             oPrivacyFoundItem.TotalItem = nTotalCount;
                             oPrivacyFoundItem.FileDetails = scanItem.PathToScan;
                             oPrivacyFoundItem.PathType = scanItem.PathType;
+                            // As with folders, a database with no rows produces no result.
+                            if (nTotalCount > 0)
+                            {
+                                AddFoundItems(oPrivacyFoundItem);
+                            }
                         }
                         catch(Exception ex)
                         {

@@ -235,7 +235,7 @@ namespace BelbeRio.MFT
 
                 // Returns early while a buffer is still held, so one instance never runs two scans
                 // over the same buffer and handle.
-                if (nIntPtrBuffer.ToInt32() != 0)
+                if (nIntPtrBuffer.ToInt64() != 0)
                 {
                     GlobalObjects.AppLogger.WriteLogVerbose(@"The private function FindAllFiles can be called just once!");
 
@@ -280,7 +280,7 @@ namespace BelbeRio.MFT
 
                     // The first 8 bytes of the buffer hold the next start reference number, so
                     // records begin at offset 8.
-                    IntPtr nUsnRecordPtr = new IntPtr(nIntPtrBuffer.ToInt32() + 8);
+                    IntPtr nUsnRecordPtr = new IntPtr(nIntPtrBuffer.ToInt64() + 8);
 
                     /*
                      * Analize files and folders
@@ -298,7 +298,7 @@ namespace BelbeRio.MFT
 
                             // FileNameLength is in bytes and the name is UTF-16, so 20 bytes give
                             // 10 characters. The offset is counted from the start of the record.
-                            string sFileName = Marshal.PtrToStringUni(new IntPtr(nUsnRecordPtr.ToInt32() + UsnRecord.FileNameOffset), UsnRecord.FileNameLength / 2);
+                            string sFileName = Marshal.PtrToStringUni(new IntPtr(nUsnRecordPtr.ToInt64() + UsnRecord.FileNameOffset), UsnRecord.FileNameLength / 2);
 
                             // True for entries without the Directory attribute. It is stored as
                             // IsFile.
@@ -310,13 +310,18 @@ namespace BelbeRio.MFT
 
                             FileMap.Add(UsnRecord.FileReferenceNumber, new FileSystemNode(UsnRecord.FileReferenceNumber, UsnRecord.ParentFileReferenceNumber, sFileName, bIsDirectory, bIsSystemProtected));
 
-                            nUsnRecordPtr = new IntPtr(nUsnRecordPtr.ToInt32() + UsnRecord.RecordLength);
+                            nUsnRecordPtr = new IntPtr(nUsnRecordPtr.ToInt64() + UsnRecord.RecordLength);
 
                             nRetBytes -= UsnRecord.RecordLength;
                         }
                         catch (Exception ex)
                         {
                             GlobalObjects.AppLogger.LogException(string.Format("cMFTFileScanner.FindAllFiles()"), ex);
+                            // The record that failed is passed over by its own length, the first
+                            // field of USN_RECORD, so the loop goes on with the next one.
+                            int nRecordLength = Marshal.ReadInt32(nUsnRecordPtr);
+                            nUsnRecordPtr = new IntPtr(nUsnRecordPtr.ToInt64() + nRecordLength);
+                            nRetBytes -= nRecordLength;
                         }
 
                     }

@@ -37,9 +37,8 @@ namespace BelbeRio.SecScanner
             {
                 if (oSQliteCore.DatabaseConnection == null)
                     oSQliteCore.CreateConnection(GlobalObjects.GetSecurityDBPath(), false, true, true, "", "");
-                // Every enum value is visited. RegistrySetting and Browsers fall through the
-                // switch without a case, so a full pass never writes their files. Those two are
-                // written only on demand, by DeSerializeDataFromFile.
+                // Every enum value is visited, so a full pass rewrites each table's cache file.
+                // Unknown, DatabaseDetail and SoftwaresEntry have none.
                 foreach (Base.cEnumsAll.eDatabaseUpdateTables oTable in Enum.GetValues(typeof(Base.cEnumsAll.eDatabaseUpdateTables)))
                 {
                     // The try is per table, so one failing table is logged and the remaining
@@ -77,6 +76,12 @@ namespace BelbeRio.SecScanner
                             case Base.cEnumsAll.eDatabaseUpdateTables.ProductIds:
                             case Base.cEnumsAll.eDatabaseUpdateTables.HostFiles:
                                 DefinitionString(oTable);
+                                break;
+                            case Base.cEnumsAll.eDatabaseUpdateTables.RegistrySetting:
+                                DefinitionRegistrySettings();
+                                break;
+                            case Base.cEnumsAll.eDatabaseUpdateTables.Browsers:
+                                DefinitionBrowserSettings(oTable);
                                 break;
                             case Base.cEnumsAll.eDatabaseUpdateTables.Unknown:
                                 break;

@@ -26,45 +26,45 @@ namespace BelbeRio.Base.SecScanner
 
                 // Environment variables are expanded and the result lowered once here, so
                 // IsDirectoryForScan can compare prefixes without expanding again.
-                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\\SAFEZONE~1\\").ToLower());
-                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\\$Recycle.Bin\\").ToLower());
-                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\\C-PC.sys\\").ToLower());
-                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\\tmp\\").ToLower());
-                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\\Temp\\").ToLower());
-                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\\OneDriveTemp\\").ToLower());
+                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\SAFEZONE~1\").ToLower());
+                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\$Recycle.Bin\").ToLower());
+                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\C-PC.sys\").ToLower());
+                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\tmp\").ToLower());
+                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\Temp\").ToLower());
+                lstExcludedSystemDirectory.Add(Environment.ExpandEnvironmentVariables(@"%SYSTEMDRIVE%\OneDriveTemp\").ToLower());
 
-                lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILES), @"\BitDefender Antivirus Free\\")).ToLower());
-                lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILES), @"\BitDefender Dr\\")).ToLower());
-                lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILES), @"\BitDefender Internet Security\\")).ToLower());
-                lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILES), @"\BitDefender Total Security\\")).ToLower());
+                lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILES), @"BitDefender Antivirus Free\")).ToLower());
+                lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILES), @"BitDefender Dr\")).ToLower());
+                lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILES), @"BitDefender Internet Security\")).ToLower());
+                lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILES), @"BitDefender Total Security\")).ToLower());
 
                 // On 64-bit Windows, 32-bit installs live under Program Files (x86), so the same
                 // product folders are excluded there as well.
                 if (BelbeRio.Utility.NativeWin32Calls.GetPlatform() == cEnumsAll.PROC_ARCHITECTURE.X64)
                 {
-                    lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILESX86), @"\BitDefender Antivirus Free\\")).ToLower());
-                    lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILESX86), @"\BitDefender Dr\\")).ToLower());
-                    lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILESX86), @"\BitDefender Internet Security\\")).ToLower());
-                    lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILESX86), @"\BitDefender Total Security\\")).ToLower());
+                    lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILESX86), @"BitDefender Antivirus Free\")).ToLower());
+                    lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILESX86), @"BitDefender Dr\")).ToLower());
+                    lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILESX86), @"BitDefender Internet Security\")).ToLower());
+                    lstExcludedSystemDirectory.Add((Path.Combine(BelbeRio.Utility.NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_PROGRAM_FILESX86), @"BitDefender Total Security\")).ToLower());
                 }
 
 
-                lstExcludedDirectoryContains.Add(@"\\Microsoft Shared\\");
-                lstExcludedDirectoryContains.Add(@"\\Windows Media Player\\");
-                lstExcludedDirectoryContains.Add(@"\\Windows NT\\");
-                lstExcludedDirectoryContains.Add(@"\\Windows Photo Viewer\\");
-                lstExcludedDirectoryContains.Add(@"\\Windows Portable Devices\\");
-                lstExcludedDirectoryContains.Add(@"\\Windows Security\\");
-                lstExcludedDirectoryContains.Add(@"\\WindowsApps\\");
-                lstExcludedDirectoryContains.Add(@"\\WindowsPowerShell\\");
+                lstExcludedDirectoryContains.Add(@"\Microsoft Shared\");
+                lstExcludedDirectoryContains.Add(@"\Windows Media Player\");
+                lstExcludedDirectoryContains.Add(@"\Windows NT\");
+                lstExcludedDirectoryContains.Add(@"\Windows Photo Viewer\");
+                lstExcludedDirectoryContains.Add(@"\Windows Portable Devices\");
+                lstExcludedDirectoryContains.Add(@"\Windows Security\");
+                lstExcludedDirectoryContains.Add(@"\WindowsApps\");
+                lstExcludedDirectoryContains.Add(@"\WindowsPowerShell\");
 
-                lstExcludedDirectoryContains.Add(@"\\BDRV\\");
-                lstExcludedDirectoryContains.Add(@"\\CalvoLin\\");
-                lstExcludedDirectoryContains.Add(@"\\CalvoLinInstaller\\");
-                lstExcludedDirectoryContains.Add(@"\\InstallSetup\\");
-                lstExcludedDirectoryContains.Add(@"\\Native\\");
-                lstExcludedDirectoryContains.Add(@"\\Setup.exe\\");
-                lstExcludedDirectoryContains.Add(@"\\temp\\bdvm\\");
+                lstExcludedDirectoryContains.Add(@"\BDRV\");
+                lstExcludedDirectoryContains.Add(@"\CalvoLin\");
+                lstExcludedDirectoryContains.Add(@"\CalvoLinInstaller\");
+                lstExcludedDirectoryContains.Add(@"\InstallSetup\");
+                lstExcludedDirectoryContains.Add(@"\Native\");
+                lstExcludedDirectoryContains.Add(@"\Setup.exe\");
+                lstExcludedDirectoryContains.Add(@"\temp\bdvm\");
             }
             catch (Exception ex)
             {
@@ -87,7 +87,7 @@ namespace BelbeRio.Base.SecScanner
                     {
                         bIsValidScanDirectory = false;
                     }
-                    else if (lstExcludedDirectoryContains.Where(sPath => sDirectory.Contains(sPath)).ToList().Count > 0)
+                    else if (lstExcludedDirectoryContains.Where(sPath => sDirectory.ToLower().Contains(sPath.ToLower())).ToList().Count > 0)
                     {
                         bIsValidScanDirectory = false;
                     }
@@ -292,6 +292,7 @@ namespace BelbeRio.Base.SecScanner
                                             // CRC. The CRC was just confirmed present, so a real
                                             // key is returned rather than the default 0.
                                             int nMalwareId = dicMd5CRC.FirstOrDefault(x => x.Value.Contains(ControlExtensions.GetCrcInt64OfFile(file))).Key;
+                                            bIsScan = false;
                                             sMd5 = GetMd5OfFileToScan(file, ref bIsScan);
                                             // A hit is reported only when the file is also an MZ
                                             // executable within the size limit, which is when the
@@ -329,6 +330,7 @@ namespace BelbeRio.Base.SecScanner
                                         if (file.sFilePath.ToLower().EndsWith(".exe"))
                                         {
                                             {
+                                                bIsScan = false;
                                                 sMd5 = GetMd5OfFileToScan(file.sFilePath, ref bIsScan);
                                                 if (!String.IsNullOrEmpty(sMd5) && bIsScan)
                                                 {
