@@ -16,9 +16,9 @@ namespace TALREVIK.Views.TrayNG
             
             this.InitializeComponent();
             // The window slides in from just past the work area's right edge to flush against it,
-            // e.g. width 1920 animates Left from 1920 to 1570.
-            this.daName.From = SystemParameters.WorkArea.Width;
-            this.daName.To = SystemParameters.WorkArea.Width - this.Width;
+            // e.g. a right edge at 1920 animates Left from 1920 to 1570.
+            this.daName.From = SystemParameters.WorkArea.Right;
+            this.daName.To = SystemParameters.WorkArea.Right - this.Width;
             this.Loaded += MainWindow_Loaded;
         }
 
@@ -32,7 +32,7 @@ namespace TALREVIK.Views.TrayNG
             // Sets the resting position at the bottom-right of the work area; the Loaded
             // storyboard then animates Left from its From value.
             this.Left = SystemParameters.WorkArea.Right - this.Width;
-            this.Top = SystemParameters.WorkArea.Height - this.Height;
+            this.Top = SystemParameters.WorkArea.Bottom - this.Height;
         }
 
         private TALREVIK.ViewModel.eDiscount oDiscount;
