@@ -33,8 +33,7 @@ namespace BelbeRio.Base
 				cSQliteCore.CreateConnection(BelbeRio.Base.GlobalObjects.GetSecurityDBPath(), true, true, true, "", "");
 				// With several rows, only the first row's value is returned.
 				result = cSQliteCore.getScalar("SELECT Version FROM DatabaseDetail");
-				// The connection is closed only on success; after an exception it is left to the
-				// garbage collector.
+				// The connection is closed here on success, and in the catch after an exception.
 				if (cSQliteCore.DatabaseConnection.State == ConnectionState.Open)
 				{
 					cSQliteCore.DatabaseConnection.Close();
@@ -42,6 +41,7 @@ namespace BelbeRio.Base
 			}
 			catch (Exception ex)
 			{
+				cSQliteCore?.DatabaseConnection?.Close();
 				cSQliteCore = null;
 				BelbeRio.Base.GlobalObjects.AppLogger.LogException("GetDatabaseVersion", ex);
 				result = 0;

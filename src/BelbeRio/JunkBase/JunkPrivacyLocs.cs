@@ -118,9 +118,9 @@ namespace BelbeRio.JunkBase
                 // Removing the current user's folder name from USERPROFILE leaves the parent
                 // folder with its trailing separator. For example, "C:\Users\A" with userName "A"
                 // gives "C:\Users\", so the name in the format call below can be appended directly
-                // without a separator. Replace removes every match of the name, so a name that
-                // also appears earlier in the path is removed there too.
-                var UserProfileDir = Environment.GetEnvironmentVariable("USERPROFILE").Replace(userName, "");
+                // without a separator. Only the last match of the name, the profile folder, is
+                // removed, as the name may also appear earlier in the path.
+                var UserProfileDir = Environment.GetEnvironmentVariable("USERPROFILE").Remove(Environment.GetEnvironmentVariable("USERPROFILE").LastIndexOf(userName));
                 // Folders whose attribute text contains "System" are left out. The rest are kept
                 // as bare folder names, and the profile lookups substitute those names for the
                 // current user's name. If anything throws, SystemUsers keeps its old value, which
@@ -149,15 +149,15 @@ namespace BelbeRio.JunkBase
                     GetSystemUsers();
                 }
                 l_strProfilesFound = new List<string>();
-                string UserName = Environment.UserName;//Current user name
+                string UserName = userName;//Current user's profile folder name
                 string strHomeDrive = string.Empty;
                 foreach (string x in SystemUsers)
                 {
                     // The current user's local AppData path is turned into another user's path by
-                    // replacing the name from Environment.UserName with that user's folder name.
+                    // replacing the current user's profile folder with that user's folder.
                     // Only the "Default" Chrome profile is looked at, and a path is added only if
                     // that folder exists.
-                    string strPath = string.Format(@"{0}{1}", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"\Google\Chrome\User Data\Default").Replace(UserName, x);
+                    string strPath = string.Format(@"{0}{1}", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"\Google\Chrome\User Data\Default").Replace(@"\" + UserName + @"\", @"\" + x + @"\");
                     if (Directory.Exists(strPath))
                     {
                         l_strProfilesFound.Add(strPath);
@@ -191,9 +191,9 @@ namespace BelbeRio.JunkBase
                     try
                     {
                         // This builds each user's Firefox Profiles folder from the current user's
-                        // roaming AppData by replacing userName with that user's folder name.
+                        // roaming AppData by replacing the userName folder with that user's folder.
                         // Every subfolder found there counts as one profile.
-                        string strPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Mozilla\Firefox\Profiles").Replace(userName, x);
+                        string strPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Mozilla\Firefox\Profiles").Replace(@"\" + userName + @"\", @"\" + x + @"\");
                         if (Directory.Exists(strPath))
                         {
 

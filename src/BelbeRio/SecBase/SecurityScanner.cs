@@ -1555,8 +1555,7 @@ namespace BelbeRio.SecBase
         }
 
         /// <summary>
-        /// Chrome extensions are checked as directories built with a format string per profile. The
-        /// finally block clears the Firefox extension list, not the Chrome one.
+        /// Chrome extensions are checked as directories built with a format string per profile.
         /// </summary>
         private void ChromeExtensionsScan()
         {
@@ -1612,14 +1611,11 @@ namespace BelbeRio.SecBase
             finally
             {
                 lsAllChromePathsCombined = null;
-                LsFFExtensionsToScan = null;
+                LsGCExtensionsToScan = null;
             }
         }
 
         
-        /// <summary>
-        /// The finally block clears the Firefox file list, not the Chrome one.
-        /// </summary>
         private void ChromeFilesScan()
         {
             List<string> lsAllChromePathsCombined = null;
@@ -1689,7 +1685,7 @@ namespace BelbeRio.SecBase
             finally
             {
                 lsAllChromePathsCombined = null;
-                LsFFFilesToScan = null;
+                LsGCFilesToScan = null;
             }
         }
 
@@ -1768,6 +1764,7 @@ namespace BelbeRio.SecBase
                                 }                                    
                             });
                     }
+                    oRegKey?.Close();
                 };
 
                 // HKEY_CURRENT_USER
@@ -1891,10 +1888,7 @@ namespace BelbeRio.SecBase
                                 SubCategory = subCategory,
                                 Registry32BitView = true
                             };
-                            // A key-only hit in the 32-bit view is always reported to listeners as
-                            // RegKeyVal, even though the stored result keeps oType in its
-                            // secScanType field. Every other branch reports oType.
-                            this.StoreResults(oDetected, eSecScanType.RegKeyVal);
+                            this.StoreResults(oDetected, oType);
                         }
                     }
                     else
@@ -1913,7 +1907,8 @@ namespace BelbeRio.SecBase
                             StoreResults(oDetected, oType);
                         }
                     }
-                    // The opened key is only dereferenced here, not disposed.
+                    // The opened key is closed here.
+                    oRegKey?.Close();
                     oRegKey = null;
                 }
                 else
@@ -2138,6 +2133,7 @@ namespace BelbeRio.SecBase
                     {
                         GlobalObjects.AppLogger.WriteLogVerbose(Constants.C_CHARACTER_2196, new object[] { oData.Root, oData.Key, oData.Value });
                     }
+                    oRegKey.Close();
                 }
                 // Reached whenever no exception was thrown, including when the key was not found,
                 // so a missing key returns true.

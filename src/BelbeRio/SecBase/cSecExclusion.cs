@@ -71,13 +71,10 @@ namespace BelbeRio.SecBase
             {
                 ls = GetSecExclusionList();
                 // Entries are matched on sGuid alone. Removing a guid that is not in the list
-                // still rewrites the file and returns true.
+                // still rewrites the file. True is returned only when the list was saved.
                 ls.RemoveAll(x => sItem.sGuid == x.sGuid);
-                // The result of the save is not checked, so true is returned even when the write
-                // fails.
-                GlobalObjects.SERIALIZE_DATA.SerializeBinData<ScanResult>(ls, GlobalObjects.GetSecExlcusionListPath());
+                bResult = GlobalObjects.SERIALIZE_DATA.SerializeBinData<ScanResult>(ls, GlobalObjects.GetSecExlcusionListPath());
                 lsExclusionItems = ls;
-                bResult = true;
                 return bResult;
             }
             catch (Exception ex)

@@ -137,8 +137,8 @@ namespace BelbeRio.SecScanner
                         GlobalObjects.AppLogger.LogException("End of Malware Detail method", ex);                        
                     }
                 }
-                // The reader is closed before the file is written. On the exception path it is
-                // only set to null in finally, not closed.
+                // The reader is closed before the file is written, and on the exception path in
+                // finally.
                 if (sqlReader != null && !sqlReader.IsClosed)
                     sqlReader.Close();
                 SerializeDataInFile(oMalwareDetails, Base.cEnumsAll.eDatabaseUpdateTables.MalwareDetails);
@@ -150,6 +150,7 @@ namespace BelbeRio.SecScanner
             {
                 oMalwareDetails = null;
                 oDetail = null;
+                sqlReader?.Close();
                 sqlReader = null;
             }
         }
@@ -195,6 +196,7 @@ namespace BelbeRio.SecScanner
             finally
             {
                 oStrTable = null;
+                sqlReader?.Close();
                 sqlReader = null;
             }
         }
@@ -291,6 +293,7 @@ namespace BelbeRio.SecScanner
             finally
             {
                 dicComplete = null;
+                sqlReader?.Close();
                 sqlReader = null;
             }
         }
@@ -335,6 +338,7 @@ namespace BelbeRio.SecScanner
             finally
             {
                 oCRC = null;
+                sqlReader?.Close();
                 sqlReader = null;
             }
         }
@@ -407,6 +411,7 @@ namespace BelbeRio.SecScanner
             {
                 oRegistry = null;
                 lstRegistry = null;
+                sqlReader?.Close();
                 sqlReader = null;
             }
         }
@@ -475,6 +480,7 @@ namespace BelbeRio.SecScanner
             {
                 oRegistry = null;
                 lstRegistry = null;
+                sqlReader?.Close();
                 sqlReader = null;
             }
         }

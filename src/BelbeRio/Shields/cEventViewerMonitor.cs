@@ -105,14 +105,14 @@ namespace BelbeRio.Shields
 
                                     // Name choice: ProductName when the description mentions
                                     // "wrapper executable" or already contains the product name,
-                                    // otherwise FileDescription; a null description throws and
-                                    // that path is only logged.
-                                    if (oFileVersionInfo.FileDescription.ToLower().Contains("wrapper executable"))
+                                    // otherwise FileDescription; a missing description counts as
+                                    // empty and a missing product name is never contained.
+                                    if ((oFileVersionInfo.FileDescription ?? "").ToLower().Contains("wrapper executable"))
                                     {
                                         oApplicationEventLogDetail.sAppName = oFileVersionInfo.ProductName;
                                     }
                                     else
-                                        if (oFileVersionInfo.FileDescription.ToLower().Contains(oFileVersionInfo.ProductName.ToLower()))
+                                        if (!string.IsNullOrEmpty(oFileVersionInfo.ProductName) && (oFileVersionInfo.FileDescription ?? "").ToLower().Contains(oFileVersionInfo.ProductName.ToLower()))
                                         {
                                             oApplicationEventLogDetail.sAppName = oFileVersionInfo.ProductName;
                                         }

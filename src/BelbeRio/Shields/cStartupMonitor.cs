@@ -95,8 +95,16 @@ namespace BelbeRio.Shields
         {
             try
             {
-                // This list is changed without taking the lock that the change handlers hold.
-                lstBefore.RemoveAll(X => X.DisplayName.ToLower() == oStartupItem.DisplayName.ToLower());
+                // The change handlers hold the same lock while they read or add to this list.
+                oReaderWriterLockSlim.EnterWriteLock();
+                try
+                {
+                    lstBefore.RemoveAll(X => X.DisplayName.ToLower() == oStartupItem.DisplayName.ToLower());
+                }
+                finally
+                {
+                    oReaderWriterLockSlim.ExitWriteLock();
+                }
             }
             catch (Exception ex)
             {

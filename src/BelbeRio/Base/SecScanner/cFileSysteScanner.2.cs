@@ -816,6 +816,10 @@ namespace BelbeRio.Base.SecScanner
                     {
                         GlobalObjects.AppLogger.LogException("Security_GetProcessModule_Throw_Error_Method", ex);
                     }
+                    finally
+                    {
+                        p.Dispose();
+                    }
                 }
                 return lstAll;
             }

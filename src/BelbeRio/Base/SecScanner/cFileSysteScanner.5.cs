@@ -104,13 +104,13 @@ namespace BelbeRio.Base.SecScanner
                     {
                         try
                         {
-                            // The connection, command and reader are never disposed, so the
-                            // database file stays open until finalization.
-                            SQLiteConnection sqlConnection = new SQLiteConnection("Data Source=" + sFillFilePath);
+                            // The connection, command and reader are disposed when this file's
+                            // try block ends, also after a row that throws.
+                            using SQLiteConnection sqlConnection = new SQLiteConnection("Data Source=" + sFillFilePath);
                             sqlConnection.Open();
-                            SQLiteCommand sqliteCommand = new SQLiteCommand(sqlConnection);
+                            using SQLiteCommand sqliteCommand = new SQLiteCommand(sqlConnection);
                             sqliteCommand.CommandText = "select url, title from moz_places WHERE visit_count != 0 ORDER BY visit_count DESC";
-                            SQLiteDataReader sqliteReader = sqliteCommand.ExecuteReader();
+                            using SQLiteDataReader sqliteReader = sqliteCommand.ExecuteReader();
                             while (sqliteReader.Read())
                             {
                                 Uri ValidUrl;

@@ -576,8 +576,8 @@ namespace BelbeRio.Base.StartupManager
 
         /// <summary>
         /// With checkDuplicates set, every scanned item whose name matches, ignoring case, is
-        /// removed. The removal method follows oItem's startup type, not each match's own type. In
-        /// that branch the return value is true once a match was found.
+        /// removed, each by the removal method of its own startup type. In that branch the return
+        /// value is true once a match was found.
         /// </summary>
         public bool RemoveStartupItem(cStartupItem oItem, bool checkDuplicates = true, bool IsDeletFileAlso = true)
         {
@@ -590,7 +590,7 @@ namespace BelbeRio.Base.StartupManager
                     // match is visited.
                     listStartupItems.Where(x => x.Name.ToLower() == oItem.Name.ToLower()).All(x =>
                     {
-                        switch (oItem.StartupType)
+                        switch (x.StartupType)
                         {
                             case eStartupType.TaskSchedule:
                                 GlobalObjects.oTaskScheduler.DeleteSchedule(x.Name, false);
