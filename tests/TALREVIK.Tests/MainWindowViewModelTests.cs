@@ -163,6 +163,8 @@ namespace TALREVIK.Tests
             // A running process whose checksum is listed.
             string sProgram = Path.Combine(TestEnvironment.NewFolder(), "evilproc");
             File.Copy("/bin/sleep", sProgram);
+            // Bytes of its own, so that no other program that runs sleep has its checksum.
+            File.AppendAllText(sProgram, sProgram);
             oProcess = Process.Start(sProgram, "60");
             // Browser_Security's and ScanBrowserSettings' extensions and files.
             string[] arrRemoved =

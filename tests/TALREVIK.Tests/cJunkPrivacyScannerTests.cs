@@ -16,13 +16,15 @@ namespace TALREVIK.Tests
     public class cJunkPrivacyScannerTests : IDisposable
     {
         private readonly Action oRestoreUserTree;
+        private readonly string sProfile;
         private readonly string sLocal;
         private readonly string sTrash;
 
         public cJunkPrivacyScannerTests()
         {
             TestEnvironment.Init();
-            sLocal = Path.Combine(TestEnvironment.NewUserTree(out oRestoreUserTree), "AppData", "Local");
+            sProfile = TestEnvironment.NewUserTree(out oRestoreUserTree);
+            sLocal = Path.Combine(sProfile, "AppData", "Local");
             sTrash = Path.Combine(sLocal, "Trash");
         }
 
@@ -58,8 +60,10 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
-        public void Scan_FindsBrowserProfileFilesAndTheRecycleBin_AndCleanDeletesThem()
+        public void Scan_FindsBrowserProfileFilesOfEachUserAndTheRecycleBin_AndCleanDeletesThem()
         {
+            // A second user's profile beside the current user's.
+            string sOtherChrome = Path.Combine(Path.GetDirectoryName(sProfile), "other", "AppData", "Local") + @"\Google\Chrome\User Data\Default";
             string sFirefox = Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), @"Mozilla\Firefox\Profiles", "abc.default");
             // The code appends Chrome's profile path to LocalApplicationData as text.
             string sChrome = sLocal + @"\Google\Chrome\User Data\Default";
@@ -67,7 +71,8 @@ namespace TALREVIK.Tests
             {
                 WriteFile(sFirefox, "sessionstore.js", 10),
                 WriteFile(sChrome, "History", 20),
-                WriteFile(sChrome, "Current Session", 30)
+                WriteFile(sChrome, "Current Session", 30),
+                WriteFile(sOtherChrome, "Cookies", 40)
             };
             WriteFile(Path.Combine(sTrash, "files"), "a.txt", 5);
             WriteFile(Path.Combine(sTrash, "files"), "b.txt", 3);
@@ -77,16 +82,17 @@ namespace TALREVIK.Tests
             cJunkPrivacyScanner oScanner = Scan(lsSectionsCompleted);
 
             Assert.Equal(new object[] { eBaseSections.Disk_Privacy_Cleaner, eBaseSections.Disk_Junk_Cleaner }, lsSectionsCompleted);
-            Assert.Equal(new[] { "Session 1 10", "History 1 20", "Session 1 30", "System_RecycleBin 2 8" },
-                oScanner.LsPrivFoundItems.Select(x => $"{x.PrivacyFoundItem.SubTraceType} {x.PrivacyFoundItem.TotalItem} {x.PrivacyFoundItem.FileSize}"));
-            Assert.Equal(lsFiles, oScanner.LsPrivFoundItems.Take(3).Select(x => x.PrivacyFoundItem.FileDetails));
+            // The users' folders come in the order the file system gives.
+            Assert.Equal(new[] { "Cookies 1 40", "History 1 20", "Session 1 10", "Session 1 30", "System_RecycleBin 2 8" },
+                oScanner.LsPrivFoundItems.Select(x => $"{x.PrivacyFoundItem.SubTraceType} {x.PrivacyFoundItem.TotalItem} {x.PrivacyFoundItem.FileSize}").OrderBy(x => x));
+            Assert.Equal(lsFiles.OrderBy(x => x), oScanner.LsPrivFoundItems.Take(4).Select(x => x.PrivacyFoundItem.FileDetails).OrderBy(x => x));
             Assert.Empty(oScanner.LsJunkFoundItems);
             Assert.False(File.Exists(Path.Combine(sFirefox, "cookies.sqlite")));
 
             int nCount = 0;
             oScanner.RemoveJunkPrivTraces(oScanner.LsPrivFoundItems, ref nCount);
 
-            Assert.Equal(4, nCount);
+            Assert.Equal(5, nCount);
             Assert.All(oScanner.LsPrivFoundItems, x => Assert.Equal(1, x.Cleaned));
             Assert.DoesNotContain(lsFiles, File.Exists);
             Assert.Empty(Directory.GetFileSystemEntries(Path.Combine(sTrash, "files")));
@@ -94,21 +100,34 @@ namespace TALREVIK.Tests
         }
 
         [Fact]
-        public void Scan_ReportsTheRowCountOfAFirefoxCookieDatabase()
+        public void Scan_ReportsTheRowCountOfAFirefoxCookieDatabase_AndCleanDeletesTheRows()
         {
             string sFirefox = Path.Combine(Environment.GetEnvironmentVariable("XDG_CONFIG_HOME"), @"Mozilla\Firefox\Profiles", "abc.default");
             Directory.CreateDirectory(sFirefox);
-            using (SQLiteConnection oDb = new SQLiteConnection("Data Source=" + Path.Combine(sFirefox, "cookies.sqlite")))
+            string sCookies = Path.Combine(sFirefox, "cookies.sqlite");
+            using (SQLiteConnection oDb = new SQLiteConnection("Data Source=" + sCookies))
             {
                 oDb.Open();
                 TestEnvironment.Execute(oDb, "CREATE TABLE moz_cookies (baseDomain TEXT, expiry INTEGER)");
                 TestEnvironment.Execute(oDb, "INSERT INTO moz_cookies VALUES ('a.example', 1), ('b.example', 2)");
             }
 
-            cPrivacyFoundItem oItem = Assert.Single(Scan().LsPrivFoundItems).PrivacyFoundItem;
+            cJunkPrivacyScanner oScanner = Scan();
+            ScanResult oFound = Assert.Single(oScanner.LsPrivFoundItems);
 
-            Assert.Equal(eSubPrivacyTraceType.Cookies, oItem.SubTraceType);
-            Assert.Equal(2, oItem.TotalItem);
+            Assert.Equal(eSubPrivacyTraceType.Cookies, oFound.PrivacyFoundItem.SubTraceType);
+            Assert.Equal(2, oFound.PrivacyFoundItem.TotalItem);
+
+            int nCount = 0;
+            oScanner.RemoveJunkPrivTraces(oScanner.LsPrivFoundItems, ref nCount);
+
+            Assert.Equal(1, oFound.Cleaned);
+            using (SQLiteConnection oDb = new SQLiteConnection("Data Source=" + sCookies + ";FailIfMissing=True"))
+            using (SQLiteCommand oCommand = new SQLiteCommand("SELECT COUNT(*) FROM moz_cookies", oDb))
+            {
+                oDb.Open();
+                Assert.Equal(0L, oCommand.ExecuteScalar());
+            }
         }
 
         [Fact]

@@ -157,7 +157,7 @@ namespace BelbeRio.JunkBase
                     // replacing the current user's profile folder with that user's folder.
                     // Only the "Default" Chrome profile is looked at, and a path is added only if
                     // that folder exists.
-                    string strPath = string.Format(@"{0}{1}", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"\Google\Chrome\User Data\Default").Replace(@"\" + UserName + @"\", @"\" + x + @"\");
+                    string strPath = string.Format(@"{0}{1}", Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), @"\Google\Chrome\User Data\Default").Replace(Path.DirectorySeparatorChar + UserName + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar + x + Path.DirectorySeparatorChar);
                     if (Directory.Exists(strPath))
                     {
                         l_strProfilesFound.Add(strPath);
@@ -193,7 +193,7 @@ namespace BelbeRio.JunkBase
                         // This builds each user's Firefox Profiles folder from the current user's
                         // roaming AppData by replacing the userName folder with that user's folder.
                         // Every subfolder found there counts as one profile.
-                        string strPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Mozilla\Firefox\Profiles").Replace(@"\" + userName + @"\", @"\" + x + @"\");
+                        string strPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), @"Mozilla\Firefox\Profiles").Replace(Path.DirectorySeparatorChar + userName + Path.DirectorySeparatorChar, Path.DirectorySeparatorChar + x + Path.DirectorySeparatorChar);
                         if (Directory.Exists(strPath))
                         {
 

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading;
 using System.ComponentModel;
 using System.Collections.Generic;
+using System.Data.SQLite;
 using System.Diagnostics;
 
 using ManagedOperations = global::System.IO.File;
@@ -632,6 +633,33 @@ namespace BelbeRio.JunkBase
         }
 
         /// <summary>
+        /// Deletes the rows of the table that the privacy scan counted in the found database (the
+        /// Sqlite scan item of its path and kind); the file stays. False when that fails.
+        /// </summary>
+        private bool DeleteSqliteRows(cPrivacyFoundItem oFoundItem)
+        {
+            try
+            {
+                cPrivacyScanItem oScanItem = JunkPrivacyLocs.LsPrivacyPathList.First(x => x.PathType == ePathType.Sqlite && x.PathToScan == oFoundItem.FileDetails && x.SubTraceType == oFoundItem.SubTraceType);
+                oManager.CreateExistingConnection(oFoundItem.FileDetails);
+                using (SQLiteCommand oCommand = new SQLiteCommand("DELETE FROM " + oScanItem.SqliteTableNames, oManager.DatabaseConnection))
+                {
+                    oCommand.ExecuteNonQuery();
+                }
+                return true;
+            }
+            catch (Exception ex)
+            {
+                GlobalObjects.AppLogger.LogException("cJunkPrivacyScanner.DeleteSqliteRows", ex);
+                return false;
+            }
+            finally
+            {
+                oManager.DatabaseConnection?.Dispose();
+            }
+        }
+
+        /// <summary>
         /// Deletes only those recorded files whose path appears in lstFolderPath, compared
         /// case-insensitively. Files not listed stay in the item's log, and the item counts as
         /// cleaned only when its log ends up empty. nTotalItem is a byte total, not a count: items
@@ -676,6 +704,7 @@ namespace BelbeRio.JunkBase
                             case ePathType.Registry:
                                 break;
                             case ePathType.Sqlite:
+                                mItem.Cleaned = DeleteSqliteRows(mItem.PrivacyFoundItem) ? 1 : 0;
                                 break;
                             case ePathType.ShellFolder:
                                 cRecycleBin.emptyRecycleBin();
@@ -819,6 +848,7 @@ namespace BelbeRio.JunkBase
                             case ePathType.Registry:
                                 break;
                             case ePathType.Sqlite:
+                                mItem.Cleaned = DeleteSqliteRows(mItem.PrivacyFoundItem) ? 1 : 0;
                                 break;
                         }
 
