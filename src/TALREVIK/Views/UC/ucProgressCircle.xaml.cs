@@ -181,9 +181,9 @@ namespace TALREVIK.Views.UC
                 // degrees the short arc would draw the wrong side.
                 BarSegment.IsLargeArc = _sweepAngle > 180.0;
             }
-            catch (Exception ob)
+            catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("MĂŠtodo Render! en la clase ucProgressCircle.", ob);
+                GlobalObjects.AppLogger.LogException("MĂŠtodo Render! en la clase ucProgressCircle.", ex);
             }
         }
 

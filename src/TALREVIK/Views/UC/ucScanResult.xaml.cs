@@ -33,9 +33,9 @@ namespace TALREVIK.Views.UC
                 oContentControl.Name = "cntStart";
                 RegisterName(oContentControl.Name, oContentControl);
             }
-            catch (Exception ob)
+            catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("MĂŠtodo constructor! en la clase ScaningResult.", ob);
+                GlobalObjects.AppLogger.LogException("MĂŠtodo constructor! en la clase ScaningResult.", ex);
             }
         }
         #endregion
@@ -53,9 +53,9 @@ namespace TALREVIK.Views.UC
                 // Initializes the animation transition
                 storyboardMoveScanResult.Begin(this);
             }
-            catch (Exception ob)
+            catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("MĂŠtodo AnimationMoveUserControl! en la clase ScaningResult.", ob);
+                GlobalObjects.AppLogger.LogException("MĂŠtodo AnimationMoveUserControl! en la clase ScaningResult.", ex);
             }
         }
 
@@ -127,9 +127,9 @@ namespace TALREVIK.Views.UC
                     }
                 });
             }
-            catch (Exception ob)
+            catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("MĂŠtodo searchTxtFilter_Search! en la clase ScaningResult.", ob);
+                GlobalObjects.AppLogger.LogException("MĂŠtodo searchTxtFilter_Search! en la clase ScaningResult.", ex);
             }
             finally
             {

@@ -51,9 +51,9 @@ namespace TALREVIK.Views.UC
                 // Initializes the animation transition
                 storyboardMoveScanFile.Begin(this);
             }
-            catch (Exception ob)
+            catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("MĂŠtodo AnimationMoveUserControl! en la clase ucScaning.", ob);
+                GlobalObjects.AppLogger.LogException("MĂŠtodo AnimationMoveUserControl! en la clase ucScaning.", ex);
             }
         }
         #endregion
