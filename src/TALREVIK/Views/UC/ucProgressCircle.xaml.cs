@@ -183,7 +183,7 @@ namespace TALREVIK.Views.UC
             }
             catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("MĂŠtodo Render! en la clase ucProgressCircle.", ex);
+                GlobalObjects.AppLogger.LogException("Método Render! en la clase ucProgressCircle.", ex);
             }
         }
 

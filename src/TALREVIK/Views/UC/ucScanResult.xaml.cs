@@ -35,7 +35,7 @@ namespace TALREVIK.Views.UC
             }
             catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("MĂŠtodo constructor! en la clase ScaningResult.", ex);
+                GlobalObjects.AppLogger.LogException("Método constructor! en la clase ScaningResult.", ex);
             }
         }
         #endregion
@@ -55,7 +55,7 @@ namespace TALREVIK.Views.UC
             }
             catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("MĂŠtodo AnimationMoveUserControl! en la clase ScaningResult.", ex);
+                GlobalObjects.AppLogger.LogException("Método AnimationMoveUserControl! en la clase ScaningResult.", ex);
             }
         }
 
@@ -129,7 +129,7 @@ namespace TALREVIK.Views.UC
             }
             catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("MĂŠtodo searchTxtFilter_Search! en la clase ScaningResult.", ex);
+                GlobalObjects.AppLogger.LogException("Método searchTxtFilter_Search! en la clase ScaningResult.", ex);
             }
             finally
             {

@@ -53,7 +53,7 @@ namespace TALREVIK.Views.UC
             }
             catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("MĂŠtodo AnimationMoveUserControl! en la clase ucScaning.", ex);
+                GlobalObjects.AppLogger.LogException("Método AnimationMoveUserControl! en la clase ucScaning.", ex);
             }
         }
         #endregion
