@@ -70,7 +70,7 @@ namespace TALREVIK.Views.UC
         {
             if (e.IsDown)
             {
-                ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oScanResultViewModel.IsItemSelected = true;
+                ((MainWindowViewModel)App.oMainWindowReference.DataContext).oScanResultViewModel.IsItemSelected = true;
             }
         }
 
@@ -79,13 +79,13 @@ namespace TALREVIK.Views.UC
             // In PreviewKeyUp, IsDown is normally false, so this branch rarely sets the flag.
             if (e.IsDown)
             {
-                ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oScanResultViewModel.IsItemSelected = true;
+                ((MainWindowViewModel)App.oMainWindowReference.DataContext).oScanResultViewModel.IsItemSelected = true;
             }
         }
 
         private void LstResultShow_MouseLeftButtonUp(object sender, MouseButtonEventArgs e)
         {
-            ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oScanResultViewModel.IsItemSelected = true;
+            ((MainWindowViewModel)App.oMainWindowReference.DataContext).oScanResultViewModel.IsItemSelected = true;
         }
 
         #endregion
@@ -112,8 +112,8 @@ namespace TALREVIK.Views.UC
                         {
                             // On the Scan and Cleaning screens the results are not filtered; the
                             // typed text is cleared instead.
-                            if (((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oLeftMenuMainScreen == BelbeRio.Base.cEnumsAll.eMainScreen.Scan ||
-                                ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).oLeftMenuMainScreen == BelbeRio.Base.cEnumsAll.eMainScreen.Cleaning)
+                            if (((MainWindowViewModel)App.oMainWindowReference.DataContext).oLeftMenuMainScreen == BelbeRio.Base.cEnumsAll.eMainScreen.Scan ||
+                                ((MainWindowViewModel)App.oMainWindowReference.DataContext).oLeftMenuMainScreen == BelbeRio.Base.cEnumsAll.eMainScreen.Cleaning)
                             {
                                 // Clearing Text on the named box may raise Search again; that call
                                 // finds the same screen and clears again with no further effect.
@@ -121,7 +121,7 @@ namespace TALREVIK.Views.UC
                             }
                             else
                             {
-                                ((MainWindowViewModel)((FrameworkElement)App.oMainWindowReference).DataContext).SearchScanResult(oSearchTextBox.Text);
+                                ((MainWindowViewModel)App.oMainWindowReference.DataContext).SearchScanResult(oSearchTextBox.Text);
                             }
                         }
                     }
