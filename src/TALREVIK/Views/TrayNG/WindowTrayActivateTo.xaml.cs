@@ -19,7 +19,7 @@ namespace TALREVIK.Views.TrayNG
             // e.g. a right edge at 1920 animates Left from 1920 to 1570.
             this.daName.From = SystemParameters.WorkArea.Right;
             this.daName.To = SystemParameters.WorkArea.Right - this.Width;
-            this.Loaded += MainWindow_Loaded;
+            this.Loaded += WindowTrayActivateTo_Loaded;
         }
 
         public WindowTrayActivateTo(TALREVIK.ViewModel.eDiscount oDiscount) : this()
@@ -27,7 +27,7 @@ namespace TALREVIK.Views.TrayNG
             this.oDiscount = oDiscount;
         }
 
-        private void MainWindow_Loaded(object sender, RoutedEventArgs e)
+        private void WindowTrayActivateTo_Loaded(object sender, RoutedEventArgs e)
         {
             // Sets the resting position at the bottom-right of the work area; the Loaded
             // storyboard then animates Left from its From value.
