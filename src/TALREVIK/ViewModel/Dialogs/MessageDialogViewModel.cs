@@ -147,22 +147,22 @@ namespace TALREVIK.ViewModel.Dialogs
         {
             // A new command object is built on each read of the property, so bindings never share
             // command state.
-            get { return new DelegateCommand(YesClicked, (Window) => CanExecute); }
+            get { return new DelegateCommand(YesClicked, (param) => CanExecute); }
         }
 
         public ICommand NoCommand
         {
-            get { return new DelegateCommand(NoClicked, (Window) => CanExecute); }
+            get { return new DelegateCommand(NoClicked, (param) => CanExecute); }
         }
 
         public ICommand CancelCommand
         {
-            get { return new DelegateCommand(CancelClicked, (Window) => CanExecute); }
+            get { return new DelegateCommand(CancelClicked, (param) => CanExecute); }
         }
 
         public ICommand OkCommand
         {
-            get { return new DelegateCommand(OkClicked, (Window) => CanExecute); }
+            get { return new DelegateCommand(OkClicked, (param) => CanExecute); }
         }
         #endregion DelegateCommand
 
