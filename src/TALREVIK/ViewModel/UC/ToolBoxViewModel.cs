@@ -540,7 +540,7 @@ namespace TALREVIK.ViewModel.UC
                                 oTextItem = X.TextDetails.FirstOrDefault(y => y.LangCode.ToLower() == StringLoader.GetString("strDefaultLang"));
                                 if (oPriceDetail == null)
                                 {
-                                    X.LsPriceDetails.FirstOrDefault(x => x.CountryCode.ToLower() == "eng".ToString());
+                                    X.LsPriceDetails.FirstOrDefault(x => x.CountryCode.ToLower() == "eng");
                                 }
                             }
                             if (oTextItem != null)
@@ -549,7 +549,7 @@ namespace TALREVIK.ViewModel.UC
                                 // price fallback applies only with bShowEnglish.
                                 if (oPriceDetail == null && X.bShowEnglish)
                                 {
-                                    oPriceDetail = X.LsPriceDetails.FirstOrDefault(x => x.CountryCode.ToLower() == "eng".ToString());
+                                    oPriceDetail = X.LsPriceDetails.FirstOrDefault(x => x.CountryCode.ToLower() == "eng");
                                 }
                                 if (oPriceDetail == null)
                                 {
@@ -727,7 +727,7 @@ namespace TALREVIK.ViewModel.UC
                                     BelbeRio.Upgrader.cPriceDetail oPriceDetail = X.LsPriceDetails.FirstOrDefault(x => x.CountryCode.ToLower() == GlobalObjects.GetCountryCodeForPrice(true).ToLower());
                                     if (oPriceDetail == null && X.bShowEnglish)
                                     {
-                                        oPriceDetail = X.LsPriceDetails.FirstOrDefault(x => x.CountryCode.ToLower() == "eng".ToString());
+                                        oPriceDetail = X.LsPriceDetails.FirstOrDefault(x => x.CountryCode.ToLower() == "eng");
                                     }
                                     if (oPriceDetail != null)
                                     {
