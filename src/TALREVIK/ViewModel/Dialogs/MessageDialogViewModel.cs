@@ -83,7 +83,6 @@ namespace TALREVIK.ViewModel.Dialogs
             {
                 _Ok = value;
                 OnPropertyChanged("Ok");
-                OnPropertyChanged("Ok");
             }
         }
 
