@@ -213,7 +213,7 @@ namespace TALREVIK.Views.UC
 
             // Y grows downward on screen, so the "upper" quadrants here are drawn below the center
             // and angles advance clockwise, matching the clockwise arc sweep.
-            if (angle >= 00.0 && angle < 90.0)
+            if (angle >= 0.0 && angle < 90.0)
             {
                 // The point will be on the Upper-Right quadrant
                 return new Point(center.X + x, center.Y + y);
