@@ -202,7 +202,7 @@ namespace TALREVIK.ViewModel.Dialogs
             }
             catch (Exception ex)
             {
-                GlobalObjects.AppLogger.LogException("OfferAppDialogViewModel::AcceptClicked", ex);
+                GlobalObjects.AppLogger.LogException("OfferAppDialogViewModel::CancelClicked", ex);
             }
         }
 
