@@ -7,8 +7,6 @@ using System.Collections.Generic;
 using System.Data.SQLite;
 using System.Diagnostics;
 
-using ManagedOperations = global::System.IO.File;
-using InfoAttributes = global::System.IO.FileAttributes;
 using System.Security.AccessControl;
 using System.Security.Principal;
 using static BelbeRio.Utility.NativeWin32Calls;
