@@ -8,7 +8,6 @@ using BelbeRio.Base.StartupManager;
 using BelbeRio.DBObjects;
 using BelbeRio.JunkBase;
 using BelbeRio.Settings;
-using OpenLoader = BelbeRio.Base.cDataLoader;
 using Microsoft.Win32;
 using System.IO;
 using BelbeRio.SecScanner;
@@ -283,7 +282,7 @@ namespace BelbeRio.SecBase
         internal List<string> LsGCFilesToScan;
         internal List<string> LsIEURLs;        
         
-        OpenLoader oLoader;        
+        cDataLoader oLoader;        
         cSQliteCore dbManager;
         public List<ScanResult> LsFoundData;
         cRegMainLight _cLightning;
