@@ -79,7 +79,7 @@ namespace BelbeRio.Settings
     {
       get
       {
-        return string.Format("{0}\\{1}", (object) this.RegHive.ToString(), (object) this.RegKey);
+        return string.Format("{0}\\{1}", this.RegHive.ToString(), this.RegKey);
       }
     }
     /// <summary>
@@ -89,7 +89,7 @@ namespace BelbeRio.Settings
     {
       get
       {
-        return string.Format("{0}\\{1}\\{2}", (object) this.RegHive.ToString(), (object) this.RegKey, (object) this.ValueName);
+        return string.Format("{0}\\{1}\\{2}", this.RegHive.ToString(), this.RegKey, this.ValueName);
       }
     }
     public eExclusionType ExclusionType
