@@ -229,8 +229,8 @@ namespace BelbeRio.JunkBase
         [MethodImpl(MethodImplOptions.NoInlining)]
         public static List<cPrivacyScanItem> GetPrivacyPathsToScan(bool fillBrowserProfiles = false)
         {
-            // The list is cleared first, so a failure before line 200 returns null instead of the
-            // previous list.
+            // The list is cleared first, so a failure before the new list is made returns null
+            // instead of the previous list.
             LsPrivacyPathList = null;
             try
             {
@@ -280,8 +280,8 @@ namespace BelbeRio.JunkBase
                     ScanRecursive = true,
                     PathType = ePathType.Registry
                 });
-                // This entry uses the history folder path but is tagged as Cookies. Line 262 lists
-                // the same path tagged as History.
+                // This entry uses the history folder path but is tagged as Cookies. The History
+                // entry below lists the same path.
                 LsPrivacyPathList.Add(new cPrivacyScanItem()
                 {
                     SubType = eSubTypes.Disk_IETrace,
