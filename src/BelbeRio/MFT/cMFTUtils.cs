@@ -28,22 +28,22 @@ namespace BelbeRio.MFT
         internal List<string> GetAllDirectory(DriveInfo oDriveInfo)
         {
             // Always returns a new empty list. The drive is never read.
-            List<string> dicFolders = null;
+            List<string> lsFolders = null;
 
             try
             {
-                dicFolders = new List<string>();
+                lsFolders = new List<string>();
 
-                return dicFolders;
+                return lsFolders;
             }
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
-                return dicFolders;
+                return lsFolders;
             }
             finally
             {
-                dicFolders = null;
+                lsFolders = null;
 
                 MemoryManagement.FlushMemory();
             }
@@ -59,23 +59,23 @@ namespace BelbeRio.MFT
         internal List<string> GetAllFiles(DriveInfo oDriveInfo, string[] arrFileTypes)
         {
             // Always returns a new empty list. The drive and the file types are not used.
-            List<string> dicFiles = new List<string>();
+            List<string> lsFiles = new List<string>();
 
             try
             {
-                dicFiles = new List<string>();
+                lsFiles = new List<string>();
 
-                return dicFiles;
+                return lsFiles;
 
             }
             catch (Exception ex)
             {
                 Trace.WriteLine(ex.Message);
-                return dicFiles;
+                return lsFiles;
             }
             finally
             {
-                dicFiles = null;
+                lsFiles = null;
 
                 MemoryManagement.FlushMemory();
             }
