@@ -235,7 +235,7 @@ namespace BelbeRio.JunkBase
             try
             {
                 LsPrivacyPathList = new List<cPrivacyScanItem>();
-                var sFileBrowserExeName = string.Concat(Environment.GetEnvironmentVariable("USERPROFILE"), @"\AppData\Roaming\Microsoft\Windows\IETldCache\index.dat");
+                var sIETldCacheIndex = string.Concat(Environment.GetEnvironmentVariable("USERPROFILE"), @"\AppData\Roaming\Microsoft\Windows\IETldCache\index.dat");
                 var strDesktopDir = NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_COMMON_DESKTOPDIRECTORY);
                 var strFavoriteDir = NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_FAVORITES);
                 var strCommonAppDataDir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
@@ -590,7 +590,7 @@ namespace BelbeRio.JunkBase
             {
                 LsJunkPathList = new List<cJunkScanItem>();
                 //===========================
-                var sFileBrowserExeName = string.Concat(Environment.GetEnvironmentVariable("USERPROFILE"), @"\AppData\Roaming\Microsoft\Windows\IETldCache\index.dat");
+                var sIETldCacheIndex = string.Concat(Environment.GetEnvironmentVariable("USERPROFILE"), @"\AppData\Roaming\Microsoft\Windows\IETldCache\index.dat");
                 var strDesktopDir = NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_COMMON_DESKTOPDIRECTORY);
                 var strFavoriteDir = NativeWin32Calls.GetShFolderPath(cEnumsAll.CSIDL.CSIDL_FAVORITES);
                 var strCommonAppDataDir = Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData);
