@@ -238,7 +238,7 @@ namespace BelbeRio.Shield
         {
             try
             {
-                // Only entries whose scan result is not Good are reported.
+                // Only entries whose scan result is not Clean are reported.
                 if (oStartupItem.ScanStatus != eScanStatus.Clean)
                 {
                     // This handler has no null or busy check, so a missing subscriber throws here
