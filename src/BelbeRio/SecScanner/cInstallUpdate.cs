@@ -218,11 +218,11 @@ namespace BelbeRio.SecScanner
                 {
                     try
                     {
-                        Dictionary<string, List<string>> dicDetails2 = new Dictionary<string, List<string>>();
-                        dicDetails2 = GlobalObjects.ByteArrayToObject<Dictionary<string, List<string>>>((byte[])sqlReader["Data"]);
+                        Dictionary<string, List<string>> dicDetails = new Dictionary<string, List<string>>();
+                        dicDetails = GlobalObjects.ByteArrayToObject<Dictionary<string, List<string>>>((byte[])sqlReader["Data"]);
                         // Each row's Data blob is a dictionary keyed by string. All rows are
                         // merged into one dictionary under those keys, not under the row Id.
-                        dicDetails2.All(kvp=>
+                        dicDetails.All(kvp=>
                         {                                                        
                             List<Base.SecScanner.cBrowserSettingsDetails> lstItem = null;
                             try
