@@ -11,8 +11,9 @@ namespace BelbeRio.Base.SecScanner
     public partial class cFileSysteScanner
     {
         /// <summary>
-        /// The closure (.4) of the signature stage of StartFileSystemScan that runs: the stage's
-        /// table and candidate list, which its SignatureScanner_* fills and its reports read.
+        /// The state (FolderNameScan, FolderPathScan, FileNameScan or FilePathScan) of the signature
+        /// stage of StartFileSystemScan that runs: the stage's table and candidate list, which its
+        /// SignatureScanner_* fills and its reports read.
         /// </summary>
         private object oSignatureStage;
 
@@ -138,7 +139,7 @@ namespace BelbeRio.Base.SecScanner
             }
         }
 
-        #region Data and handlers of the checks of .5
+        #region Data and handlers of the threat checks
 
         /// <summary>
         /// The signature lists of the table per malware id; empty when there are none.
