@@ -16,8 +16,8 @@ namespace BelbeRio.Base
 			public const string FirefoxDatabasePath = "places.sqlite";
 			public const string sFBShortUrl = "fb.me";
 			public const string sWhiteListSearchURL = "//";
-			public const string FirefoxyBrowserHomePage = "browser.startup.homepage";
-			public const string FirefoxxBrowserHomePage = "browser.newtab.url";
+			public const string FirefoxBrowserHomePage = "browser.startup.homepage";
+			public const string FirefoxBrowserNewTabURL = "browser.newtab.url";
 			public const string jsonsearchURL = "\"template\"";
 
 			public class cRegExHelper

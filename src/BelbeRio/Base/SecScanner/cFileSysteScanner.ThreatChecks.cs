@@ -154,7 +154,7 @@ namespace BelbeRio.Base.SecScanner
                     // file is read synchronously when the sequence is enumerated.
                     var Matches = arrFiles.SelectMany(sFile => PathEx.ReadTextAsync(sFile, Encoding.GetEncoding(ApplicationSettings.ReadXml.SystemDetails.encodingType))
                                                 .Result.Split(new string[] { Environment.NewLine }, StringSplitOptions.None)
-                                                .Where(sLine => !sLine.StartsWith(cConstants.sWhiteListSearchURL) && (sLine.Contains(cConstants.FirefoxyBrowserHomePage) || sLine.Contains(cConstants.FirefoxxBrowserHomePage)))
+                                                .Where(sLine => !sLine.StartsWith(cConstants.sWhiteListSearchURL) && (sLine.Contains(cConstants.FirefoxBrowserHomePage) || sLine.Contains(cConstants.FirefoxBrowserNewTabURL)))
                                                 .Select(sLine => new KeyValuePair<string, string>(sFile, sLine)));
 
                     // Home-page lines are added to the same list as the history rows, so the
