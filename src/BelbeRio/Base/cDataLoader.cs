@@ -23,26 +23,26 @@ namespace BelbeRio.Base
 		/// </summary>
 		public int GetDatabaseVersion()
 		{
-			cSQliteCore cSQliteCore = null;
+			cSQliteCore oCore = null;
 			int result;
 			try
 			{
-				cSQliteCore = new cSQliteCore();
+				oCore = new cSQliteCore();
 				// Uses a fresh core here rather than dbManager, so this read never closes a
 				// connection that FilldataFromDB holds.
-				cSQliteCore.CreateConnection(BelbeRio.Base.GlobalObjects.GetSecurityDBPath(), true, true, true, "", "");
+				oCore.CreateConnection(BelbeRio.Base.GlobalObjects.GetSecurityDBPath(), true, true, true, "", "");
 				// With several rows, only the first row's value is returned.
-				result = cSQliteCore.getScalar("SELECT Version FROM DatabaseDetail");
+				result = oCore.getScalar("SELECT Version FROM DatabaseDetail");
 				// The connection is closed here on success, and in the catch after an exception.
-				if (cSQliteCore.DatabaseConnection.State == ConnectionState.Open)
+				if (oCore.DatabaseConnection.State == ConnectionState.Open)
 				{
-					cSQliteCore.DatabaseConnection.Close();
+					oCore.DatabaseConnection.Close();
 				}
 			}
 			catch (Exception ex)
 			{
-				cSQliteCore?.DatabaseConnection?.Close();
-				cSQliteCore = null;
+				oCore?.DatabaseConnection?.Close();
+				oCore = null;
 				BelbeRio.Base.GlobalObjects.AppLogger.LogException("GetDatabaseVersion", ex);
 				result = 0;
 			}
@@ -66,7 +66,7 @@ namespace BelbeRio.Base
 			{
 				lsInput.Clear();
 			}
-			SQLiteDataReader sQLiteDataReader = null;
+			SQLiteDataReader oReader = null;
 			try
 			{
 				if (!File.Exists(BelbeRio.Base.GlobalObjects.GetSecurityDBPath()))
@@ -76,16 +76,16 @@ namespace BelbeRio.Base
 				this.dbManager.CreateExistingConnection(BelbeRio.Base.GlobalObjects.GetSecurityDBPath());
 				// WhereCondition is appended as raw SQL, so it must begin with "WHERE" (or another
 				// clause) and carry its own spacing; the empty default selects every row.
-				sQLiteDataReader = this.dbManager.SelectReader("SELECT * FROM " + EnumHelper.TitleOf(_type) + " " + WhereCondition);
+				oReader = this.dbManager.SelectReader("SELECT * FROM " + EnumHelper.TitleOf(_type) + " " + WhereCondition);
 				int num = 0;
-				while (sQLiteDataReader.Read())
+				while (oReader.Read())
 				{
 					num++;
 					if (typeof(T).Equals(typeof(string)))
 					{
 						// GetString throws on a NULL or non-text first column, which aborts the
 						// whole load and returns false, with the rows read so far kept.
-						string text = sQLiteDataReader.GetString(0);
+						string text = oReader.GetString(0);
 						if (ConvertToLower)
 						{
 							// ToLower uses the current culture, so the same data can lower-case
@@ -104,9 +104,9 @@ namespace BelbeRio.Base
 			finally
 			{
 				// Cleanup runs on every path, including the early missing-file return.
-				if (sQLiteDataReader != null)
+				if (oReader != null)
 				{
-					sQLiteDataReader.Dispose();
+					oReader.Dispose();
 				}
 				if (this.dbManager.DatabaseConnection != null)
 				{
