@@ -77,10 +77,8 @@ namespace BelbeRio.Base
 				// WhereCondition is appended as raw SQL, so it must begin with "WHERE" (or another
 				// clause) and carry its own spacing; the empty default selects every row.
 				oReader = this.dbManager.SelectReader("SELECT * FROM " + EnumHelper.TitleOf(_type) + " " + WhereCondition);
-				int num = 0;
 				while (oReader.Read())
 				{
-					num++;
 					if (typeof(T).Equals(typeof(string)))
 					{
 						// GetString throws on a NULL or non-text first column, which aborts the
@@ -92,13 +90,13 @@ namespace BelbeRio.Base
 							// differently across machine locales.
 							text = text.ToLower();
 						}
-						lsInput.Add((T)((object)Convert.ChangeType(text, typeof(string))));
+						lsInput.Add((T)Convert.ChangeType(text, typeof(string)));
 					}
 				}
 			}
 			catch (Exception ex)
 			{
-				BelbeRio.Base.GlobalObjects.AppLogger.LogException(string.Format("FilldataFromDB", new object[0]), ex);
+				BelbeRio.Base.GlobalObjects.AppLogger.LogException("FilldataFromDB", ex);
 				return false;
 			}
 			finally
