@@ -30,7 +30,7 @@ namespace BelbeRio.Base
 				oCore = new cSQliteCore();
 				// Uses a fresh core here rather than dbManager, so this read never closes a
 				// connection that FilldataFromDB holds.
-				oCore.CreateConnection(BelbeRio.Base.GlobalObjects.GetSecurityDBPath(), true, true, true, "", "");
+				oCore.CreateConnection(GlobalObjects.GetSecurityDBPath(), true, true, true, "", "");
 				// With several rows, only the first row's value is returned.
 				result = oCore.getScalar("SELECT Version FROM DatabaseDetail");
 				// The connection is closed here on success, and in the catch after an exception.
@@ -43,7 +43,7 @@ namespace BelbeRio.Base
 			{
 				oCore?.DatabaseConnection?.Close();
 				oCore = null;
-				BelbeRio.Base.GlobalObjects.AppLogger.LogException("GetDatabaseVersion", ex);
+				GlobalObjects.AppLogger.LogException("GetDatabaseVersion", ex);
 				result = 0;
 			}
 			return result;
@@ -69,11 +69,11 @@ namespace BelbeRio.Base
 			SQLiteDataReader oReader = null;
 			try
 			{
-				if (!File.Exists(BelbeRio.Base.GlobalObjects.GetSecurityDBPath()))
+				if (!File.Exists(GlobalObjects.GetSecurityDBPath()))
 				{
 					return false;
 				}
-				this.dbManager.CreateExistingConnection(BelbeRio.Base.GlobalObjects.GetSecurityDBPath());
+				this.dbManager.CreateExistingConnection(GlobalObjects.GetSecurityDBPath());
 				// WhereCondition is appended as raw SQL, so it must begin with "WHERE" (or another
 				// clause) and carry its own spacing; the empty default selects every row.
 				oReader = this.dbManager.SelectReader("SELECT * FROM " + EnumHelper.TitleOf(_type) + " " + WhereCondition);
@@ -96,7 +96,7 @@ namespace BelbeRio.Base
 			}
 			catch (Exception ex)
 			{
-				BelbeRio.Base.GlobalObjects.AppLogger.LogException("FilldataFromDB", ex);
+				GlobalObjects.AppLogger.LogException("FilldataFromDB", ex);
 				return false;
 			}
 			finally
