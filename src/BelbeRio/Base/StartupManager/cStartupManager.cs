@@ -56,8 +56,8 @@ namespace BelbeRio.Base.StartupManager
                 var Company = "";
                 var Desc = "";
 
-                string dp = Path.GetFileName(strFile);
-                string di = Path.GetDirectoryName(strFile);
+                string sFileName = Path.GetFileName(strFile);
+                string sDirPath = Path.GetDirectoryName(strFile);
                 string strIconPath = null;
 
                 // Unless the caller asked to see them, the program's own scheduled tasks are
@@ -134,8 +134,8 @@ namespace BelbeRio.Base.StartupManager
                 startItem.IconBase64 = strIconPath;
                 startItem.ValueName = sValueName;
                 startItem.isDupilcate = isDup;
-                startItem.DirPath = di;
-                startItem.FileName = dp;
+                startItem.DirPath = sDirPath;
+                startItem.FileName = sFileName;
                 // Removes the data-URI prefix and turns backslashes into forward slashes for
                 // display. It stays empty when no icon was extracted.
                 startItem.DisplayIconPath = strIconPath != null ? strIconPath.Replace("data:image/gif;base64,", "").Replace('\\', '/') : "";
@@ -506,7 +506,7 @@ namespace BelbeRio.Base.StartupManager
             bool bReturn = true;
             try
             {
-                Action<TaskFolder> Action1 = (oTaskFolder) =>
+                Action<TaskFolder> AddFolderTasks = (oTaskFolder) =>
                 {
                     TaskCollection tasks = oTaskFolder.Tasks;
                     if (tasks != null)
@@ -529,15 +529,15 @@ namespace BelbeRio.Base.StartupManager
 
                 using (TaskService tasksrv = new TaskService())
                 {
-                    Action1(tasksrv.RootFolder);
+                    AddFolderTasks(tasksrv.RootFolder);
                     foreach (TaskFolder sub in tasksrv.RootFolder.SubFolders)
                     {
-                        Action1(sub);
+                        AddFolderTasks(sub);
                         if (sub.SubFolders.Count > 0)
                         {
                             foreach (var item in sub.SubFolders)
                             {
-                                Action1(item);
+                                AddFolderTasks(item);
                             }
                         }
                     }
