@@ -159,24 +159,24 @@ namespace BelbeRio.Base.SecScanner
 
                                         oScanner.Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.Folders, eBaseSections.Security_Filefolder, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.FileFolderCookies, cEnumsAll.eDatabaseUpdateTables.FolderNames, nMalwareId, string.Format(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(137534), sDirFile.Key, sFile), sMd5);
                                     }
-                                    catch (Exception exception3)
+                                    catch (Exception exFile)
                                     {
-                                        GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388520), exception3);
+                                        GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388520), exFile);
                                     }
                                 });
                             }
-                            catch (Exception exception2)
+                            catch (Exception exDir)
                             {
-                                GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388390), exception2);
+                                GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388390), exDir);
                             }
 
                             return true;
                         });
                     }
                 }
-                catch (Exception exception)
+                catch (Exception ex)
                 {
-                    GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388296), exception);
+                    GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388296), ex);
                 }
             }
         }
@@ -246,24 +246,24 @@ namespace BelbeRio.Base.SecScanner
 
                                         oScanner.Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.Folders, eBaseSections.Security_Filefolder, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.FileFolderCookies, cEnumsAll.eDatabaseUpdateTables.FoldersPath, nMalwareId, string.Format(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(137534), sDirFile.Key, sFile), sMd5);
                                     }
-                                    catch (Exception exception3)
+                                    catch (Exception exFile)
                                     {
-                                        GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388904), exception3);
+                                        GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388904), exFile);
                                     }
                                 });
                             }
-                            catch (Exception exception2)
+                            catch (Exception exDir)
                             {
-                                GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388774), exception2);
+                                GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388774), exDir);
                             }
 
                             return true;
                         });
                     }
                 }
-                catch (Exception exception)
+                catch (Exception ex)
                 {
-                    GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388660), exception);
+                    GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(388660), ex);
                 }
             }
         }
@@ -318,9 +318,9 @@ namespace BelbeRio.Base.SecScanner
                     // try block and is logged without stopping the scan.
                     oScanner.Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.Files, eBaseSections.Security_Filefolder, cEnumsAll.eScanItemType.File, cEnumsAll.eScanSection.FileFolderCookies, cEnumsAll.eDatabaseUpdateTables.FileNames, nMalwareId, sFile, oScanner.GetFileMd5Hash(sFile));
                 }
-                catch (Exception exception)
+                catch (Exception ex)
                 {
-                    GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(389044), exception);
+                    GlobalObjects.AppLogger.LogException(PRyNfW6mjuaTGj2S0j.x2e4SAFyXo7xT4t2H1.x18ZyIKtY(389044), ex);
                 }
             }
         }
