@@ -545,7 +545,7 @@ namespace BelbeRio.Base.SecScanner
         public void ScanMaliciousHostFiles()
         {
 
-            var lstStartupFolderToScan = new List<string>();
+            var lstHostFilePaths = new List<string>();
 
             GlobalObjects.AppLogger.LogScannerMessage("Malicious Host Files Scan search initialized...");
 
@@ -554,25 +554,25 @@ namespace BelbeRio.Base.SecScanner
 
             dicHostFileWhitelist.All(delegate(KeyValuePair<int, List<string>> X)
             {
-                X.Value.All(Y => { lstStartupFolderToScan.AddRange(lstBaseScanPath.Select(DL => Path.Combine(DL, Y).ToLower())); return true; });
+                X.Value.All(Y => { lstHostFilePaths.AddRange(lstBaseScanPath.Select(DL => Path.Combine(DL, Y).ToLower())); return true; });
                 return true;
             }
             );
 
-            // dicStartupFolderToScan is filled but never read later in this method.
-            Dictionary<int, List<string>> dicStartupFolderToScan = new Dictionary<int, List<string>>();
+            // dicHostFilePaths is filled but never read later in this method.
+            Dictionary<int, List<string>> dicHostFilePaths = new Dictionary<int, List<string>>();
 
             dicHostFileWhitelist.All(delegate(KeyValuePair<int, List<string>> X)
             {
                 X.Value.All(Y =>
                 {
-                    if (dicStartupFolderToScan.ContainsKey(X.Key))
+                    if (dicHostFilePaths.ContainsKey(X.Key))
                     {
-                        dicStartupFolderToScan[X.Key].AddRange(lstBaseScanPath.Select(DL => Path.Combine(DL, Y).ToLower()));
+                        dicHostFilePaths[X.Key].AddRange(lstBaseScanPath.Select(DL => Path.Combine(DL, Y).ToLower()));
                     }
                     else
                     {
-                        dicStartupFolderToScan.Add(X.Key, lstBaseScanPath.Select(DL => Path.Combine(DL, Y).ToLower()).ToList());
+                        dicHostFilePaths.Add(X.Key, lstBaseScanPath.Select(DL => Path.Combine(DL, Y).ToLower()).ToList());
                     }
 
                     return true;
@@ -583,12 +583,12 @@ namespace BelbeRio.Base.SecScanner
 
             List<string> lstSystemFilesToCheckCRC = new List<string>();
 
-            foreach (var oFolderName in lstStartupFolderToScan)
+            foreach (var sHostFile in lstHostFilePaths)
             {
-                if (File.Exists(oFolderName))
+                if (File.Exists(sHostFile))
                 {
-                    DisplayScanedItem(oFolderName);
-                    lstSystemFilesToCheckCRC.Add(oFolderName);
+                    DisplayScanedItem(sHostFile);
+                    lstSystemFilesToCheckCRC.Add(sHostFile);
                 }
             }
 
@@ -598,16 +598,16 @@ namespace BelbeRio.Base.SecScanner
 
             dicMaliciousCRC32.All(X => { lstDetectedList.AddRange(X.Value); return true; });
 
-            foreach (var oFolderName in lstSystemFilesToCheckCRC)
+            foreach (var sHostFile in lstSystemFilesToCheckCRC)
             {
                 // The CRC is taken over the file's hex dump text (bytes as "4D 5A ...", with the
                 // dashes turned into spaces), not over the raw bytes. Stored CRCs must be computed
                 // the same way.
-                long nCRC = BitConverter.ToString(File.ReadAllBytes(oFolderName)).Replace('-', ' ').GetBytesOfString().CRC32();
+                long nCRC = BitConverter.ToString(File.ReadAllBytes(sHostFile)).Replace('-', ' ').GetBytesOfString().CRC32();
 
                 if (lstDetectedList.Contains(nCRC))
                 {
-                    var nDictionaryInt = dicMaliciousCRC32.FirstOrDefault(X => X.Value.Contains(nCRC)).Key;
+                    var nSignId = dicMaliciousCRC32.FirstOrDefault(X => X.Value.Contains(nCRC)).Key;
 
                     Store_FileFolder_ScanResult(
                         eSubTypes.Sec_File_Folders,
@@ -616,8 +616,8 @@ namespace BelbeRio.Base.SecScanner
                         cEnumsAll.eScanItemType.File,
                         cEnumsAll.eScanSection.FileFolderCookies,
                         cEnumsAll.eDatabaseUpdateTables.Md5Hash,
-                        nDictionaryInt,
-                        oFolderName,
+                        nSignId,
+                        sHostFile,
                         nCRC.ToString());
                 }
             }
