@@ -218,11 +218,11 @@ namespace BelbeRio.Base.SecScanner
                     {
                         // This prefs.js path is both the input read and the location stored for a
                         // hit.
-                        string s_Medium_Path = Path.Combine(sProfile, "prefs.js");
+                        string sPrefsPath = Path.Combine(sProfile, "prefs.js");
                         string sBrowserStartPage = "";
                         // The home page is returned, and the browser start page comes back through
                         // the ref argument. A profile with both empty is skipped.
-                        string sStartPage = oFirefox.GetHomeAndBrowserStartPageURL(s_Medium_Path, ref sBrowserStartPage);
+                        string sStartPage = oFirefox.GetHomeAndBrowserStartPageURL(sPrefsPath, ref sBrowserStartPage);
                         if (string.IsNullOrEmpty(sStartPage) == false || string.IsNullOrEmpty(sBrowserStartPage) == false)
                         {
                             bool bIsFound = false;
@@ -276,7 +276,7 @@ namespace BelbeRio.Base.SecScanner
                                 //Store the security to database
                                 Store_FileFolder_ScanResult(eSubTypes.Sec_File_Folders, eSecScanType.FireFoxExtensions,
                                 eBaseSections.Security_Browsers, cEnumsAll.eScanItemType.BrowserSearch,
-                                cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.FirefoxSearch, nMalwareId, s_Medium_Path, "");
+                                cEnumsAll.eScanSection.BrowserSecurity, cEnumsAll.eDatabaseUpdateTables.FirefoxSearch, nMalwareId, sPrefsPath, "");
                             }
                         }
                     }
