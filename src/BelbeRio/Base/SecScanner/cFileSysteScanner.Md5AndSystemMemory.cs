@@ -377,7 +377,7 @@ namespace BelbeRio.Base.SecScanner
 
                         GlobalObjects.AppLogger.WriteLogVerbose("LstAllCompressFile : " + lstAllCompressFile.Count().ToString());
                     }
-                    // The extraction folder is deleted, and dqc invoked if set, only when the
+                    // The extraction folder is deleted, and LowDiskSpaceFound invoked if set, only when the
                     // cleanup flag was raised.
                     if (bIsNeedTempDirCleanup)
                     {

@@ -211,7 +211,7 @@ namespace BelbeRio.Base.SecScanner
 
             sPath = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + @"\Google";
             // Falls back to Local AppData when the roaming folder is missing. The second
-            // IsDirectory check decides whether Chrome is scanned at all.
+            // DirectoryExists check decides whether Chrome is scanned at all.
             sPath = cFileSystemHelper.DirectoryExists(sPath)
                 ? sPath
                 : Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + @"\Google";
